@@ -1,0 +1,7 @@
+namespace RensaRel
+{
+    public static class GlobalSymbols
+    {
+        public const string SymbolBase = "N";
+    }
+}
