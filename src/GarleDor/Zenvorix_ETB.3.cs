@@ -541,7 +541,7 @@ namespace GarleDor
             bool bResult = false;
             if (Data.dPictures != null)
             {
-                var FI = Data.dPictures.FirstOrDefault(P => P.FILE == sLine0sText);
+                var FI = Data.dPictures.FirstOrDefault(P => P.FileName == sLine0sText);
 
                 if (FI != null)
                 { 

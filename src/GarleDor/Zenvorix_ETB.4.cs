@@ -1,5 +1,4 @@
 using RensaRel;
-using GarleDor.ExtensionMethods;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -92,7 +91,7 @@ namespace GarleDor
                             g1.DrawString(BarCodeValue, f, Brushes.Black, new PointF(0, 0));
                             bound = new Rectangle();
 
-                            this.CalcBitmapBound(bmp1, bmp1.Size, ref bound);
+                            CalcBitmapBound(bmp1, bmp1.Size, ref bound);
 
                             if (msFontSize-- < 10) break;
 
@@ -191,7 +190,7 @@ namespace GarleDor
         /// checks the tube printer's sensors, then sends each segment the number of sets typed in.
         /// On a missing printer it prints to a virtual port.
         /// </summary>
-        public void Print(string sType, TubePrinter tp, int iStart, int iStop, List<int> PrintSeg)
+        public void Print(string sType, TubePrinter tp, int iStart = 0, int iStop = 0, List<int> PrintSeg = null)
         {
             if (bCheck_PrintSeg_Violation(sType, iStart, iStop, PrintSeg))
             {

@@ -1,4 +1,3 @@
-using RensaRel.Classes;
 using System;
 using System.Windows.Forms;
 

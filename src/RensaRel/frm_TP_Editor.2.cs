@@ -5,20 +5,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Zenvorix_Excel_Lib;
 using GarleDor;
-using Zenvorix_TubePrinter_Lib;
 using TellaZo;
-using Zenvorix_DataBase_Lib;
 
 using Newtonsoft.Json.Linq;
-using Zenvorix_PNG_Lib;
 using System.Linq;
 using System.Data.SqlClient;
 using System.Drawing.Printing;
-using Zenvorix_StringRecognition_Lib;
-using Zenvorix_JsonToMySQL_Lib;
-using Zenvorix_IO_Lib;
 
 namespace RensaRel
 {

@@ -4,11 +4,8 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using GarleDor;
 using TellaZo;
-using Zenvorix_Frame_Lib;
 using System.Resources;
 using System.Linq;
-using static GarleDor.GarleDor;
-using static GarleDor.GarleDor.Zenvorix_TP;
 using System.Collections.Generic;
 
 namespace RensaRel

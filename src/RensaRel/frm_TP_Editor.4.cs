@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static GarleDor.Etubel_ETB;
 using ZXing;
 using System.Management;
 using TellaZo;
-using static GarleDor.Etubel_ETB.PRINT_CALC;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using GarleDor;
@@ -386,11 +384,11 @@ namespace RensaRel
 
             c_select.Items.Clear();
                                     
-            c_select.Items.Add(Etubel_Language.sLang("0.00 mm"));
-            c_select.Items.Add(Etubel_Language.sLang("0.25 mm"));
-            c_select.Items.Add(Etubel_Language.sLang("0.50 mm"));
-            c_select.Items.Add(Etubel_Language.sLang("0.75 mm"));
-            c_select.Items.Add(Etubel_Language.sLang("CharSpace_Foreign"));
+            c_select.Items.Add(Zenvorix_Language.sLang("0.00 mm"));
+            c_select.Items.Add(Zenvorix_Language.sLang("0.25 mm"));
+            c_select.Items.Add(Zenvorix_Language.sLang("0.50 mm"));
+            c_select.Items.Add(Zenvorix_Language.sLang("0.75 mm"));
+            c_select.Items.Add(Zenvorix_Language.sLang("CharSpace_Foreign"));
 
             SelectComboBoxValueFromCurrentCell(); // 共通メソッド（後述）
 
@@ -444,9 +442,9 @@ namespace RensaRel
             // コンボボックスを初期化し、選択肢を追加
             c_select.Items.Clear();
 
-            c_select.Items.Add(Etubel_Language.sLang("75%"));
-            c_select.Items.Add(Etubel_Language.sLang("100%"));
-            c_select.Items.Add(Etubel_Language.sLang("150%"));
+            c_select.Items.Add(Zenvorix_Language.sLang("75%"));
+            c_select.Items.Add(Zenvorix_Language.sLang("100%"));
+            c_select.Items.Add(Zenvorix_Language.sLang("150%"));
 
             SelectComboBoxValueFromCurrentCell(); // 共通メソッド（後述）
 
@@ -493,9 +491,9 @@ namespace RensaRel
             // コンボボックスを初期化し、選択肢を追加
             c_select.Items.Clear();
 
-            c_select.Items.Add(Etubel_Language.sLang("CharHV_Horizontal"));
-            c_select.Items.Add(Etubel_Language.sLang("CharHV_VerticalType1"));
-            c_select.Items.Add(Etubel_Language.sLang("CharHV_VerticalType2"));
+            c_select.Items.Add(Zenvorix_Language.sLang("CharHV_Horizontal"));
+            c_select.Items.Add(Zenvorix_Language.sLang("CharHV_VerticalType1"));
+            c_select.Items.Add(Zenvorix_Language.sLang("CharHV_VerticalType2"));
 
             if (dataGridView1.CurrentCell != null && dataGridView1.CurrentCell.Value != null)
             {
@@ -520,14 +518,14 @@ namespace RensaRel
             // コンボボックスを初期化し、選択肢を追加
             c_select.Items.Clear();
 
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_None"));
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_UnderLine"));
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_Square"));
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_Roundedbox"));
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_CutCornerBox"));
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_DoubleArrowFrame"));
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_RightArrowBox"));
-            c_select.Items.Add(Etubel_Language.sLang("FrameType_LeftArrowBox"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_None"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_UnderLine"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_Square"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_Roundedbox"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_CutCornerBox"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_DoubleArrowFrame"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_RightArrowBox"));
+            c_select.Items.Add(Zenvorix_Language.sLang("FrameType_LeftArrowBox"));
 
             if (dataGridView1.CurrentCell != null && dataGridView1.CurrentCell.Value != null)
             {
@@ -624,11 +622,11 @@ namespace RensaRel
 
             if (iFontMax == 7)
             {
-                l_explanation.Text = Etubel_Language.sLang("FontSizeRange");
+                l_explanation.Text = Zenvorix_Language.sLang("FontSizeRange");
             }
             else
             {   // PCフォント
-                l_explanation.Text = Etubel_Language.sLang("FontSizeRange_PC");
+                l_explanation.Text = Zenvorix_Language.sLang("FontSizeRange_PC");
             }
 
 
@@ -692,7 +690,7 @@ namespace RensaRel
 
             t_select.Enabled = true;
             l_explanation.Visible = true;
-            l_explanation.Text = Etubel_Language.sLang("CopiesRange");
+            l_explanation.Text = Zenvorix_Language.sLang("CopiesRange");
 
             c_select.Visible = false;
 
@@ -763,7 +761,7 @@ namespace RensaRel
                 if (value < 1 || value > 99)
                 {
                     t_Sets.Text = "1";
-                    MessageBox.Show(Etubel_Language.sLang("Error_Sets"), Etubel_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(Zenvorix_Language.sLang("Error_Sets"), Zenvorix_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     t_Sets.Focus();  // フォーカスを t_Sets に戻す
                     t_Sets.SelectAll();  // カーソルを強制現在の数字全体を選択状態に設定
                 }
@@ -771,7 +769,7 @@ namespace RensaRel
             else
             {
                 t_Sets.Text = "1";
-                MessageBox.Show(Etubel_Language.sLang("VaildValue"), Etubel_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(Zenvorix_Language.sLang("VaildValue"), Zenvorix_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 t_Sets.Focus();  // フォーカスを t_Sets に戻す
                 t_Sets.SelectAll();  // カーソルを強制現在の数字全体を選択状態に設定
             }
@@ -811,7 +809,7 @@ namespace RensaRel
                 if (value < -30 || value > 30)
                 {
                     t_Compensation.Text = "0";
-                    MessageBox.Show(Etubel_Language.sLang("Error_Compensation"), Etubel_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(Zenvorix_Language.sLang("Error_Compensation"), Zenvorix_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     t_Compensation.Focus();
                     t_Compensation.SelectAll();
                 }
@@ -819,7 +817,7 @@ namespace RensaRel
             else
             {
                 t_Compensation.Text = "0";
-                MessageBox.Show(Etubel_Language.sLang("VaildValue"), Etubel_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(Zenvorix_Language.sLang("VaildValue"), Zenvorix_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 t_Compensation.Focus();
                 t_Compensation.SelectAll();
             }
@@ -937,7 +935,7 @@ namespace RensaRel
                     b_SegLength_MIN.Visible = true;
                     l_SegLength_MIN.Visible = true;
                     l_SegLength_MIN2.Visible = true;
-                    l_SegLength_MIN.Text = Etubel_Language.sLang("SegLengthRange");
+                    l_SegLength_MIN.Text = Zenvorix_Language.sLang("SegLengthRange");
 
                     // KeyPressイベントの登録を一度だけ行う
                     if (!isKeyPressEventRegistered)
@@ -1026,7 +1024,7 @@ namespace RensaRel
                     l_SegLength_MIN2.Visible = false;
                     t_select.Enabled = true;
                     b_select.Enabled = true;
-                    l_SegLength_MIN.Text = Etubel_Language.sLang("l_SegLength_MIN");
+                    l_SegLength_MIN.Text = Zenvorix_Language.sLang("l_SegLength_MIN");
                 }
             }
             finally
@@ -1055,7 +1053,7 @@ namespace RensaRel
                 }
                 else
                 {
-                    MessageBox.Show(Etubel_Language.sLang("SegLengthRange"), Etubel_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(Zenvorix_Language.sLang("SegLengthRange"), Zenvorix_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     t_SegLength_MIN.Text = "5";
                 }
             }
@@ -1081,14 +1079,14 @@ namespace RensaRel
             // Fontサイズの範囲チェック
             if (columnName.Contains("FontSize"))
             {
-                if (newValue == Etubel_Language.sLang("Auto"))
+                if (newValue == Zenvorix_Language.sLang("Auto"))
                 {
                     return null;
                 }
 
                 if (!int.TryParse(newValue, out int fontSize))
                 {
-                    return Etubel_Language.sLang("FontSizeRange");
+                    return Zenvorix_Language.sLang("FontSizeRange");
                 }
 
                 // 範囲チェック
@@ -1106,7 +1104,7 @@ namespace RensaRel
                     if (dataGridView1.CurrentRow != null)
                         rowIndex = dataGridView1.CurrentRow.Index;
                     if (rowIndex < 0)
-                        return Etubel_Language.sLang("FontSizeRange");
+                        return Zenvorix_Language.sLang("FontSizeRange");
                     // The digit at index 8 of "col_LineN_FontSize" is the line number N, so this
                     // gives a 0-based line index from 0 to 3; a column name that does not follow
                     // this pattern makes int.Parse throw.
@@ -1129,11 +1127,11 @@ namespace RensaRel
                 {
                     if (iFontMax == 7)
                     {
-                        return Etubel_Language.sLang("FontSizeRange");
+                        return Zenvorix_Language.sLang("FontSizeRange");
                     }
                     if (iFontMax == 9)
                     {
-                        return Etubel_Language.sLang("FontSizeRange_PC");
+                        return Zenvorix_Language.sLang("FontSizeRange_PC");
                     }
                 }
             }
@@ -1142,7 +1140,7 @@ namespace RensaRel
             else if (columnName == "col_SegLength")
             {
                 // 「自動」の場合はスキップ
-                if (newValue == Etubel_Language.sLang("Auto"))
+                if (newValue == Zenvorix_Language.sLang("Auto"))
                 {
                     return null;
                 }
@@ -1152,7 +1150,7 @@ namespace RensaRel
                 // that does not parse also fails.
                 if (!double.TryParse(newValue, out double value) || value < 0 || value > 300 || value >= 1 && value < 5)
                 {
-                    return Etubel_Language.sLang("l_SegLength_MIN");
+                    return Zenvorix_Language.sLang("l_SegLength_MIN");
                 }
                 // 0.1mm 単位に丸める
                 value = Math.Round(value, 1);
@@ -1164,7 +1162,7 @@ namespace RensaRel
                 // Copies must be an integer from 1 to 999.
                 if (!int.TryParse(newValue, out int copies) || copies < 1 || copies > 999)
                 {
-                    return Etubel_Language.sLang("CopiesRange");
+                    return Zenvorix_Language.sLang("CopiesRange");
                 }
             }
             return null; // エラーなし

@@ -1,4 +1,3 @@
-using Zenvorix_UI;
 using TellaZo;
 using GarleDor;
 using Newtonsoft.Json;

@@ -57,7 +57,7 @@ namespace TellaZo
             }
         }
 
-        public static string sLang(this string target)
+        public static string sLang(string target)
         {
             string sLanguage = sLanguageBinarySearch(target);
             if (sLanguage == null)
