@@ -329,9 +329,9 @@ namespace GarleDor
             }
             else
             {
-                // The split is made after the last backslash. With no backslash, index is 0, so
+                // The split is made after the last separator. With no separator, index is 0, so
                 // the path is empty and the whole string becomes the name.
-                int index = sFilename_Parm.LastIndexOf("\\") + 1;
+                int index = sFilename_Parm.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                 sFilePath = sFilename_Parm.Substring(0, index);
                 sFileName = sFilename_Parm.Substring(index);
                 UpdateToolStripMenuItem(sFilePath + sFileName);

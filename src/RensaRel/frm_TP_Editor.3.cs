@@ -583,7 +583,7 @@ namespace RensaRel
         {
             // Font size changes are handled for every column before the text branch, and
             // HandleFontSizeChanged is given the column name to decide.
-            if (BatchUpdating) return;
+            if (BatchUpdating || ETB.RowsAddedMode == RowsAddedMode.FileLoading) return;
 
             if (e.RowIndex < 0 || e.ColumnIndex < 0) // 行或列索引無效時直接返回
                 return;

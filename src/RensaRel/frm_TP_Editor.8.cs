@@ -595,9 +595,9 @@ namespace RensaRel
                     // The change flag is cleared before the file is written.
                     ETB.bDataChange_For_Save = false;
                     ETB.FileSave_Json(saveFile.FileName, true);
-                    // Splits at the last backslash, and the path keeps its trailing separator.
+                    // Splits at the last separator, and the path keeps its trailing separator.
                     // Example: "C:\jobs\a.ETB" gives "C:\jobs\" and "a.ETB".
-                    int sPoint = saveFile.FileName.LastIndexOf("\\") + 1;
+                    int sPoint = saveFile.FileName.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                     ETB.sFilePath = saveFile.FileName.Substring(0, sPoint);
                     ETB.sFileName = saveFile.FileName.Substring(sPoint);
                     UpdateToolStripMenuItem(ETB.sFilePath + ETB.sFileName);
