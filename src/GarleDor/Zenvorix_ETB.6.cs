@@ -181,7 +181,7 @@ namespace GarleDor
 
             // A connected printer has set the core and disabled the box; the file's core then
             // stays unapplied.
-            if (cb_Core.Enabled)
+            if (RensaRel.frm_Main.TP.Length == 0)
             {
                 cb_Core.SelectedIndex = FI.CO;
                 Data.iCore = FI.CO;
