@@ -28,6 +28,14 @@ namespace DallaVia
             if (bServerAtChina)
                 lURL = "https://service-cn.example/sURL.html";
 
+            // dat\WebAPI.Json may point the bootstrap at another address; an empty sBootURL keeps the above.
+            string sSetting = new SolvaTo.ETB_Path().sdatPath + "WebAPI.Json";
+            if (File.Exists(sSetting))
+            {
+                string sBootURL = (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(sSetting))["sBootURL"];
+                if (!string.IsNullOrEmpty(sBootURL)) lURL = sBootURL;
+            }
+
 
             using (WebClient WC = new WebClient())
             {

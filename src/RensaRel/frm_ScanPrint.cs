@@ -69,9 +69,23 @@ namespace RensaRel
             }
         }
 
+        /// <summary>
+        /// The scanned name is an ETB file, printed whole like a file chosen in b_ManualEra_Click.
+        /// </summary>
         private void QuickPrint(string fileName)
         {
-
+            var editor = frm_TP_Editor.ActiveEditor;
+            if (editor == null) { MessageBox.Show("請先開啟 TP Editor 視窗!"); return; }
+            try
+            {
+                editor.ETB.FileLoad_Json(fileName);
+                editor.ETB.sFileName = System.IO.Path.GetFileName(fileName);
+                editor.ETB.Print("All", editor.tp_GetTubePrinter());//列印
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("列印失敗: " + ex.Message);
+            }
         }
     }
 }
