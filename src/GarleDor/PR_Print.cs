@@ -91,4 +91,49 @@ namespace GarleDor
         public ushort NBM { get; set; }
         public PR_BitMap[] BM { get; set; }
     }
+
+    public class PR_BlockFrame
+    {
+        public ushort BFT { get; set; }
+        public ushort BFL { get; set; }
+        public ushort BFH { get; set; }
+        public ushort BFW { get; set; }
+        public ushort BFR { get; set; }
+    }
+
+    public class PR_CharString
+    {
+        public ushort CSOX { get; set; }
+        public ushort CSOY { get; set; }
+        public ushort CSFT { get; set; }
+        public ushort CSFS { get; set; }
+        public ushort CSLO { get; set; }
+        public ushort CSLS { get; set; }
+        public ushort CSCW { get; set; }
+        public Style69 CS69 { get; set; }
+        public StyleIJ CSIJ { get; set; }
+        public ushort CSB { get; set; }
+        public ushort CSNC { get; set; }
+        public string CSCD { get; set; }
+    }
+
+    public class PR_BitMap
+    {
+        public ushort BOX { get; set; }
+        public ushort BOY { get; set; }
+        public ushort BSX { get; set; }
+        public ushort BSY { get; set; }
+        public ushort BEF { get; set; }
+        public PR_BitMapData[] BXD { get; set; }
+    }
+
+    /// <summary>
+    /// One bitmap column. BXBT comes before BXBE, since the senders strip "BXBT":null, and
+    /// ,"BXBE":null from the JSON as text.
+    /// </summary>
+    public class PR_BitMapData
+    {
+        public string BXBT { get; set; }
+        public string BXBE { get; set; }
+    }
 }

@@ -12,6 +12,7 @@ namespace GarleDor
     public enum EDMode : uint
     {
         None = 0,
+        Normal = None,
         HalfCut = 1,
         DotLine = 2,
         SolidLine = 3,
@@ -85,34 +86,48 @@ namespace GarleDor
         Reset_Completely = 128,
         Reply_Heartbeat = 129,
         Report_Machine_Status = 130,
+        Reply_Machine_Status = Report_Machine_Status,
         Ack_Factory_Calibration = 131,
         Ack_Action_Control = 132,
         Reply_MCU_Information = 133,
+        Ack_MCU_Information = Reply_MCU_Information,
         Reply_Font_File_Information = 134,
         Reply_Font_Type_Information = 135,
         Reply_Ribbon_Cassette_Unique_Code = 136,
         Reply_Factory_Calibration = 137,
         Reply_Statistics_Summary = 138,
+        Ack_Statistics_Summary = Reply_Statistics_Summary,
         Reply_Enable_BLE_Module = 139,
+        Ack_BLE_Module_State = Reply_Enable_BLE_Module,
         Ack_DateTime_Setting = 140,
+        Ack_Date_and_Time = Ack_DateTime_Setting,
         Reply_Date_Time = 141,
+        Report_Date_and_Time = Reply_Date_Time,
         Ack_Material_Printing_Parameters_Setting = 142,
+        Ack_Material_Printing_Parameters = Ack_Material_Printing_Parameters_Setting,
         Reply_Material_Printing_Parameters = 143,
+        Report_Material_Printing_Parameters = Reply_Material_Printing_Parameters,
         Reply_BLE_Module_State = 144,
+        Report_BLE_Module_State = Reply_BLE_Module_State,
         Report_BLE_Connection_State = 145,
         Ack_Set_BLE_Connection_State = 146,
         Ack_Connection_Request = 147,
         Reply_RFID_Content = 148,
         Reply_Material_Statistics = 149,
         Reply_Device_Statistic = 150,
+        Ack_Device_Statistics = Reply_Device_Statistic,
         Ack_Factory_Device_Information_setting = 151,
         Reply_Factory_Device_Information = 152,
         Reply_Used_Cassette_List = 153,
         Ack_Device_Configuration_setting = 154,
+        Ack_Device_Configuration = Ack_Device_Configuration_setting,
         Reply_Device_Configuration = 155,
+        Report_Device_Configuration = Reply_Device_Configuration,
         Reply_Hardware_Status = 156,
+        Report_Hardware_Status = Reply_Hardware_Status,
         Reply_BLE_Display_State = 158,
         Ack_BLE_Display_State_Setting = 159,
+        Ack_BLE_Display_State = Ack_BLE_Display_State_Setting,
         Update_Acknowledge = 160,
         /// <summary>
         /// This group is listed after the 160 entry but holds lower codes. Order of declaration
@@ -137,11 +152,14 @@ namespace GarleDor
         Reply_Sensor_State = 181,
         Reply_TPH_Strobe_Parameters = 182,
         Reply_Ribbon_Available_Percent = 183,
+        Ack_Ribbon_Available_Percent = Reply_Ribbon_Available_Percent,
         BLE_Connect_Request = 80,
         BLE_Connect_AccessCode = 81,
         BLE_Connect_Confirm = 82,
         BLE_Connect_Reply = 192,
+        Ack_BLE_Connect_Request = BLE_Connect_Reply,
         BLE_Connect_Accept = 193,
+        Ack_BLE_Connect_AccessCode = BLE_Connect_Accept,
     }
 
     /// <summary>
@@ -184,6 +202,7 @@ namespace GarleDor
     public enum PrintMode : uint
     {
         Text = 0,
+        THERMALTRANSFER = Text,
         QR_CODE = 1,
         CODE_128 = 2,
         CODE_39 = 3,
@@ -230,6 +249,8 @@ namespace GarleDor
     {
         FullCut = 0,
         WithNextSegment = 1,
+        END = FullCut,
+        ROW = WithNextSegment,
     }
 
     public enum Style69 : uint
