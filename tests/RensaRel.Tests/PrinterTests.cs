@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using System.Text;
+using GarleDor;
+using Newtonsoft.Json.Linq;
+using Stubs;
+using Xunit;
+
+namespace RensaRel.Tests
+{
+    public class PrinterTests
+    {
+        [Fact]
+        public void SetFrameData_PutsLengthCommandPayloadAndXor()
+        {
+            TubePrinter tp = new TubePrinter();
+            byte[] frame = new byte[0];
+            tp.SetFrameData(MCUCMD.Heartbeat, new byte[0], ref frame);
+            Assert.Equal(new byte[] { 0xFE, 0x55, 0x00, 0x01, 0x11, 0x10 }, frame);
+
+            tp.SetFrameData(MCUCMD.Read_Material_Printing_Parameters, new byte[] { 0x00, 0x02 }, ref frame);
+            Assert.Equal(new byte[] { 0xFE, 0x55, 0x00, 0x03, 0x1F, 0x00, 0x02, 0x1E }, frame);
+        }
+
+        [Fact]
+        public void SetFrameData_LengthAbove255_IsBigEndian()
+        {
+            byte[] frame = new byte[0];
+            new TubePrinter().SetFrameData(MCUCMD.Print_a_Segment, new byte[300], ref frame);
+            Assert.Equal(306, frame.Length);
+            Assert.Equal(new byte[] { 0x01, 0x2D, 0x40 }, frame.Skip(2).Take(3));
+            Assert.Equal(0x01 ^ 0x2D ^ 0x40, frame[305]);
+        }
+
+        [Fact]
+        public void SignedAdjustment_TwosComplementByte()
+        {
+            TubePrinter tp = new TubePrinter();
+            Assert.Equal(0xFD, tp.ConvertSignedStringtoByte("-3"));
+            Assert.Equal(0x7F, tp.ConvertSignedStringtoByte("127"));
+            Assert.Equal("-3", tp.ConvertSignedBytetoString(0xFD));
+            Assert.Equal("-128", tp.ConvertSignedBytetoString(0x80));
+            Assert.Equal("+5", tp.ConvertSignedBytetoString(5));
+            Assert.Equal("0", tp.ConvertSignedBytetoString(0));
+            Assert.Throws<OverflowException>(() => tp.ConvertSignedStringtoByte("128"));
+        }
+
+        [Fact]
+        public void BitmapSegment_SentAsJsonWithoutBitmapNulls()
+        {
+            TubePrinter tp = new TubePrinter();
+            SerialPortCapture port = SerialPortCapture.Attach(tp.COMport);
+            tp.bPrinting_flag_ForceStop = true; // the wait for the printer's state ends at once
+            TP_Segment seg = new TP_Segment { PrintMode = PrintMode.QR_CODE, Text = "AB12", Length_mm = 20 };
+
+            tp.Print(seg);
+
+            byte[] frame = port.Written.ToArray();
+            int n = frame[2] * 256 + frame[3];
+            Assert.Equal(n + 5, frame.Length);
+            Assert.Equal((byte)MCUCMD.Print_a_Segment, frame[4]);
+            string json = Encoding.ASCII.GetString(frame, 5, n - 1);
+            Assert.DoesNotContain("BXBE", json);
+            Assert.DoesNotContain("\"BXBT\":null", json);
+
+            JObject pr = JObject.Parse(json);
+            Assert.Equal(new[] { "BM", "MT", "IOX", "IOY", "MS", "ED", "SR", "SO", "SB", "SP", "ST", "NB", "BK" },
+                pr.Properties().Select(p => p.Name));
+            JToken bm = pr["BK"][0]["BM"][0];
+            Assert.Equal(new[] { "BOX", "BOY", "BSX", "BSY", "BEF", "BXD" }, ((JObject)bm).Properties().Select(p => p.Name));
+            Assert.Equal(128, (int)bm["BSX"]);
+            Assert.Equal(128, bm["BXD"].Count());
+            // 128 dots per column, 8 per byte, two hex digits per byte
+            Assert.All(bm["BXD"], d => Assert.Matches("^[0-9A-F]{32}$", (string)d["BXBT"]));
+        }
+    }
+}
