@@ -45,9 +45,9 @@ namespace RensaRel
         {
             InitializeComponent();
 
-            // Installed PC fonts (fontconfig's list on Linux).
+            // Installed PC fonts (fontconfig's list on Linux, which can name a family twice).
             foreach (FontFamily ff in new InstalledFontCollection().Families)
-                cb_FontName.Items.Add(ff.Name);
+                if (!cb_FontName.Items.Contains(ff.Name)) cb_FontName.Items.Add(ff.Name);
             if (cb_FontName.Items.Count > 0) cb_FontName.SelectedIndex = 0;
 
             cb_StyleGroup.Items.AddRange(new object[] { "ALL", "L1", "L2", "L3", "L4" });
