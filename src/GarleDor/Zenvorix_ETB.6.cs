@@ -142,6 +142,11 @@ namespace GarleDor
         /// </summary>
         private void FI_2_Data_Format()
         {
+            // A cell still in edit mode (the new-row placeholder of an empty editor) is committed
+            // while Data is still the old document; committed later, it would overwrite the
+            // segment loaded into that row.
+            dataGridView1.EndEdit();
+
             Data.dSeg = new Data_Seg[FI.SG.Length];
             for (int i = 0; i < FI.SG.Length; i++)
             {
@@ -224,6 +229,10 @@ namespace GarleDor
         /// </summary>
         private void FI_2_Data_Append_NoFormat(string sVersion)
         {
+            // As in FI_2_Data_Format: the placeholder row being edited becomes the first new
+            // segment, so its edit is committed first.
+            dataGridView1.EndEdit();
+
             int iFirst = Data.dSeg.Length;
             Data.Add(FI.SG.Length);
 

@@ -28,14 +28,19 @@ namespace RensaRel.Tests
 
         static DocumentTests() { Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory); }
 
+        /// <summary>
+        /// An editor joined to a shown frm_Main by the program's own NewEditor. The main window's
+        /// Shown (database, USB watch, first editor) is left out.
+        /// </summary>
         static frm_TP_Editor NewEditor()
         {
             frm_Main main = new frm_Main();
-            typeof(frm_Main).GetMethod("frm_Main_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+            main.Shown -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), main, "frm_Main_Shown");
+            main.Show();
             typeof(frm_Main).GetMethod("NewEditor", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(main, null);
             frm_TP_Editor editor = frm_Main.MDIED.Last().mdi;
             FieldInfo shown = typeof(frm_TP_Editor).GetField("b_frm_TP_Editor_Shown_Finish", BindingFlags.NonPublic | BindingFlags.Instance);
-            for (int i = 0; i < 200 && !(bool)shown.GetValue(editor); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            for (int i = 0; i < 500 && !(bool)shown.GetValue(editor); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
             return editor;
         }
 
@@ -99,6 +104,7 @@ namespace RensaRel.Tests
             ((ComboBox)editor.Controls.Find("cb_PRPriority", true)[0]).SelectedIndex = 0;
 
             // Save writes to the file it was opened from, without asking for a name.
+            Assert.NotEqual("", editor.ETB.sFilePath);
             editor.Save();
             frm_TP_Editor reopened = NewEditor();
             reopened.ETB.FileLoad_Json(path);
@@ -155,6 +161,8 @@ namespace RensaRel.Tests
         public void Ver3_returns_the_sheet_with_its_header_row()
         {
             string path = TempFile("e.csv", "Name,Code\r\nPump,\"P,1\"\r\nFan\r\n");
+            // As File -> Import3 does it: a detached ETB of the main window.
+            NewEditor();
             var sheets = new Zenvorix_ETB(new SolvaTo.ETB_Path()).FileLoad_CSV_Ver3(path);
 
             var dt = sheets["e"];
