@@ -91,7 +91,6 @@ namespace RensaRel
             string name;
             ushort bold, italic, inverse;
 
-            if (editor == null) return;
             if (!editor.GetCurrentFontStyle(iLine, out isPC, out name, out bold, out italic, out inverse)) return;
 
             if (isPC)
@@ -104,7 +103,6 @@ namespace RensaRel
             }
             else r_BuiltIn.Checked = true;
             c_Inverse.Checked = inverse == 1;
-            UpdateControls();
         }
 
         private void Font_Changed(object sender, EventArgs e)
