@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using System.Text;
 using GarleDor;
+using MySql.Data.MySqlClient;
 using Newtonsoft.Json.Linq;
+using SolveRio;
 using Stubs;
 using Xunit;
 
@@ -72,6 +74,46 @@ namespace RensaRel.Tests
             Assert.Equal(128, bm["BXD"].Count());
             // 128 dots per column, 8 per byte, two hex digits per byte
             Assert.All(bm["BXD"], d => Assert.Matches("^[0-9A-F]{32}$", (string)d["BXBT"]));
+        }
+
+        // The local MariaDB of .ci/run (schema src/SolveRio/Zenvorix_SQL.sql).
+        const string sConn = "Server=127.0.0.1;Port=3306;Database=zenvorix;User Id=zenvorix;Password=zenvorix;SslMode=Disabled";
+
+        static object Exec(MySqlConnection c, string sSQL, uint lMCUIDSN)
+        {
+            using (MySqlCommand cmd = new MySqlCommand(sSQL, c))
+            {
+                cmd.Parameters.AddWithValue("@SN", lMCUIDSN);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        [Theory]
+        [InlineData("MO", "MO", "WO-2026-0815")]
+        [InlineData("MO", "MO", null)]          // a null MO is written as ""
+        [InlineData("Calib_H", "Calib_H", "253")]
+        public void SQL_UpdateMCUIDPARM_WritesMCUIDRow(string sType, string sColumn, string sExpected)
+        {
+            const uint lSN = 180000777;
+            MCU mcu = new MCU { lMCUIDSN = lSN, sMO = sExpected, Calib_H = 0xFD };
+            Zenvorix_SQL sql = new Zenvorix_SQL { Log = new Log("TE"), conn = new MySqlConnection(sConn) };
+            sql.conn.Open();
+            try
+            {
+                Exec(sql.conn, "REPLACE INTO MCUID (MCUIDSN, MO) VALUES (@SN, 'old')", lSN);
+                Exec(sql.conn, "DELETE FROM MSGLOG WHERE MCUIDSN=@SN", lSN);
+
+                new TP_SQL().SQL_UpdateMCUIDPARM(sType, " unit test", mcu, sql);
+
+                Assert.Equal(sExpected ?? "", Exec(sql.conn, "SELECT " + sColumn + " FROM MCUID WHERE MCUIDSN=@SN", lSN).ToString());
+                Assert.Equal("UpdateMCUIDPARM unit test", Exec(sql.conn, "SELECT MSG FROM MSGLOG WHERE MCUIDSN=@SN", lSN));
+            }
+            finally
+            {
+                Exec(sql.conn, "DELETE FROM MCUID WHERE MCUIDSN=@SN", lSN);
+                Exec(sql.conn, "DELETE FROM MSGLOG WHERE MCUIDSN=@SN", lSN);
+                sql.conn.Close();
+            }
         }
     }
 }
