@@ -484,7 +484,7 @@ namespace GarleDor
                 }
                 else
                 {
-                    Data.dSeg[iSeg].bmp = (System.Drawing.Bitmap)System.Drawing.Image.FromFile(TP_Path.sdatPath + "icon\\Violation.png");
+                    Data.dSeg[iSeg].bmp = (System.Drawing.Bitmap)System.Drawing.Image.FromFile((TP_Path.sdatPath + "icon\\Violation.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
                 }
                 b_GenSegBitmap_Running = false;
             }

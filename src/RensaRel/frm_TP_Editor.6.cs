@@ -191,7 +191,7 @@ namespace RensaRel
             // For cores 2 and 3, material 0 maps to background state 1 and any other material maps
             // to 3. For cores 0 and 1 the material index is used directly.
             if (cb_Core.SelectedIndex == 2 || cb_Core.SelectedIndex == 3) if (cb_Material.SelectedIndex == 0) i_SizeState = 1; else i_SizeState = 3;
-            p_Background.Image = Image.FromFile(frm_Main.TP_Path.sdatPath + "icon\\" + "Material" + i_SizeState.ToString() + "0.png");
+            p_Background.Image = Image.FromFile((frm_Main.TP_Path.sdatPath + "icon\\" + "Material" + i_SizeState.ToString() + "0.png").Replace('\\', System.IO.Path.DirectorySeparatorChar));
 
             switch (cb_Material.SelectedIndex)
             {
