@@ -461,9 +461,9 @@ namespace RensaRel
             // 
             // b_FWUpdate
             // 
-            this.b_FWUpdate.Location = new System.Drawing.Point(300, 5);
+            this.b_FWUpdate.Location = new System.Drawing.Point(285, 5);
             this.b_FWUpdate.Name = "b_FWUpdate";
-            this.b_FWUpdate.Size = new System.Drawing.Size(90, 25);
+            this.b_FWUpdate.Size = new System.Drawing.Size(85, 25);
             this.b_FWUpdate.Text = "FW Update";
             this.b_FWUpdate.Visible = false;
             this.b_FWUpdate.Click += new System.EventHandler(this.b_FWUpdate_Click);
@@ -488,9 +488,9 @@ namespace RensaRel
             // 
             // b_Test
             // 
-            this.b_Test.Location = new System.Drawing.Point(300, 60);
+            this.b_Test.Location = new System.Drawing.Point(285, 60);
             this.b_Test.Name = "b_Test";
-            this.b_Test.Size = new System.Drawing.Size(90, 25);
+            this.b_Test.Size = new System.Drawing.Size(85, 25);
             this.b_Test.Text = "Test";
             this.b_Test.Visible = false;
             this.b_Test.Click += new System.EventHandler(this.b_Test_Click);
@@ -541,7 +541,7 @@ namespace RensaRel
             this.cb_Core.Enabled = false;
             this.cb_Core.Location = new System.Drawing.Point(150, 8);
             this.cb_Core.Name = "cb_Core";
-            this.cb_Core.Size = new System.Drawing.Size(230, 20);
+            this.cb_Core.Size = new System.Drawing.Size(220, 20);
             this.cb_Core.Visible = false;
             this.cb_Core.SelectedIndexChanged += new System.EventHandler(this.cb_Core_SelectedIndexChanged);
             // 
@@ -558,7 +558,7 @@ namespace RensaRel
             this.cb_Material.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cb_Material.Location = new System.Drawing.Point(150, 38);
             this.cb_Material.Name = "cb_Material";
-            this.cb_Material.Size = new System.Drawing.Size(230, 20);
+            this.cb_Material.Size = new System.Drawing.Size(220, 20);
             this.cb_Material.SelectedIndexChanged += new System.EventHandler(this.cb_Material_SelectedIndexChanged);
             // 
             // l_Size
@@ -574,7 +574,7 @@ namespace RensaRel
             this.cb_Size.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cb_Size.Location = new System.Drawing.Point(150, 68);
             this.cb_Size.Name = "cb_Size";
-            this.cb_Size.Size = new System.Drawing.Size(230, 20);
+            this.cb_Size.Size = new System.Drawing.Size(220, 20);
             this.cb_Size.SelectedIndexChanged += new System.EventHandler(this.cb_Size_SelectedIndexChanged);
             // 
             // l_SegMark
@@ -590,7 +590,7 @@ namespace RensaRel
             this.cb_SegMark.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cb_SegMark.Location = new System.Drawing.Point(150, 98);
             this.cb_SegMark.Name = "cb_SegMark";
-            this.cb_SegMark.Size = new System.Drawing.Size(230, 20);
+            this.cb_SegMark.Size = new System.Drawing.Size(220, 20);
             this.cb_SegMark.SelectedIndexChanged += new System.EventHandler(this.cb_SegMark_SelectedIndexChanged);
             // 
             // l_PRPriority
@@ -606,7 +606,7 @@ namespace RensaRel
             this.cb_PRPriority.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cb_PRPriority.Location = new System.Drawing.Point(150, 128);
             this.cb_PRPriority.Name = "cb_PRPriority";
-            this.cb_PRPriority.Size = new System.Drawing.Size(230, 20);
+            this.cb_PRPriority.Size = new System.Drawing.Size(220, 20);
             // 
             // l_69Style
             // 
@@ -621,7 +621,7 @@ namespace RensaRel
             this.cb_69Style.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cb_69Style.Location = new System.Drawing.Point(150, 158);
             this.cb_69Style.Name = "cb_69Style";
-            this.cb_69Style.Size = new System.Drawing.Size(230, 20);
+            this.cb_69Style.Size = new System.Drawing.Size(220, 20);
             this.cb_69Style.SelectedIndexChanged += new System.EventHandler(this.cb_69Style_SelectedIndexChanged);
             // 
             // l_IJStyle
@@ -637,7 +637,7 @@ namespace RensaRel
             this.cb_IJStyle.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cb_IJStyle.Location = new System.Drawing.Point(150, 188);
             this.cb_IJStyle.Name = "cb_IJStyle";
-            this.cb_IJStyle.Size = new System.Drawing.Size(230, 20);
+            this.cb_IJStyle.Size = new System.Drawing.Size(220, 20);
             this.cb_IJStyle.SelectedIndexChanged += new System.EventHandler(this.cb_IJStyle_SelectedIndexChanged);
             // 
             // l_Align
@@ -653,7 +653,7 @@ namespace RensaRel
             this.cb_Align.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cb_Align.Location = new System.Drawing.Point(150, 218);
             this.cb_Align.Name = "cb_Align";
-            this.cb_Align.Size = new System.Drawing.Size(230, 20);
+            this.cb_Align.Size = new System.Drawing.Size(220, 20);
             this.cb_Align.SelectedIndexChanged += new System.EventHandler(this.cb_Align_SelectedIndexChanged);
             // 
             // display_button
@@ -757,7 +757,7 @@ namespace RensaRel
             this.c_Line1_CharSpace.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.c_Line1_CharSpace.Location = new System.Drawing.Point(255, 22);
             this.c_Line1_CharSpace.Name = "c_Line1_CharSpace";
-            this.c_Line1_CharSpace.Size = new System.Drawing.Size(125, 20);
+            this.c_Line1_CharSpace.Size = new System.Drawing.Size(115, 20);
             this.c_Line1_CharSpace.Visible = false;
             // 
             // l_Line2_FontSize
@@ -809,7 +809,7 @@ namespace RensaRel
             this.c_Line2_CharSpace.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.c_Line2_CharSpace.Location = new System.Drawing.Point(255, 64);
             this.c_Line2_CharSpace.Name = "c_Line2_CharSpace";
-            this.c_Line2_CharSpace.Size = new System.Drawing.Size(125, 20);
+            this.c_Line2_CharSpace.Size = new System.Drawing.Size(115, 20);
             this.c_Line2_CharSpace.Visible = false;
             // 
             // l_Line3_FontSize
@@ -861,7 +861,7 @@ namespace RensaRel
             this.c_Line3_CharSpace.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.c_Line3_CharSpace.Location = new System.Drawing.Point(255, 106);
             this.c_Line3_CharSpace.Name = "c_Line3_CharSpace";
-            this.c_Line3_CharSpace.Size = new System.Drawing.Size(125, 20);
+            this.c_Line3_CharSpace.Size = new System.Drawing.Size(115, 20);
             this.c_Line3_CharSpace.Visible = false;
             // 
             // l_Line4_FontSize
@@ -913,7 +913,7 @@ namespace RensaRel
             this.c_Line4_CharSpace.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.c_Line4_CharSpace.Location = new System.Drawing.Point(255, 148);
             this.c_Line4_CharSpace.Name = "c_Line4_CharSpace";
-            this.c_Line4_CharSpace.Size = new System.Drawing.Size(125, 20);
+            this.c_Line4_CharSpace.Size = new System.Drawing.Size(115, 20);
             this.c_Line4_CharSpace.Visible = false;
             // 
             // c_NoCutNoLine
@@ -1069,7 +1069,7 @@ namespace RensaRel
             // col_text
             // 
             this.col_text.AutoSize = true;
-            this.col_text.Location = new System.Drawing.Point(90, 5);
+            this.col_text.Location = new System.Drawing.Point(80, 5);
             this.col_text.Name = "col_text";
             this.col_text.Size = new System.Drawing.Size(53, 12);
             this.col_text.Text = "Text";
@@ -1077,7 +1077,7 @@ namespace RensaRel
             // col_fontsize
             // 
             this.col_fontsize.AutoSize = true;
-            this.col_fontsize.Location = new System.Drawing.Point(170, 5);
+            this.col_fontsize.Location = new System.Drawing.Point(150, 5);
             this.col_fontsize.Name = "col_fontsize";
             this.col_fontsize.Size = new System.Drawing.Size(53, 12);
             this.col_fontsize.Text = "Font size";
@@ -1085,7 +1085,7 @@ namespace RensaRel
             // col_charwidth
             // 
             this.col_charwidth.AutoSize = true;
-            this.col_charwidth.Location = new System.Drawing.Point(250, 5);
+            this.col_charwidth.Location = new System.Drawing.Point(220, 5);
             this.col_charwidth.Name = "col_charwidth";
             this.col_charwidth.Size = new System.Drawing.Size(53, 12);
             this.col_charwidth.Text = "Char width";
@@ -1093,7 +1093,7 @@ namespace RensaRel
             // col_charspace
             // 
             this.col_charspace.AutoSize = true;
-            this.col_charspace.Location = new System.Drawing.Point(330, 5);
+            this.col_charspace.Location = new System.Drawing.Point(290, 5);
             this.col_charspace.Name = "col_charspace";
             this.col_charspace.Size = new System.Drawing.Size(53, 12);
             this.col_charspace.Text = "Char space";
@@ -1110,7 +1110,7 @@ namespace RensaRel
             // 
             this.col_Line1_Text.AutoSize = true;
             this.col_Line1_Text.Checked = true;
-            this.col_Line1_Text.Location = new System.Drawing.Point(105, 27);
+            this.col_Line1_Text.Location = new System.Drawing.Point(95, 27);
             this.col_Line1_Text.Name = "col_Line1_Text";
             this.col_Line1_Text.Size = new System.Drawing.Size(15, 14);
             // 
@@ -1118,21 +1118,21 @@ namespace RensaRel
             // 
             this.col_Line1_FontSize.AutoSize = true;
             this.col_Line1_FontSize.Checked = true;
-            this.col_Line1_FontSize.Location = new System.Drawing.Point(185, 27);
+            this.col_Line1_FontSize.Location = new System.Drawing.Point(165, 27);
             this.col_Line1_FontSize.Name = "col_Line1_FontSize";
             this.col_Line1_FontSize.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line1_CharWidth
             // 
             this.col_Line1_CharWidth.AutoSize = true;
-            this.col_Line1_CharWidth.Location = new System.Drawing.Point(265, 27);
+            this.col_Line1_CharWidth.Location = new System.Drawing.Point(235, 27);
             this.col_Line1_CharWidth.Name = "col_Line1_CharWidth";
             this.col_Line1_CharWidth.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line1_CharSpace
             // 
             this.col_Line1_CharSpace.AutoSize = true;
-            this.col_Line1_CharSpace.Location = new System.Drawing.Point(345, 27);
+            this.col_Line1_CharSpace.Location = new System.Drawing.Point(305, 27);
             this.col_Line1_CharSpace.Name = "col_Line1_CharSpace";
             this.col_Line1_CharSpace.Size = new System.Drawing.Size(15, 14);
             // 
@@ -1147,28 +1147,28 @@ namespace RensaRel
             // col_Line2_Text
             // 
             this.col_Line2_Text.AutoSize = true;
-            this.col_Line2_Text.Location = new System.Drawing.Point(105, 51);
+            this.col_Line2_Text.Location = new System.Drawing.Point(95, 51);
             this.col_Line2_Text.Name = "col_Line2_Text";
             this.col_Line2_Text.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line2_FontSize
             // 
             this.col_Line2_FontSize.AutoSize = true;
-            this.col_Line2_FontSize.Location = new System.Drawing.Point(185, 51);
+            this.col_Line2_FontSize.Location = new System.Drawing.Point(165, 51);
             this.col_Line2_FontSize.Name = "col_Line2_FontSize";
             this.col_Line2_FontSize.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line2_CharWidth
             // 
             this.col_Line2_CharWidth.AutoSize = true;
-            this.col_Line2_CharWidth.Location = new System.Drawing.Point(265, 51);
+            this.col_Line2_CharWidth.Location = new System.Drawing.Point(235, 51);
             this.col_Line2_CharWidth.Name = "col_Line2_CharWidth";
             this.col_Line2_CharWidth.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line2_CharSpace
             // 
             this.col_Line2_CharSpace.AutoSize = true;
-            this.col_Line2_CharSpace.Location = new System.Drawing.Point(345, 51);
+            this.col_Line2_CharSpace.Location = new System.Drawing.Point(305, 51);
             this.col_Line2_CharSpace.Name = "col_Line2_CharSpace";
             this.col_Line2_CharSpace.Size = new System.Drawing.Size(15, 14);
             // 
@@ -1183,28 +1183,28 @@ namespace RensaRel
             // col_Line3_Text
             // 
             this.col_Line3_Text.AutoSize = true;
-            this.col_Line3_Text.Location = new System.Drawing.Point(105, 75);
+            this.col_Line3_Text.Location = new System.Drawing.Point(95, 75);
             this.col_Line3_Text.Name = "col_Line3_Text";
             this.col_Line3_Text.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line3_FontSize
             // 
             this.col_Line3_FontSize.AutoSize = true;
-            this.col_Line3_FontSize.Location = new System.Drawing.Point(185, 75);
+            this.col_Line3_FontSize.Location = new System.Drawing.Point(165, 75);
             this.col_Line3_FontSize.Name = "col_Line3_FontSize";
             this.col_Line3_FontSize.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line3_CharWidth
             // 
             this.col_Line3_CharWidth.AutoSize = true;
-            this.col_Line3_CharWidth.Location = new System.Drawing.Point(265, 75);
+            this.col_Line3_CharWidth.Location = new System.Drawing.Point(235, 75);
             this.col_Line3_CharWidth.Name = "col_Line3_CharWidth";
             this.col_Line3_CharWidth.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line3_CharSpace
             // 
             this.col_Line3_CharSpace.AutoSize = true;
-            this.col_Line3_CharSpace.Location = new System.Drawing.Point(345, 75);
+            this.col_Line3_CharSpace.Location = new System.Drawing.Point(305, 75);
             this.col_Line3_CharSpace.Name = "col_Line3_CharSpace";
             this.col_Line3_CharSpace.Size = new System.Drawing.Size(15, 14);
             // 
@@ -1219,28 +1219,28 @@ namespace RensaRel
             // col_Line4_Text
             // 
             this.col_Line4_Text.AutoSize = true;
-            this.col_Line4_Text.Location = new System.Drawing.Point(105, 99);
+            this.col_Line4_Text.Location = new System.Drawing.Point(95, 99);
             this.col_Line4_Text.Name = "col_Line4_Text";
             this.col_Line4_Text.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line4_FontSize
             // 
             this.col_Line4_FontSize.AutoSize = true;
-            this.col_Line4_FontSize.Location = new System.Drawing.Point(185, 99);
+            this.col_Line4_FontSize.Location = new System.Drawing.Point(165, 99);
             this.col_Line4_FontSize.Name = "col_Line4_FontSize";
             this.col_Line4_FontSize.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line4_CharWidth
             // 
             this.col_Line4_CharWidth.AutoSize = true;
-            this.col_Line4_CharWidth.Location = new System.Drawing.Point(265, 99);
+            this.col_Line4_CharWidth.Location = new System.Drawing.Point(235, 99);
             this.col_Line4_CharWidth.Name = "col_Line4_CharWidth";
             this.col_Line4_CharWidth.Size = new System.Drawing.Size(15, 14);
             // 
             // col_Line4_CharSpace
             // 
             this.col_Line4_CharSpace.AutoSize = true;
-            this.col_Line4_CharSpace.Location = new System.Drawing.Point(345, 99);
+            this.col_Line4_CharSpace.Location = new System.Drawing.Point(305, 99);
             this.col_Line4_CharSpace.Name = "col_Line4_CharSpace";
             this.col_Line4_CharSpace.Size = new System.Drawing.Size(15, 14);
             // 
@@ -1484,7 +1484,7 @@ namespace RensaRel
             // 
             this.b_Print.Location = new System.Drawing.Point(5, 225);
             this.b_Print.Name = "b_Print";
-            this.b_Print.Size = new System.Drawing.Size(385, 35);
+            this.b_Print.Size = new System.Drawing.Size(370, 35);
             this.b_Print.Text = "Print";
             this.b_Print.Click += new System.EventHandler(this.b_Print_Click);
             // 
@@ -1498,7 +1498,7 @@ namespace RensaRel
             this.panel_printing.Controls.Add(this.b_Print_Stop);
             this.panel_printing.Location = new System.Drawing.Point(0, 265);
             this.panel_printing.Name = "panel_printing";
-            this.panel_printing.Size = new System.Drawing.Size(400, 110);
+            this.panel_printing.Size = new System.Drawing.Size(380, 110);
             this.panel_printing.Visible = false;
             // 
             // l_Print_MTMS
@@ -1513,7 +1513,7 @@ namespace RensaRel
             // 
             this.progressBar_Print.Location = new System.Drawing.Point(5, 25);
             this.progressBar_Print.Name = "progressBar_Print";
-            this.progressBar_Print.Size = new System.Drawing.Size(385, 20);
+            this.progressBar_Print.Size = new System.Drawing.Size(370, 20);
             // 
             // l_Print_Progress
             // 
@@ -1535,15 +1535,15 @@ namespace RensaRel
             // 
             this.b_Print_Pause.Location = new System.Drawing.Point(5, 75);
             this.b_Print_Pause.Name = "b_Print_Pause";
-            this.b_Print_Pause.Size = new System.Drawing.Size(185, 28);
+            this.b_Print_Pause.Size = new System.Drawing.Size(180, 28);
             this.b_Print_Pause.Text = "Pause";
             this.b_Print_Pause.Click += new System.EventHandler(this.b_Print_Pause_Click);
             // 
             // b_Print_Stop
             // 
-            this.b_Print_Stop.Location = new System.Drawing.Point(205, 75);
+            this.b_Print_Stop.Location = new System.Drawing.Point(195, 75);
             this.b_Print_Stop.Name = "b_Print_Stop";
-            this.b_Print_Stop.Size = new System.Drawing.Size(185, 28);
+            this.b_Print_Stop.Size = new System.Drawing.Size(180, 28);
             this.b_Print_Stop.Text = "Stop";
             this.b_Print_Stop.Click += new System.EventHandler(this.b_Print_Stop_Click);
             // 
@@ -1584,32 +1584,32 @@ namespace RensaRel
             this.panel_device_control.Controls.Add(this.b_LowTemp);
             this.panel_device_control.Location = new System.Drawing.Point(0, 0);
             this.panel_device_control.Name = "panel_device_control";
-            this.panel_device_control.Size = new System.Drawing.Size(400, 78);
+            this.panel_device_control.Size = new System.Drawing.Size(380, 78);
             // 
             // b_HalfCutDepth
             // 
             this.b_HalfCutDepth.BackColor = System.Drawing.Color.Transparent;
             this.b_HalfCutDepth.Location = new System.Drawing.Point(5, 5);
             this.b_HalfCutDepth.Name = "b_HalfCutDepth";
-            this.b_HalfCutDepth.Size = new System.Drawing.Size(125, 30);
+            this.b_HalfCutDepth.Size = new System.Drawing.Size(120, 30);
             this.b_HalfCutDepth.Text = "Half cut depth";
             this.b_HalfCutDepth.Click += new System.EventHandler(this.b_HalfCutDepth_Click);
             // 
             // b_Position
             // 
             this.b_Position.BackColor = System.Drawing.Color.Transparent;
-            this.b_Position.Location = new System.Drawing.Point(135, 5);
+            this.b_Position.Location = new System.Drawing.Point(130, 5);
             this.b_Position.Name = "b_Position";
-            this.b_Position.Size = new System.Drawing.Size(125, 30);
+            this.b_Position.Size = new System.Drawing.Size(120, 30);
             this.b_Position.Text = "Position";
             this.b_Position.Click += new System.EventHandler(this.b_Position_Click);
             // 
             // b_Darkness
             // 
             this.b_Darkness.BackColor = System.Drawing.Color.Transparent;
-            this.b_Darkness.Location = new System.Drawing.Point(265, 5);
+            this.b_Darkness.Location = new System.Drawing.Point(250, 5);
             this.b_Darkness.Name = "b_Darkness";
-            this.b_Darkness.Size = new System.Drawing.Size(125, 30);
+            this.b_Darkness.Size = new System.Drawing.Size(120, 30);
             this.b_Darkness.Text = "Darkness";
             this.b_Darkness.Click += new System.EventHandler(this.b_Darkness_Click);
             // 
@@ -1618,16 +1618,16 @@ namespace RensaRel
             this.b_FullCutDepth.BackColor = System.Drawing.Color.Transparent;
             this.b_FullCutDepth.Location = new System.Drawing.Point(5, 40);
             this.b_FullCutDepth.Name = "b_FullCutDepth";
-            this.b_FullCutDepth.Size = new System.Drawing.Size(125, 30);
+            this.b_FullCutDepth.Size = new System.Drawing.Size(120, 30);
             this.b_FullCutDepth.Text = "Full cut depth";
             this.b_FullCutDepth.Click += new System.EventHandler(this.b_FullCutDepth_Click);
             // 
             // b_LowTemp
             // 
             this.b_LowTemp.BackColor = System.Drawing.Color.Transparent;
-            this.b_LowTemp.Location = new System.Drawing.Point(135, 40);
+            this.b_LowTemp.Location = new System.Drawing.Point(130, 40);
             this.b_LowTemp.Name = "b_LowTemp";
-            this.b_LowTemp.Size = new System.Drawing.Size(125, 30);
+            this.b_LowTemp.Size = new System.Drawing.Size(120, 30);
             this.b_LowTemp.Text = "Low temperature";
             this.b_LowTemp.Click += new System.EventHandler(this.b_LowTemp_Click);
             // 
@@ -1782,7 +1782,7 @@ namespace RensaRel
             this.p_Position.Controls.Add(this.b_Position_plus2);
             this.p_Position.Location = new System.Drawing.Point(0, 150);
             this.p_Position.Name = "p_Position";
-            this.p_Position.Size = new System.Drawing.Size(400, 70);
+            this.p_Position.Size = new System.Drawing.Size(380, 70);
             this.p_Position.Visible = false;
             // 
             // l_LeftRight
@@ -1859,7 +1859,7 @@ namespace RensaRel
             this.panel_HalfCutDepth.Controls.Add(this.p_CutDepth_1);
             this.panel_HalfCutDepth.Location = new System.Drawing.Point(0, 180);
             this.panel_HalfCutDepth.Name = "panel_HalfCutDepth";
-            this.panel_HalfCutDepth.Size = new System.Drawing.Size(400, 80);
+            this.panel_HalfCutDepth.Size = new System.Drawing.Size(380, 80);
             // 
             // p_CutDepth_2
             // 
@@ -1974,7 +1974,7 @@ namespace RensaRel
             this.panel3.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.panel3.Location = new System.Drawing.Point(5, 147);
             this.panel3.Name = "panel3";
-            this.panel3.Size = new System.Drawing.Size(385, 1);
+            this.panel3.Size = new System.Drawing.Size(370, 1);
             // 
             // b_Sample
             // 
