@@ -1118,6 +1118,8 @@ namespace GarleDor
             {
                 if (tempMO.GetPropertyValue("Name") != null)
                 {
+                    if (tempMO.GetPropertyValue("Name").ToString().Contains(sContainsString) && tempMO.GetPropertyValue("Name").ToString().EndsWith("(" + COMn + ")"))
+                        bContainsUSB = true;
                     if (tempMO.GetPropertyValue("Name").ToString().Contains("COM"))
                     {
                         string s;
