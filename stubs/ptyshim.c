@@ -116,9 +116,9 @@ static int claim(int fd)
     return fd;
 }
 
-#define OPEN_WRAPPER(name, ...)                                                   \
+#define OPEN_WRAPPER(name, params, ...)                                           \
     {                                                                             \
-        static int (*real)();                                                     \
+        static int (*real) params;                                                \
         mode_t mode = 0;                                                          \
         if (flags & (O_CREAT | O_TMPFILE))                                        \
         {                                                                         \
@@ -132,10 +132,14 @@ static int claim(int fd)
         return claim(real(__VA_ARGS__, flags, mode));                             \
     }
 
-int open(const char *path, int flags, ...) OPEN_WRAPPER("open", path)
-int open64(const char *path, int flags, ...) OPEN_WRAPPER("open64", path)
-int openat(int dirfd, const char *path, int flags, ...) OPEN_WRAPPER("openat", dirfd, path)
-int openat64(int dirfd, const char *path, int flags, ...) OPEN_WRAPPER("openat64", dirfd, path)
+int open(const char *path, int flags, ...)
+OPEN_WRAPPER("open", (const char *, int, ...), path)
+int open64(const char *path, int flags, ...)
+OPEN_WRAPPER("open64", (const char *, int, ...), path)
+int openat(int dirfd, const char *path, int flags, ...)
+OPEN_WRAPPER("openat", (int, const char *, int, ...), dirfd, path)
+int openat64(int dirfd, const char *path, int flags, ...)
+OPEN_WRAPPER("openat64", (int, const char *, int, ...), dirfd, path)
 
 int close(int fd)
 {
