@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using GarleDor;
 using SolveRio;
 using Xunit;
@@ -10,6 +11,9 @@ namespace RensaRel.Tests
     // (LD_PRELOAD=stubs/ptyshim.so, as .ci/run does); no other USB serial node answering on the machine.
     public class PrinterDetectionTests
     {
+        [DllImport("libc")]
+        static extern int kill(int pid, int sig);
+
         [Fact]
         public void Scan_FindsStandinPrinter_HeldPortRefusesSecondScan()
         {
@@ -39,7 +43,7 @@ namespace RensaRel.Tests
             }
             finally
             {
-                Process.Start("kill", "-TERM " + printer.Id).WaitForExit();
+                kill(printer.Id, 15);   // SIGTERM: the stand-in removes its link
                 printer.WaitForExit(5000);
             }
         }
