@@ -95,18 +95,18 @@ namespace GarleDor
             // The print-panel inputs can change before Initial(Form) has found the controls.
             if (dataGridView1 == null) return;
 
-            int nStart = 1, nEnd = Data.dSeg.Length;
+            int iFirst = 0, iLast = Data.dSeg.Length - 1;
             if (r_print_range.Checked)
             {
-                if (!int.TryParse(t_start.Text, out nStart)) nStart = 1;
-                if (!int.TryParse(t_end.Text, out nEnd)) nEnd = 0;
+                // t_start..t_end are 1-based, as b_Print_Click reads them.
+                int.TryParse(t_start.Text, out iFirst); iFirst--;
+                int.TryParse(t_end.Text, out iLast); iLast--;
             }
 
             int iPR_OneSet_Seg = 0;
             uint lSegLength_OneSet_mmd10 = 0;
-            for (int i = nStart - 1; i < nEnd && i < Data.dSeg.Length; i++)
+            for (int i = Math.Max(iFirst, 0); i <= iLast && i < Data.dSeg.Length; i++)
             {
-                if (i < 0) continue;
                 if (r_print_checked.Checked && !Convert.ToBoolean(dataGridView1.Rows[i].Cells["col_CheckBox"].Value)) continue;
 
                 // A counter prints every copy once per counter value.
