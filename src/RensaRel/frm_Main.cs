@@ -533,6 +533,7 @@ namespace RensaRel
         private TubePrinter tpCheckTubePrinter()
         {
             GarleDor.TubePrinter tp = new GarleDor.TubePrinter();
+            tp.Log = Log;
             if (tp.open()) return tp;
             else return null;
         }
