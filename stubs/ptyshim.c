@@ -1,6 +1,6 @@
 /*
  * pty shim: a stand-in for the serial-port behaviour of a Windows COM port, for running the
- * program under Mono on Linux against the stand-in printer (stubs/standin_printer.py), which
+ * program under Mono on Linux against the stand-in printer (stubs/StandinPrinter), which
  * serves a pseudo-terminal.
  *
  * Loaded with LD_PRELOAD=<path>/ptyshim.so mono ... it
