@@ -132,6 +132,8 @@ namespace GarleDor
         /// </summary>
         public void Reflash_Ribbon_Available_Percent(TubePrinter tp)
         {
+            // A new editor's Load reports a connected printer before Initial has found the label.
+            if (l_Available2 == null) return;
             l_Available2.Text = tp.MCU.dRibbon_Available_Percent.ToString("F1") + "%";
         }
 

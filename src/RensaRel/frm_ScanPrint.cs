@@ -78,7 +78,10 @@ namespace RensaRel
             if (editor == null) { MessageBox.Show("請先開啟 TP Editor 視窗!"); return; }
             try
             {
+                // An editor that already holds segments opens the file in a new editor, the last one.
+                bool bNewEditor = editor.ETB.Data.dSeg.Length != 0;
                 editor.ETB.FileLoad_Json(fileName);
+                if (bNewEditor) editor = frm_Main.MDIED[frm_Main.MDIED.Length - 1].mdi;
                 editor.ETB.sFileName = System.IO.Path.GetFileName(fileName);
                 editor.ETB.Print("All", editor.tp_GetTubePrinter());//列印
             }

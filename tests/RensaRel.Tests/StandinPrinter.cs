@@ -11,9 +11,10 @@ namespace RensaRel.Tests
 {
     /// <summary>
     /// Test classes that start a stand-in printer: they never run at the same time, because the
-    /// program's scan takes any answering /dev/ttyUSB*.
+    /// program's scan takes any answering /dev/ttyUSB*, nor beside other tests, which share the
+    /// program's static editors and database row.
     /// </summary>
-    [CollectionDefinition("printer")]
+    [CollectionDefinition("printer", DisableParallelization = true)]
     public class PrinterCollection
     {
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using SolveRio;
 using Xunit;
@@ -35,7 +34,7 @@ namespace RensaRel.Tests
                 ", \"sDatabase\": \"zenvorix\", \"sUser\": \"zenvorix\", \"sPassword\": \"zenvorix\", \"bServerAtChina\": true }");
         }
 
-        static object Exec(string sSQL, params object[] values)
+        internal static object Exec(string sSQL, params object[] values)
         {
             using (MySqlConnection c = new MySqlConnection(sConn))
             using (MySqlCommand cmd = new MySqlCommand(sSQL, c))
@@ -129,23 +128,14 @@ namespace RensaRel.Tests
             if (sDBVer != null) Exec("INSERT INTO PROG (PROGID, VER) VALUES ('UT', @p0)", sDBVer);
             Zenvorix_SQL sql = OpenOnline("UT");
 
-            // Under Mono the MessageBox is a Form run on this thread; a timer on this thread
-            // closes it, so the test sees whether it was shown and does not block.
-            string sShown = null;
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.GetType().Name == "MessageBoxForm") { sShown = f.Text; f.Close(); break; }
-            };
-            timer.Start();
-            VERSION_Mode mode = sql.SQL_CheckNewProgVer_fromPROG("20260315_V1.02.00R");
-            timer.Dispose();
+            VERSION_Mode mode;
+            MessageBoxCloser boxes = new MessageBoxCloser();
+            using (boxes) mode = sql.SQL_CheckNewProgVer_fromPROG("20260315_V1.02.00R");
             sql.close();
             Exec("DELETE FROM PROG WHERE PROGID='UT'");
 
             Assert.Equal(expected, mode);
-            Assert.Equal(bMessage, sShown != null);
+            Assert.Equal(bMessage, boxes.Texts.Length > 0);
         }
     }
 }
