@@ -11,10 +11,9 @@ namespace RensaRel.Tests
 {
     /// <summary>
     /// Test classes that start a stand-in printer: they never run at the same time, because the
-    /// program's scan takes any answering /dev/ttyUSB*, nor beside other tests, which share the
-    /// program's static editors and database row.
+    /// program's scan takes any answering /dev/ttyUSB*.
     /// </summary>
-    [CollectionDefinition("printer", DisableParallelization = true)]
+    [CollectionDefinition("printer")]
     public class PrinterCollection
     {
     }

@@ -32,6 +32,8 @@ namespace RensaRel.Tests
         readonly string[] shipped;
         readonly Thread ui;
         volatile bool bEnd;
+        readonly FieldInfo invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
+        readonly object previousInvokeControl;
 
         public WebApiProgram()
         {
@@ -65,10 +67,15 @@ namespace RensaRel.Tests
             frm_Main.MDIED = new MDIEditor[0];
             frm_Main.ToolStripMenuItem_Windows_Edit = new ToolStripMenuItem[0];
             frm_Main.TP = new TPInfo[0];
+            previousInvokeControl = invokeControl.GetValue(null);
             ManualResetEvent shown = new ManualResetEvent(false);
             ui = new Thread(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                // Mono's WindowsFormsSynchronizationContext posts every continuation to one control,
+                // made on the thread that first used the class in this process: here, this thread.
+                Control invoke = new Control();
+                invoke.CreateControl();
+                invokeControl.SetValue(null, invoke);
                 Boxes = new MessageBoxCloser();
                 Main = new frm_Main();
                 Main.Shown += (s, e) => shown.Set();
@@ -156,6 +163,7 @@ namespace RensaRel.Tests
             {
                 bEnd = true;
                 ui.Join(10000);
+                invokeControl.SetValue(null, previousInvokeControl);
                 Printer.Dispose();
                 web.Kill();
                 ZenvorixSQLTests.Exec("UPDATE PCID SET ZenvorixGroup=0 WHERE PCID=@p0", Environment.MachineName);
@@ -179,13 +187,16 @@ namespace RensaRel.Tests
         [Fact]
         public void EditorWithPrinter_PostsCHECK_PROG_VER_NewerFirmwareShowsFWUpdate()
         {
+            // The button's own Visible (Mono's is_visible): Control.Visible is also false while
+            // the editor is behind a newer one.
             Button b = app.Ui(() => WebApiProgram.Find<Button>(app.Editor, "b_FWUpdate"));
-            WebApiProgram.Until(() => app.Ui(() => b.Visible));
+            FieldInfo isVisible = typeof(Control).GetField("is_visible", BindingFlags.Instance | BindingFlags.NonPublic);
+            WebApiProgram.Until(() => app.Ui(() => (bool)isVisible.GetValue(b)));
 
-            JObject req = app.Requests("CHECK_PROG_VER").Last();
+            JObject req = app.Requests("CHECK_PROG_VER").First();
             Assert.Equal(new[] { frm_Main.E_SQL.PCID.lPCIDSN.ToString(), "7001", "ET81" }, new[] { (string)req["lPCIDSN"], (string)req["lMCUIDSN"], (string)req["sFWID"] });
             Assert.Equal(7001u, frm_Main.E_SQL.PCID.lPCMCUSN);
-            Assert.True(app.Ui(() => b.Visible));
+            Assert.True(app.Ui(() => (bool)isVisible.GetValue(b)), string.Join(" / ", app.Boxes.Texts));
         }
 
         [Fact]
