@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using GarleDor;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace RensaRel.Tests
+{
+    // The program's main window runs on its own UI thread and finds the stand-in printer
+    // (stubs/standin_printer.py) at start; each test opens a document in a new editor and presses
+    // Print (b_Print_Click). The stand-in logs every frame it receives. Message boxes are read and
+    // closed as they appear. Needs root, python3, MONO_IOMAP=all and the pty shim preloaded
+    // (LD_PRELOAD=stubs/ptyshim.so, as .ci/run does).
+    public class PrintApp : IDisposable
+    {
+        public frm_Main Main;
+        public string LogFile;
+        public List<string> Messages = new List<string>();
+        readonly string sRepo, sDir;
+        string sLink;
+        Process printer;
+        bool bEnd;
+
+        public PrintApp()
+        {
+            sDir = Path.GetDirectoryName(typeof(PrintApp).Assembly.Location);
+            Directory.SetCurrentDirectory(sDir);
+            sRepo = sDir;
+            while (!File.Exists(Path.Combine(sRepo, "stubs", "standin_printer.py")))
+                sRepo = Path.GetDirectoryName(sRepo);
+            StartPrinter("");
+
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                Main = new frm_Main();
+                Main.Shown += (s, e) => shown.Set();
+                Application.Run(Main);
+            });
+            ui.IsBackground = true;
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            shown.WaitOne(60000);
+
+            // Closes every message box as it appears and keeps its text.
+            Thread closer = new Thread(() =>
+            {
+                while (!bEnd)
+                {
+                    Thread.Sleep(150);
+                    try { Main.Invoke((Action)CloseMessageBoxes); } catch (Exception) { }
+                }
+            });
+            closer.IsBackground = true;
+            closer.Start();
+
+            for (int i = 0; i < 600 && !Ui(() => frm_Main.TP.Length > 0 && frm_Main.MDIED.Length > 0); i++)
+                Thread.Sleep(100);
+            Assert.True(Ui(() => frm_Main.TP.Length > 0), "no printer found: is stubs/ptyshim.so preloaded?");
+        }
+
+        void CloseMessageBoxes()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                if (f.GetType().Name == "MessageBoxForm")
+                {
+                    lock (Messages) Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
+                    f.Close();
+                }
+        }
+
+        /// <summary>
+        /// A new stand-in on the same link, with its own log; the old one ends after the link has
+        /// moved, so the program's USB watcher sees no change.
+        /// </summary>
+        public void StartPrinter(string sArgs)
+        {
+            LogFile = Path.Combine(sDir, "print_" + Guid.NewGuid().ToString("N") + ".log");
+            ProcessStartInfo psi = new ProcessStartInfo("python3", "\"" + Path.Combine(sRepo, "stubs", "standin_printer.py") + "\" --speed 400 --log \"" +
+                LogFile + "\"" + (sLink != null ? " --link " + sLink : "") + " " + sArgs);
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            Process p = Process.Start(psi);
+            sLink = p.StandardOutput.ReadLine().Substring("ready ".Length);
+            if (printer != null)
+            {
+                Process.Start("kill", "-TERM " + printer.Id).WaitForExit();
+                printer.WaitForExit(5000);
+            }
+            printer = p;
+        }
+
+        public T Ui<T>(Func<T> f)
+        {
+            return (T)Main.Invoke(f);
+        }
+
+        public static T Find<T>(Form form, string sName) where T : Control
+        {
+            return (T)form.Controls.Find(sName, true).First();
+        }
+
+        /// <summary>
+        /// Writes the .ETB document and opens it as File → Open does with an editor in use: a new
+        /// editor loads it. Returns that editor.
+        /// </summary>
+        public frm_TP_Editor Open(string sETB)
+        {
+            string sFile = Path.Combine(sDir, "print_" + Guid.NewGuid().ToString("N") + ".ETB");
+            File.WriteAllText(sFile, sETB);
+            return Ui(() =>
+            {
+                Label l = Find<Label>(Main, "l_for_Trigger_Main");
+                l.Text = (l.Text.StartsWith("NEW+") ? "NEW-" : "NEW+") + sFile;
+                return frm_Main.MDIED.Last().mdi;
+            });
+        }
+
+        /// <summary>
+        /// Presses Print on the editor; while it prints, whileRunning runs on the test thread.
+        /// </summary>
+        public void Print(frm_TP_Editor ed, Action whileRunning = null)
+        {
+            lock (Messages) Messages.Clear();
+            ManualResetEvent done = new ManualResetEvent(false);
+            Main.BeginInvoke((Action)(() =>
+            {
+                try { Press(ed, "b_Print_Click"); }
+                finally { done.Set(); }
+            }));
+            if (whileRunning != null) whileRunning();
+            Assert.True(done.WaitOne(120000), "the print did not end");
+        }
+
+        public static void Press(frm_TP_Editor ed, string sHandler)
+        {
+            typeof(frm_TP_Editor).GetMethod(sHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ed, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// The frames the stand-in received: one JSON object per frame.
+        /// </summary>
+        public JObject[] Frames()
+        {
+            return File.ReadAllLines(LogFile).Select(JObject.Parse).ToArray();
+        }
+
+        public JObject[] Segments()
+        {
+            return Frames().Where(f => (string)f["cmd"] == "0x40").Select(f => (JObject)f["segment"]).ToArray();
+        }
+
+        public void Dispose()
+        {
+            bEnd = true;
+            if (printer != null)
+            {
+                Process.Start("kill", "-TERM " + printer.Id).WaitForExit();
+                printer.WaitForExit(5000);
+            }
+            try { Main.BeginInvoke((Action)Application.ExitThread); } catch (Exception) { }
+        }
+    }
+
+    public class PrintTests : IClassFixture<PrintApp>
+    {
+        readonly PrintApp app;
+
+        public PrintTests(PrintApp app)
+        {
+            this.app = app;
+        }
+
+        // A document of rows {copies, text, attributes, line-1 font, counter type, from, to}, print
+        // order du, tube 3.0 mm², half cut, centred.
+        static string Etb(int du, params object[][] rows)
+        {
+            return new JObject(
+                new JProperty("NSG", rows.Length), new JProperty("CO", 0), new JProperty("MT", 0), new JProperty("MS", 2),
+                new JProperty("ED", 1), new JProperty("DU", du), new JProperty("CS69", 0), new JProperty("CSIJ", 0),
+                new JProperty("AL", 1), new JProperty("SLMIN", 50), new JProperty("PIC", new JArray()),
+                new JProperty("SG", new JArray(rows.Select(r => new JObject(
+                    new JProperty("MU", r[0]), new JProperty("SL", 0), new JProperty("LS", 3), new JProperty("BFT", 0),
+                    new JProperty("CSLO", 0), new JProperty("INV", 0), new JProperty("CN", r.Length > 4 ? r[4] : 0),
+                    new JProperty("CA", r.Length > 4 ? r[5] : ""), new JProperty("CZ", r.Length > 4 ? r[6] : ""),
+                    new JProperty("CSTP", 1), new JProperty("NC", false), new JProperty("TX", r[1]), new JProperty("TA", r[2]),
+                    new JProperty("L", new JArray(new JObject(new JProperty("CSFS", 4), new JProperty("CSCW", 1),
+                        new JProperty("CSLS", 3), new JProperty("FN", r.Length > 3 ? r[3] : null))))))))).ToString();
+        }
+
+        // The text of a text segment, its character strings joined with "|".
+        static string Text(JObject seg)
+        {
+            return string.Join("|", seg["BK"][0]["CS"].Select(cs => Encoding.BigEndianUnicode.GetString(
+                Enumerable.Range(0, ((string)cs["CSCD"]).Length / 2).Select(i => Convert.ToByte(((string)cs["CSCD"]).Substring(i * 2, 2), 16)).ToArray())));
+        }
+
+        [Theory]
+        [InlineData(0, "A,1,1,2,2")]
+        [InlineData(1, "A,1,2,1,2")]
+        public void TwoRows_EveryCopyInPriorityOrder_ProgressReachesMaximum(int du, string sOrder)
+        {
+            frm_TP_Editor ed = app.Open(Etb(du, new object[] { 1, "A", "-" }, new object[] { 2, "N", "N", null, 2, "1", "2" }));
+
+            app.Print(ed);
+
+            JObject[] segs = app.Segments();
+            Assert.Equal(sOrder, string.Join(",", segs.Select(Text)));
+            Assert.Equal(new[] { 1, 1, 1, 1, 0 }, segs.Select(s => (int)s["ST"]));
+            Assert.Equal(5, app.Ui(() => PrintApp.Find<ProgressBar>(ed, "progressBar_Print").Maximum));
+            Assert.Equal(5, app.Ui(() => PrintApp.Find<ProgressBar>(ed, "progressBar_Print").Value));
+        }
+
+        [Fact]
+        public void Superscript_SentAsItsOwnCharacterString_InTheSubFont()
+        {
+            frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "PANEL-3", "------U" }));
+
+            app.Print(ed);
+
+            JToken cs = app.Segments().Single()["BK"][0]["CS"];
+            Assert.Equal("PANEL-|3", Text(app.Segments()[0]));
+            Assert.True((int)cs[1]["CSFS"] < (int)cs[0]["CSFS"]);
+        }
+
+        [Fact]
+        public void PCFontRow_GoesAsChainedBitmapSlices()
+        {
+            frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "PC FONT BITMAP ROW", "------------------", "DejaVu Sans" }));
+
+            app.Print(ed);
+
+            JObject[] segs = app.Segments();
+            Assert.True(segs.Length > 1);
+            Assert.All(segs, s =>
+            {
+                JToken bm = s["BK"][0]["BM"][0];
+                Assert.Equal(0, (int)s["BK"][0]["NCS"]);
+                Assert.Equal((int)bm["BSX"], bm["BXD"].Count());
+                Assert.Equal((int)s["BK"][0]["BP"], (int)bm["BSX"]);
+            });
+            Assert.Contains(segs.SelectMany(s => s["BK"][0]["BM"][0]["BXD"]), d => ((string)d["BXBT"]).Trim('0') != "");
+            // Only the first slice has the lead, only the last the trail, the half cut and the full cut.
+            Assert.Equal(segs.Select((s, i) => i == segs.Length - 1 ? "0 1" : "1 0"), segs.Select(s => (int)s["ST"] + " " + (int)s["ED"]));
+            Assert.True((int)segs[0]["SR"] > 0 && (int)segs.Last()["SO"] > 0);
+            Assert.All(segs.Skip(1), s => Assert.Equal(0, (int)s["SR"]));
+            Assert.All(segs.Take(segs.Length - 1), s => Assert.Equal(0, (int)s["SO"]));
+        }
+
+        [Fact]
+        public void CounterRow_PrintsEachNumberPaddedInItsText()
+        {
+            frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "CB-N", "---N", null, 2, "01", "03" }));
+
+            app.Print(ed);
+
+            Assert.Equal(new[] { "CB-01", "CB-02", "CB-03" }, app.Segments().Select(Text));
+        }
+
+        [Fact]
+        public void TwoSets_NoFullCutBetween_Send20mmSpacer_OneFullCutAtTheEnd()
+        {
+            frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "A", "-" }));
+            app.Ui(() =>
+            {
+                PrintApp.Find<TextBox>(ed, "t_Sets").Text = "2";
+                PrintApp.Find<CheckBox>(ed, "c_NoFCBetweenSet").Checked = true;
+                return 0;
+            });
+
+            app.Print(ed);
+
+            JObject[] segs = app.Segments();
+            Assert.Equal(new[] { "A", "", "A" }, segs.Select(Text));
+            Assert.Equal(new[] { 1, 1, 0 }, segs.Select(s => (int)s["ST"]));
+            // 20 mm at 300 dpi, lead + block + trail
+            Assert.Equal(236, (int)segs[1]["SR"] + (int)segs[1]["BK"][0]["BP"] + (int)segs[1]["SO"]);
+        }
+
+        [Fact]
+        public void EmptyRibbon_RefusesThePrint()
+        {
+            app.StartPrinter("--ribbon 0");
+            try
+            {
+                frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "A", "-" }));
+
+                app.Print(ed);
+
+                Assert.Contains("請更換新色帶", app.Messages);
+                Assert.Empty(app.Segments());
+            }
+            finally
+            {
+                app.StartPrinter("");
+            }
+        }
+
+        [Fact]
+        public void Stop_DuringAJob_EndsIt()
+        {
+            app.StartPrinter("--speed 5");
+            try
+            {
+                frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "N", "N", null, 2, "1", "20" }));
+
+                app.Print(ed, () =>
+                {
+                    for (int i = 0; i < 300 && app.Segments().Length == 0; i++)
+                        Thread.Sleep(100);
+                    app.Ui(() => { PrintApp.Press(ed, "b_Print_Stop_Click"); return 0; });
+                });
+
+                Assert.Contains(app.Frames(), f => (string)f["cmd"] == "0x41" && (string)f["payload"] == "06");
+                Assert.InRange(app.Segments().Length, 1, 3);
+                Assert.Equal("00", (string)app.Frames().Last(f => (string)f["cmd"] == "0x23")["payload"]);
+            }
+            finally
+            {
+                app.StartPrinter("");
+            }
+        }
+    }
+}
