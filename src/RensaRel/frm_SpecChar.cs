@@ -348,6 +348,7 @@ namespace RensaRel
             this.Name = "frm_SpecChar";
             this.Text = "frm_SpecChar";
             this.Load += new System.EventHandler(this.frm_SpecChar_Load);
+            this.Resize += new System.EventHandler(this.frm_SpecChar_Resize);
             ((System.ComponentModel.ISupportInitialize)(this.p_ElecSymbol)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
