@@ -95,18 +95,18 @@ namespace GarleDor
             // The print-panel inputs can change before Initial(Form) has found the controls.
             if (dataGridView1 == null) return;
 
-            int nStart = 1, nEnd = Data.dSeg.Length;
+            int iFirst = 0, iLast = Data.dSeg.Length - 1;
             if (r_print_range.Checked)
             {
-                if (!int.TryParse(t_start.Text, out nStart)) nStart = 1;
-                if (!int.TryParse(t_end.Text, out nEnd)) nEnd = 0;
+                // t_start..t_end are 1-based, as b_Print_Click reads them.
+                int.TryParse(t_start.Text, out iFirst); iFirst--;
+                int.TryParse(t_end.Text, out iLast); iLast--;
             }
 
             int iPR_OneSet_Seg = 0;
             uint lSegLength_OneSet_mmd10 = 0;
-            for (int i = nStart - 1; i < nEnd && i < Data.dSeg.Length; i++)
+            for (int i = Math.Max(iFirst, 0); i <= iLast && i < Data.dSeg.Length; i++)
             {
-                if (i < 0) continue;
                 if (r_print_checked.Checked && !Convert.ToBoolean(dataGridView1.Rows[i].Cells["col_CheckBox"].Value)) continue;
 
                 // A counter prints every copy once per counter value.
@@ -142,6 +142,11 @@ namespace GarleDor
         /// </summary>
         private void FI_2_Data_Format()
         {
+            // A cell still in edit mode (the new-row placeholder of an empty editor) is committed
+            // while Data is still the old document; committed later, it would overwrite the
+            // segment loaded into that row.
+            dataGridView1.EndEdit();
+
             Data.dSeg = new Data_Seg[FI.SG.Length];
             for (int i = 0; i < FI.SG.Length; i++)
             {
@@ -224,6 +229,10 @@ namespace GarleDor
         /// </summary>
         private void FI_2_Data_Append_NoFormat(string sVersion)
         {
+            // As in FI_2_Data_Format: the placeholder row being edited becomes the first new
+            // segment, so its edit is committed first.
+            dataGridView1.EndEdit();
+
             int iFirst = Data.dSeg.Length;
             Data.Add(FI.SG.Length);
 
