@@ -132,6 +132,9 @@ namespace GarleDor
         /// </summary>
         public void Reflash_Ribbon_Available_Percent(TubePrinter tp)
         {
+            // An editor opened with a printer present gets "TP++" in Load, before Initial(Form)
+            // has found the label.
+            if (l_Available2 == null) return;
             l_Available2.Text = tp.MCU.dRibbon_Available_Percent.ToString("F1") + "%";
         }
 

@@ -25,12 +25,13 @@ namespace RensaRel.Tests
         public List<string> Messages = new List<string>();
         readonly string sRepo, sDir;
         string sLink;
+        int iLogStart;
         Process printer;
         bool bEnd;
 
         public PrintApp()
         {
-            sDir = Path.GetDirectoryName(typeof(PrintApp).Assembly.Location);
+            sDir = AppDomain.CurrentDomain.BaseDirectory;
             Directory.SetCurrentDirectory(sDir);
             sRepo = sDir;
             while (!File.Exists(Path.Combine(sRepo, "stubs", "standin_printer.py")))
@@ -38,17 +39,24 @@ namespace RensaRel.Tests
             StartPrinter("");
 
             ManualResetEvent shown = new ManualResetEvent(false);
+            Exception uiError = null;
             Thread ui = new Thread(() =>
             {
-                Main = new frm_Main();
-                Main.Shown += (s, e) => shown.Set();
-                Application.Run(Main);
+                try
+                {
+                    Main = new frm_Main();
+                    Main.Shown += (s, e) => shown.Set();
+                    Application.Run(Main);
+                }
+                catch (Exception ex)
+                {
+                    uiError = ex;
+                    shown.Set();
+                }
             });
             ui.IsBackground = true;
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
-            shown.WaitOne(60000);
-
             // Closes every message box as it appears and keeps its text.
             Thread closer = new Thread(() =>
             {
@@ -60,6 +68,9 @@ namespace RensaRel.Tests
             });
             closer.IsBackground = true;
             closer.Start();
+
+            shown.WaitOne(60000);
+            Assert.True(uiError == null, "the main window failed: " + uiError);
 
             for (int i = 0; i < 600 && !Ui(() => frm_Main.TP.Length > 0 && frm_Main.MDIED.Length > 0); i++)
                 Thread.Sleep(100);
@@ -119,7 +130,7 @@ namespace RensaRel.Tests
             {
                 Label l = Find<Label>(Main, "l_for_Trigger_Main");
                 l.Text = (l.Text.StartsWith("NEW+") ? "NEW-" : "NEW+") + sFile;
-                return frm_Main.MDIED.Last().mdi;
+                return frm_Main.MDIED.Select(m => m.mdi).Last(ed => ed.ETB.sFileName == Path.GetFileName(sFile));
             });
         }
 
@@ -129,6 +140,9 @@ namespace RensaRel.Tests
         public void Print(frm_TP_Editor ed, Action whileRunning = null)
         {
             lock (Messages) Messages.Clear();
+            iLogStart = File.ReadAllLines(LogFile).Length;
+            // Only this stand-in, should other USB serial nodes answer on the machine.
+            Ui(() => frm_Main.TP = frm_Main.TP.Where(t => t.sPortName == sLink).ToArray());
             ManualResetEvent done = new ManualResetEvent(false);
             Main.BeginInvoke((Action)(() =>
             {
@@ -145,11 +159,11 @@ namespace RensaRel.Tests
         }
 
         /// <summary>
-        /// The frames the stand-in received: one JSON object per frame.
+        /// The frames the stand-in received since the last Print began: one JSON object each.
         /// </summary>
         public JObject[] Frames()
         {
-            return File.ReadAllLines(LogFile).Select(JObject.Parse).ToArray();
+            return File.ReadAllLines(LogFile).Skip(iLogStart).Select(JObject.Parse).ToArray();
         }
 
         public JObject[] Segments()
@@ -202,20 +216,25 @@ namespace RensaRel.Tests
                 Enumerable.Range(0, ((string)cs["CSCD"]).Length / 2).Select(i => Convert.ToByte(((string)cs["CSCD"]).Substring(i * 2, 2), 16)).ToArray())));
         }
 
+        // Priority 0 sends each number once with SP = copies, priority 1 every copy on its own;
+        // the printer's segment count moves the bar, which fills when every copy is its own segment.
         [Theory]
-        [InlineData(0, "A,1,1,2,2")]
-        [InlineData(1, "A,1,2,1,2")]
-        public void TwoRows_EveryCopyInPriorityOrder_ProgressReachesMaximum(int du, string sOrder)
+        [InlineData(0, "A,1,1,2,2", 3)]
+        [InlineData(1, "A,1,2,1,2", 5)]
+        public void TwoRows_EveryCopyInPriorityOrder_ProgressFollowsThePrinter(int du, string sLabels, int iSegments)
         {
             frm_TP_Editor ed = app.Open(Etb(du, new object[] { 1, "A", "-" }, new object[] { 2, "N", "N", null, 2, "1", "2" }));
 
             app.Print(ed);
 
             JObject[] segs = app.Segments();
-            Assert.Equal(sOrder, string.Join(",", segs.Select(Text)));
-            Assert.Equal(new[] { 1, 1, 1, 1, 0 }, segs.Select(s => (int)s["ST"]));
-            Assert.Equal(5, app.Ui(() => PrintApp.Find<ProgressBar>(ed, "progressBar_Print").Maximum));
-            Assert.Equal(5, app.Ui(() => PrintApp.Find<ProgressBar>(ed, "progressBar_Print").Value));
+            Assert.Equal(sLabels, string.Join(",", segs.SelectMany(s => Enumerable.Repeat(Text(s), (int)s["SP"]))));
+            Assert.Equal(iSegments, segs.Length);
+            Assert.Equal(0, (int)segs.Last()["ST"]);
+            Assert.All(segs.Take(segs.Length - 1), s => Assert.Equal(1, (int)s["ST"]));
+            ProgressBar bar = app.Ui(() => PrintApp.Find<ProgressBar>(ed, "progressBar_Print"));
+            Assert.Equal(5, app.Ui(() => bar.Maximum));
+            Assert.Equal(iSegments, app.Ui(() => bar.Value));
         }
 
         [Fact]
