@@ -11,6 +11,10 @@ using GarleDor;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
+// Windows Forms on several threads at once crashes libgdiplus, and the printer tests share /dev:
+// the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RensaRel.Tests
 {
     // The program's main window runs on its own UI thread and finds the stand-in printer
@@ -37,7 +41,12 @@ namespace RensaRel.Tests
             while (!File.Exists(Path.Combine(sRepo, "stubs", "standin_printer.py")))
                 sRepo = Path.GetDirectoryName(sRepo);
             StartPrinter("");
+            try { Start(); }
+            catch (Exception) { Dispose(); throw; }
+        }
 
+        void Start()
+        {
             ManualResetEvent shown = new ManualResetEvent(false);
             Exception uiError = null;
             Thread ui = new Thread(() =>
