@@ -225,8 +225,9 @@ namespace RensaRel.Tests
                 Enumerable.Range(0, ((string)cs["CSCD"]).Length / 2).Select(i => Convert.ToByte(((string)cs["CSCD"]).Substring(i * 2, 2), 16)).ToArray())));
         }
 
-        // Priority 0 sends each number once with SP = copies, priority 1 every copy on its own;
-        // the printer's segment count moves the bar, which fills when every copy is its own segment.
+        // Priority 0 sends each number once with SP = copies (the printer repeats it), priority 1
+        // every copy on its own. The printer's count of segments moves the bar; it reaches the
+        // maximum (copies in the set) when every copy is its own segment.
         [Theory]
         [InlineData(0, "A,1,1,2,2", 3)]
         [InlineData(1, "A,1,2,1,2", 5)]
@@ -253,8 +254,9 @@ namespace RensaRel.Tests
 
             app.Print(ed);
 
-            JToken cs = app.Segments().Single()["BK"][0]["CS"];
-            Assert.Equal("PANEL-|3", Text(app.Segments()[0]));
+            JObject seg = app.Segments().Single();
+            JToken cs = seg["BK"][0]["CS"];
+            Assert.Equal("PANEL-|3", Text(seg));
             Assert.True((int)cs[1]["CSFS"] < (int)cs[0]["CSFS"]);
         }
 
