@@ -338,7 +338,8 @@ namespace GarleDor
 
         /// <summary>
         /// Import "V2", Excel csv: quoted fields may hold ',', "" and line breaks. One record is
-        /// one segment, field k its line k. Encoding from the BOM, else UTF-8.
+        /// one segment, field k its line k; a line break inside a field starts a new line there.
+        /// Encoding from the BOM, else UTF-8.
         /// </summary>
         private void FileLoad_CSV_Ver2(string sFilename)
         {
@@ -351,9 +352,10 @@ namespace GarleDor
                     while (reader.Read())
                     {
                         string[] sField = new string[reader.FieldCount];
-                        // A line break inside a cell cannot stay in one line of text.
+                        // A line's text holds no line break: TX separates lines with '\n', so a
+                        // break inside a cell is kept as one.
                         for (int c = 0; c < reader.FieldCount; c++)
-                            sField[c] = Convert.ToString(reader.GetValue(c)).Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ');
+                            sField[c] = Convert.ToString(reader.GetValue(c)).Replace("\r\n", "\n").Replace('\r', '\n');
 
                         // Records with only empty fields are skipped, as Ver1 drops blank lines.
                         if (sField.All(s => s == "")) continue;

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -11,37 +15,45 @@ using Xunit;
 namespace RensaRel.Tests
 {
     /// <summary>
-    /// .ETB open/save and the imports, through an editor joined to a frm_Main as NewEditor does.
+    /// Open, Save and the three imports, driven as frm_Main's menu handlers drive an editor: codes
+    /// in its trigger label l_for_Trigger, or the editor methods they call.
     /// </summary>
     public class DocumentTests
     {
-        // document.md §2.4: row 1 two lines, the "3" of "PANEL-3" superscript; row 2 a counter.
-        const string SmallETB = @"{ ""NSG"": 2, ""CO"": 0, ""MT"": 0, ""MS"": 2, ""ED"": 1, ""DU"": 1, ""CS69"": 0, ""CSIJ"": 0, ""AL"": 1, ""SLMIN"": 50,
-  ""SG"": [
-    { ""MU"": 1, ""SL"": 0, ""LS"": 3, ""BFT"": 0, ""CSLO"": 0, ""INV"": 0, ""CN"": 0, ""CA"": """", ""CZ"": """", ""CSTP"": 1, ""NC"": false,
-      ""TX"": ""A-101\nPANEL-3"", ""TA"": ""------------U"",
-      ""L"": [ { ""CSFS"": 4, ""CSCW"": 1, ""CSLS"": 3 }, { ""CSFS"": 3, ""CSCW"": 1, ""CSLS"": 3 } ] },
-    { ""MU"": 2, ""SL"": 250, ""LS"": 3, ""BFT"": 2, ""CSLO"": 0, ""INV"": 0, ""CN"": 2, ""CA"": ""001"", ""CZ"": ""010"", ""CSTP"": 1, ""NC"": false,
-      ""TX"": ""CB-N"", ""TA"": ""---N"",
-      ""L"": [ { ""CSFS"": 5, ""CSCW"": 1, ""CSLS"": 3, ""FN"": null, ""BO"": 0, ""IT"": 0 } ] } ],
+        // One row: "CB-N" (counter at the N, 001..010) over "PANEL-3" (the 3 superscript).
+        const string OneRowETB = @"{ ""NSG"": 1, ""CO"": 0, ""MT"": 0, ""MS"": 2, ""ED"": 1, ""DU"": 1, ""CS69"": 0, ""CSIJ"": 0, ""AL"": 1, ""SLMIN"": 50,
+  ""SG"": [ { ""MU"": 2, ""SL"": 250, ""LS"": 3, ""BFT"": 0, ""CSLO"": 0, ""INV"": 0, ""CN"": 2, ""CA"": ""001"", ""CZ"": ""010"", ""CSTP"": 1, ""NC"": false,
+    ""TX"": ""CB-N\nPANEL-3"", ""TA"": ""---N-------U"",
+    ""L"": [ { ""CSFS"": 5, ""CSCW"": 1, ""CSLS"": 3 }, { ""CSFS"": 3, ""CSCW"": 1, ""CSLS"": 3 } ] } ],
   ""PIC"": [] }";
 
         static DocumentTests() { Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory); }
 
         /// <summary>
-        /// An editor joined to a shown frm_Main by the program's own NewEditor. The main window's
-        /// Shown (database, USB watch, first editor) is left out.
+        /// A shown main window and an editor from its Window → New editor item. The main window's
+        /// Shown handler is left out: its MCU_INIT scans the serial ports, and would take the
+        /// stand-in printer of PrinterDetectionTests running in parallel.
         /// </summary>
         static frm_TP_Editor NewEditor()
         {
             frm_Main main = new frm_Main();
             main.Shown -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), main, "frm_Main_Shown");
             main.Show();
-            typeof(frm_Main).GetMethod("NewEditor", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(main, null);
+            typeof(frm_Main).GetMethod("ToolStripMenuItem_NewEditor_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
             frm_TP_Editor editor = frm_Main.MDIED.Last().mdi;
             FieldInfo shown = typeof(frm_TP_Editor).GetField("b_frm_TP_Editor_Shown_Finish", BindingFlags.NonPublic | BindingFlags.Instance);
             for (int i = 0; i < 500 && !(bool)shown.GetValue(editor); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
             return editor;
+        }
+
+        /// <summary>
+        /// What a menu handler writes into the editor's trigger label: the code, '+' or '-' so the
+        /// text always changes, then the path.
+        /// </summary>
+        static void Trigger(frm_TP_Editor editor, string code, string path = "")
+        {
+            Label l = (Label)editor.Controls.Find("l_for_Trigger", true)[0];
+            l.Text = (l.Text.StartsWith(code + "-") ? code + "+" : code + "-") + path;
         }
 
         static string TempFile(string name, string text)
@@ -49,127 +61,140 @@ namespace RensaRel.Tests
             string dir = Path.Combine(Path.GetTempPath(), "doctests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string path = Path.Combine(dir, name);
-            File.WriteAllText(path, text, new UTF8Encoding(true));
+            if (text != null) File.WriteAllText(path, text, new UTF8Encoding(true));
             return path;
         }
 
-        static DataGridView Grid(frm_TP_Editor editor) => (DataGridView)editor.Controls.Find("dataGridView1", true)[0];
+        static string[] Texts(Data_Seg seg, int n) => seg.Line.Take(n).Select(l => l.sText).ToArray();
 
         [Fact]
-        public void Open_small_ETB_fills_Data_grid_and_marks()
+        public void Saved_document_opens_the_same_in_a_new_editor()
         {
-            string path = TempFile("a.ETB", SmallETB);
-            frm_TP_Editor editor = NewEditor();
-            editor.ETB.FileLoad_Json(path);
+            string path = TempFile("a.ETB", OneRowETB);
+            frm_TP_Editor a = NewEditor();
+            Trigger(a, "NEW", path);
+            // A PC font on line 2, as Edit → Font stores it (Apply_PCFont_Current's grid refresh is
+            // left out: under Mono the col_SegLength handler re-raises itself without end).
+            Data_Seg_Line line2 = a.ETB.Data.dSeg[0].Line[1];
+            line2.sFontName = "DejaVu Sans"; line2.iBold = 1; line2.iItalic = 1;
+            // A picture into the empty row the user has selected; label 12 mm.
+            string png;
+            using (Bitmap bmp = new Bitmap(8, 8))
+            using (MemoryStream ms = new MemoryStream()) { bmp.Save(ms, ImageFormat.Png); png = Convert.ToBase64String(ms.ToArray()); }
+            DataGridView grid = (DataGridView)a.Controls.Find("dataGridView1", true)[0];
+            grid.CurrentCell = grid.Rows[1].Cells["col_Line1_Text"];
+            a.InsertPictures(new List<TempPicture> { new TempPicture("logo.png", png) }, grid.CurrentCell.RowIndex);
+            ((ComboBox)a.Controls.Find("cb_Material", true)[0]).SelectedIndex = 1;
+            ((ComboBox)a.Controls.Find("cb_Size", true)[0]).SelectedIndex = 2;
+            Trigger(a, "SAV");
+            string saved = File.ReadAllText(path);
 
-            Data_Set d = editor.ETB.Data;
+            // Opened from an editor that holds rows, the file goes to a new editor.
+            Trigger(a, "NEW", path);
+            frm_TP_Editor b = frm_Main.MDIED.Last().mdi;
+            Assert.NotSame(a, b);
+            Data_Set d = b.ETB.Data;
             Assert.Equal(2, d.dSeg.Length);
-            Assert.Equal(new[] { "A-101", "PANEL-3", "" }, d.dSeg[0].Line.Take(3).Select(l => l.sText));
-            Assert.Equal("------U", d.dSeg[0].Line[1].sAttrib);
-            Assert.Equal(3, d.dSeg[0].Line[1].iFontSize);
-            Assert.Equal("---N", d.dSeg[1].Line[0].sAttrib);
-            Assert.Equal(2, d.dSeg[1].iContType);
-            Assert.Equal("010", d.dSeg[1].sContStop);
-            Assert.Equal(new ushort[] { 2, 1, 1, 1, 50 }, new[] { d.iMTSize, d.iHCutMethod, d.iDuplMethod, d.iAlignAL, d.iSLMIN });
+            Assert.Equal(new[] { "CB-N", "PANEL-3" }, Texts(d.dSeg[0], 2));
+            Assert.Equal(new[] { "---N", "------U" }, d.dSeg[0].Line.Take(2).Select(l => l.sAttrib));
+            Assert.Equal(new[] { "2", "001", "010" }, new[] { d.dSeg[0].iContType.ToString(), d.dSeg[0].sContStart, d.dSeg[0].sContStop });
+            Assert.Equal(new[] { null, "DejaVu Sans" }, d.dSeg[0].Line.Take(2).Select(l => l.sFontName));
+            Assert.Equal(new ushort[] { 1, 1 }, new[] { d.dSeg[0].Line[1].iBold, d.dSeg[0].Line[1].iItalic });
+            Assert.Equal("logo.png", d.dSeg[1].Line[0].sText);
+            Assert.Equal(png, d.dPictures.Single(p => p.FileName == "logo.png").Base64);
+            Assert.Equal(new ushort[] { 1, 2 }, new[] { d.iMaterial, d.iMTSize });
+            Assert.Equal(new[] { 1, 2 }, new[] { "cb_Material", "cb_Size" }.Select(n => ((ComboBox)b.Controls.Find(n, true)[0]).SelectedIndex));
 
-            DataGridView grid = Grid(editor);
-            Assert.Equal(3, grid.Rows.Count);
-            Assert.Equal("CB-N", grid.Rows[1].Cells["col_Line1_Text"].Value);
-            Assert.Equal("25.0", grid.Rows[1].Cells["col_SegLength"].Value);
-            Assert.Equal("2", grid.Rows[1].Cells["col_Copies"].Value);
-            Assert.Equal("0.25 mm", grid.Rows[1].Cells["col_LS"].Value);
-
-            // Opening is not an edit, and the Linux path splits at '/'.
-            Assert.False(editor.ETB.bDataChange_For_Save);
-            Assert.Equal("a.ETB", editor.ETB.sFileName);
-            Assert.Equal(Path.GetDirectoryName(path) + Path.DirectorySeparatorChar, editor.ETB.sFilePath);
+            // Saved again, it writes the same file.
+            Trigger(b, "SAV");
+            Assert.Equal(saved, File.ReadAllText(path));
         }
 
         [Fact]
-        public void Save_then_open_keeps_what_the_user_sets()
+        public void Import1_appends_one_row_per_line_with_commas_splitting_lines()
         {
-            string path = TempFile("b.ETB", SmallETB);
             frm_TP_Editor editor = NewEditor();
-            editor.ETB.FileLoad_Json(path);
-
-            Data_Set d = editor.ETB.Data;
-            Data_Seg s = d.dSeg[0];
-            s.Line[0].sAttrib = "-D---";
-            s.Line[2].iFontSize = 6; s.Line[2].iCharWidth = 2; s.Line[2].iCharSpace = 9;
-            s.Line[0].sFontName = "DejaVu Sans"; s.Line[0].iBold = 1; s.Line[0].iItalic = 1; s.iInverse = 1;
-            s.iMultiple = 3; s.iSegLength = 320; s.iCharVSpace = 9; s.iCharHV = 1; s.iBorder = 5; s.bNoCutNoLine = true;
-            d.dSeg[1].Line[0].BarCode = new Data_Seg_Line_BarCode { sFormat = "CODE_128", iHeight = 40, iWidth = 2, iFontSize = 1 };
-            d.iCS69 = 2; d.iCSIJ = 1; d.iAlignAL = 2; d.iSLMIN = 80;
-            d.dPictures = new[] { new Data_Set.Picture("logo.png", "iVBORw0KGgo=") };
-            ((ComboBox)editor.Controls.Find("cb_PRPriority", true)[0]).SelectedIndex = 0;
-
-            // Save writes to the file it was opened from, without asking for a name.
-            Assert.NotEqual("", editor.ETB.sFilePath);
-            editor.Save();
-            frm_TP_Editor reopened = NewEditor();
-            reopened.ETB.FileLoad_Json(path);
-
-            Data_Set r = reopened.ETB.Data;
-            Data_Seg t = r.dSeg[0];
-            Assert.Equal("-D---", t.Line[0].sAttrib);
-            Assert.Equal("------U", t.Line[1].sAttrib);
-            Assert.Equal(new ushort[] { 6, 2, 9 }, new[] { t.Line[2].iFontSize, t.Line[2].iCharWidth, t.Line[2].iCharSpace });
-            Assert.Equal("DejaVu Sans", t.Line[0].sFontName);
-            Assert.Null(t.Line[1].sFontName);
-            Assert.Equal(new ushort[] { 1, 1, 1, 3, 320, 9, 1, 5 }, new[] { t.Line[0].iBold, t.Line[0].iItalic, t.iInverse, t.iMultiple, t.iSegLength, t.iCharVSpace, t.iCharHV, t.iBorder });
-            Assert.True(t.bNoCutNoLine);
-            Assert.Equal("CODE_128", r.dSeg[1].Line[0].BarCode.sFormat);
-            Assert.Equal(40, r.dSeg[1].Line[0].BarCode.iHeight);
-            Assert.Equal(new[] { "001", "010" }, new[] { r.dSeg[1].sContStart, r.dSeg[1].sContStop });
-            Assert.Equal(new ushort[] { 0, 2, 1, 2, 80, 2, 1 }, new[] { r.iDuplMethod, r.iCS69, r.iCSIJ, r.iAlignAL, r.iSLMIN, r.iMTSize, r.iHCutMethod });
-            Assert.Equal("iVBORw0KGgo=", r.dPictures.Single(p => p.FileName == "logo.png").Base64);
-        }
-
-        [Fact]
-        public void Excel_csv_import_keeps_quoted_commas_quotes_and_line_breaks()
-        {
-            string path = TempFile("c.csv", "A,\"x,1\"\r\n,,\r\n\"say \"\"hi\"\"\",\"l1\r\nl2\",C\r\n");
-            frm_TP_Editor editor = NewEditor();
-            editor.ETB.FileImport(path, "V2");
-
-            Data_Set d = editor.ETB.Data;
-            Assert.Equal(2, d.dSeg.Length);
-            Assert.Equal(new[] { "A", "x,1" }, d.dSeg[0].Line.Take(2).Select(l => l.sText));
-            Assert.Equal(new[] { "say \"hi\"", "l1 l2", "C" }, d.dSeg[1].Line.Take(3).Select(l => l.sText));
-        }
-
-        [Fact]
-        public void Import_appends_texts_and_marks_with_formats_of_the_row_before()
-        {
-            string path = TempFile("d.ETB", SmallETB);
-            frm_TP_Editor editor = NewEditor();
-            editor.ETB.FileLoad_Json(path);
-            editor.ETB.FileImport(path, "V1");
+            Trigger(editor, "NEW", TempFile("a.ETB", OneRowETB));
+            // Line ends of this platform: Ver1 splits at Environment.NewLine's characters.
+            Trigger(editor, "IP1", TempFile("b.csv", "P1,Q1,R1\n\nP2\n"));
 
             Data_Seg[] seg = editor.ETB.Data.dSeg;
-            Assert.Equal(4, seg.Length);
-            Assert.Equal("PANEL-3", seg[2].Line[1].sText);
-            Assert.Equal("------U", seg[2].Line[1].sAttrib);
-            // Row 3 takes row 2's formats (25.0 mm, 2 copies, size 5), not the file's own.
-            Assert.Equal(new ushort[] { 250, 2, 5, 5 }, new[] { seg[2].iSegLength, seg[2].iMultiple, seg[2].Line[0].iFontSize, seg[3].Line[0].iFontSize });
-            Assert.Equal(0, seg[3].iContType);
-            Assert.Equal(5, Grid(editor).Rows.Count);
+            Assert.Equal(3, seg.Length);
+            Assert.Equal(new[] { "P1", "Q1", "R1" }, Texts(seg[1], 3));
+            Assert.Equal(new[] { "P2", "" }, Texts(seg[2], 2));
+            // No format from the file: each new row takes the row before's (25.0 mm, 2 copies,
+            // size 5), but no counter.
+            Assert.Equal(new ushort[] { 250, 2, 5, 0 }, new[] { seg[2].iSegLength, seg[2].iMultiple, seg[2].Line[0].iFontSize, seg[2].iContType });
+            Assert.Equal(4, ((DataGridView)editor.Controls.Find("dataGridView1", true)[0]).Rows.Count);
             Assert.True(editor.ETB.bDataChange_For_Save);
         }
 
         [Fact]
-        public void Ver3_returns_the_sheet_with_its_header_row()
+        public void Import2_keeps_a_quoted_comma_and_a_quoted_line_break()
         {
-            string path = TempFile("e.csv", "Name,Code\r\nPump,\"P,1\"\r\nFan\r\n");
-            // As File -> Import3 does it: a detached ETB of the main window.
-            NewEditor();
-            var sheets = new Zenvorix_ETB(new SolvaTo.ETB_Path()).FileLoad_CSV_Ver3(path);
+            frm_TP_Editor editor = NewEditor();
+            Trigger(editor, "IP2", TempFile("c.csv", "A,\"x,1\"\r\n,,\r\n\"say \"\"hi\"\"\",\"l1\r\nl2\",C\r\n"));
 
-            var dt = sheets["e"];
-            Assert.Equal(3, dt.Rows.Count);
-            Assert.Equal(new object[] { "Name", "Code" }, dt.Rows[0].ItemArray);
-            Assert.Equal(new object[] { "Pump", "P,1" }, dt.Rows[1].ItemArray);
-            Assert.Equal(new object[] { "Fan", "" }, dt.Rows[2].ItemArray);
+            Data_Seg[] seg = editor.ETB.Data.dSeg;
+            Assert.Equal(2, seg.Length);
+            Assert.Equal(new[] { "A", "x,1", "" }, Texts(seg[0], 3));
+            // The break inside the second field starts a line of its own.
+            Assert.Equal(new[] { "say \"hi\"", "l1", "l2", "C" }, Texts(seg[1], 4));
+        }
+
+        [Fact]
+        public void Import3_returns_xlsx_and_csv_sheets_with_header_and_ImportData_appends_chosen_columns()
+        {
+            string xlsx = TempFile("d.xlsx", null);
+            using (ZipArchive zip = new ZipArchive(File.Create(xlsx), ZipArchiveMode.Create))
+            {
+                Action<string, string> part = (name, xml) => { using (StreamWriter w = new StreamWriter(zip.CreateEntry(name).Open())) w.Write(xml); };
+                part("[Content_Types].xml", @"<?xml version=""1.0""?><Types xmlns=""http://schemas.openxmlformats.org/package/2006/content-types""><Default Extension=""rels"" ContentType=""application/vnd.openxmlformats-package.relationships+xml""/><Default Extension=""xml"" ContentType=""application/xml""/><Override PartName=""/xl/workbook.xml"" ContentType=""application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml""/><Override PartName=""/xl/worksheets/sheet1.xml"" ContentType=""application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml""/></Types>");
+                part("_rels/.rels", @"<?xml version=""1.0""?><Relationships xmlns=""http://schemas.openxmlformats.org/package/2006/relationships""><Relationship Id=""rId1"" Type=""http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument"" Target=""xl/workbook.xml""/></Relationships>");
+                part("xl/workbook.xml", @"<?xml version=""1.0""?><workbook xmlns=""http://schemas.openxmlformats.org/spreadsheetml/2006/main"" xmlns:r=""http://schemas.openxmlformats.org/officeDocument/2006/relationships""><sheets><sheet name=""Cables"" sheetId=""1"" r:id=""rId1""/></sheets></workbook>");
+                part("xl/_rels/workbook.xml.rels", @"<?xml version=""1.0""?><Relationships xmlns=""http://schemas.openxmlformats.org/package/2006/relationships""><Relationship Id=""rId1"" Type=""http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet"" Target=""worksheets/sheet1.xml""/></Relationships>");
+                part("xl/worksheets/sheet1.xml", @"<?xml version=""1.0""?><worksheet xmlns=""http://schemas.openxmlformats.org/spreadsheetml/2006/main""><sheetData>"
+                    + @"<row r=""1""><c r=""A1"" t=""inlineStr""><is><t>Name</t></is></c><c r=""B1"" t=""inlineStr""><is><t>Code</t></is></c><c r=""C1"" t=""inlineStr""><is><t>Room</t></is></c></row>"
+                    + @"<row r=""2""><c r=""A2"" t=""inlineStr""><is><t>Pump</t></is></c><c r=""B2""><v>101</v></c><c r=""C2"" t=""inlineStr""><is><t>R1</t></is></c></row>"
+                    + @"<row r=""3""><c r=""A3"" t=""inlineStr""><is><t>Fan</t></is></c><c r=""C3"" t=""inlineStr""><is><t>R2</t></is></c></row>"
+                    + "</sheetData></worksheet>");
+            }
+            string csv = TempFile("e.csv", "Name,Code\r\nPump,\"P,1\"\r\n");
+
+            // File → Import3 reads through a detached ETB of the main window.
+            frm_TP_Editor editor = NewEditor();
+            Zenvorix_ETB reader = new Zenvorix_ETB(new SolvaTo.ETB_Path());
+            var book = reader.FileLoad_CSV_Ver3(xlsx);
+            var sheet = reader.FileLoad_CSV_Ver3(csv);
+
+            Assert.Equal(new[] { "Cables" }, book.Keys);
+            Assert.Equal(new[] { "Name|Code|Room", "Pump|101|R1", "Fan||R2" }, book["Cables"].Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
+            Assert.Equal(new[] { "e" }, sheet.Keys);
+            Assert.Equal(new[] { "Name|Code", "Pump|P,1" }, sheet["e"].Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
+
+            // Columns Room and Name ticked in that order, header row left out: lines 1 and 2.
+            Trigger(editor, "NEW", TempFile("a.ETB", OneRowETB));
+            editor.ImportData(book["Cables"].Rows.Cast<System.Data.DataRow>().Skip(1)
+                .Select(r => new List<string> { (string)r[2], (string)r[0], "", "" }).ToList());
+            Data_Seg[] seg = editor.ETB.Data.dSeg;
+            Assert.Equal(3, seg.Length);
+            Assert.Equal(new[] { "R1", "Pump" }, Texts(seg[1], 2));
+            Assert.Equal(new[] { "R2", "Fan" }, Texts(seg[2], 2));
+        }
+
+        [Fact]
+        public void Opening_a_file_leaves_the_document_unchanged()
+        {
+            string path = TempFile("a.ETB", OneRowETB);
+            frm_TP_Editor editor = NewEditor();
+            Trigger(editor, "NEW", path);
+
+            // No '*' in the title, the marks survive the grid being filled, and Save needs no
+            // dialog: the path splits at '/'.
+            Assert.False(editor.ETB.bDataChange_For_Save);
+            Assert.Equal(path, editor.Text);
+            Assert.Equal("------U", editor.ETB.Data.dSeg[0].Line[1].sAttrib);
+            Assert.Equal(Path.GetDirectoryName(path) + Path.DirectorySeparatorChar, editor.ETB.sFilePath);
         }
     }
 }
