@@ -97,7 +97,8 @@ namespace RensaRel.Tests
             Assert.Equal(2, d.dSeg.Length);
             Assert.Equal(new[] { "CB-N", "PANEL-3" }, Texts(d.dSeg[0], 2));
             Assert.Equal(new[] { "---N", "------U" }, d.dSeg[0].Line.Take(2).Select(l => l.sAttrib));
-            Assert.Equal(new[] { "2", "001", "010" }, new[] { d.dSeg[0].iContType.ToString(), d.dSeg[0].sContStart, d.dSeg[0].sContStop });
+            Assert.Equal(2, d.dSeg[0].iContType);
+            Assert.Equal(new[] { "001", "010" }, new[] { d.dSeg[0].sContStart, d.dSeg[0].sContStop });
             Assert.Equal(new[] { null, "DejaVu Sans" }, d.dSeg[0].Line.Take(2).Select(l => l.sFontName));
             Assert.Equal(new ushort[] { 1, 1 }, new[] { d.dSeg[0].Line[1].iBold, d.dSeg[0].Line[1].iItalic });
             Assert.Equal("logo.png", d.dSeg[1].Line[0].sText);
