@@ -488,7 +488,7 @@ namespace GarleDor
                     // Both CR and LF act as separators, and RemoveEmptyEntries drops the empty
                     // piece left between a CR and its LF. This also discards truly blank lines, so
                     // the segment count equals the number of non-blank lines.
-                    string[] InputAnsi = sData.Split(Environment.NewLine.ToCharArray(),
+                    string[] InputAnsi = sData.Split(new[] { '\r', '\n' },
                         StringSplitOptions.RemoveEmptyEntries);
 
                     FI = new FI_Set();

@@ -607,7 +607,7 @@ namespace RensaRel
                         // with one decimal.
                         if (val == 0)
                             cell.Value = Zenvorix_Language.sLang("Auto");
-                        else
+                        else if (cell.Value.ToString() != val.ToString("F1"))
                             cell.Value = val.ToString("F1");
                     }
                 }
