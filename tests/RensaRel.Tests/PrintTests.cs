@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -18,29 +17,24 @@ using Xunit;
 namespace RensaRel.Tests
 {
     // The program's main window runs on its own UI thread and finds the stand-in printer
-    // (stubs/standin_printer.py) at start; each test opens a document in a new editor and presses
-    // Print (b_Print_Click). The stand-in logs every frame it receives. Message boxes are read and
-    // closed as they appear. Needs root, python3, MONO_IOMAP=all and the pty shim preloaded
-    // (LD_PRELOAD=stubs/ptyshim.so, as .ci/run does).
+    // (StandinPrinter.cs) at start; each test opens a document in a new editor and presses Print
+    // (b_Print_Click). The stand-in logs every frame it receives. Message boxes are read and closed
+    // as they appear.
     public class PrintApp : IDisposable
     {
+        const int N = 48;           // the stand-in's /dev/ttyUSB<N>
         public frm_Main Main;
-        public string LogFile;
         public List<string> Messages = new List<string>();
-        readonly string sRepo, sDir;
-        string sLink;
+        readonly string sDir;
         int iLogStart;
-        Process printer;
+        StandinPrinter printer;
         bool bEnd;
 
         public PrintApp()
         {
             sDir = AppDomain.CurrentDomain.BaseDirectory;
             Directory.SetCurrentDirectory(sDir);
-            sRepo = sDir;
-            while (!File.Exists(Path.Combine(sRepo, "stubs", "standin_printer.py")))
-                sRepo = Path.GetDirectoryName(sRepo);
-            StartPrinter("");
+            StartPrinter();
             try { Start(); }
             catch (Exception) { Dispose(); throw; }
         }
@@ -100,21 +94,11 @@ namespace RensaRel.Tests
         /// A new stand-in on the same link, with its own log; the old one ends after the link has
         /// moved, so the program's USB watcher sees no change.
         /// </summary>
-        public void StartPrinter(string sArgs)
+        public void StartPrinter(params string[] options)
         {
-            LogFile = Path.Combine(sDir, "print_" + Guid.NewGuid().ToString("N") + ".log");
-            ProcessStartInfo psi = new ProcessStartInfo("python3", "\"" + Path.Combine(sRepo, "stubs", "standin_printer.py") + "\" --speed 400 --log \"" +
-                LogFile + "\"" + (sLink != null ? " --link " + sLink : "") + " " + sArgs);
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            Process p = Process.Start(psi);
-            sLink = p.StandardOutput.ReadLine().Substring("ready ".Length);
-            if (printer != null)
-            {
-                Process.Start("kill", "-TERM " + printer.Id).WaitForExit();
-                printer.WaitForExit(5000);
-            }
-            printer = p;
+            StandinPrinter old = printer;
+            printer = new StandinPrinter(N, new[] { "--speed", "400" }.Concat(options).ToArray());
+            if (old != null) old.Dispose();
         }
 
         public T Ui<T>(Func<T> f)
@@ -149,9 +133,9 @@ namespace RensaRel.Tests
         public void Print(frm_TP_Editor ed, Action whileRunning = null)
         {
             lock (Messages) Messages.Clear();
-            iLogStart = File.ReadAllLines(LogFile).Length;
+            iLogStart = printer.LogLines().Length;
             // Only this stand-in, should other USB serial nodes answer on the machine.
-            Ui(() => frm_Main.TP = frm_Main.TP.Where(t => t.sPortName == sLink).ToArray());
+            Ui(() => frm_Main.TP = frm_Main.TP.Where(t => t.sPortName == printer.Link).ToArray());
             ManualResetEvent done = new ManualResetEvent(false);
             Main.BeginInvoke((Action)(() =>
             {
@@ -172,7 +156,7 @@ namespace RensaRel.Tests
         /// </summary>
         public JObject[] Frames()
         {
-            return File.ReadAllLines(LogFile).Skip(iLogStart).Select(JObject.Parse).ToArray();
+            return printer.LogLines().Skip(iLogStart).ToArray();
         }
 
         public JObject[] Segments()
@@ -183,15 +167,12 @@ namespace RensaRel.Tests
         public void Dispose()
         {
             bEnd = true;
-            if (printer != null)
-            {
-                Process.Start("kill", "-TERM " + printer.Id).WaitForExit();
-                printer.WaitForExit(5000);
-            }
+            if (printer != null) printer.Dispose();
             try { Main.BeginInvoke((Action)Application.ExitThread); } catch (Exception) { }
         }
     }
 
+    [Collection("printer")]
     public class PrintTests : IClassFixture<PrintApp>
     {
         readonly PrintApp app;
@@ -317,7 +298,7 @@ namespace RensaRel.Tests
         [Fact]
         public void EmptyRibbon_RefusesThePrint()
         {
-            app.StartPrinter("--ribbon 0");
+            app.StartPrinter("--ribbon", "0");
             try
             {
                 frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "A", "-" }));
@@ -329,14 +310,14 @@ namespace RensaRel.Tests
             }
             finally
             {
-                app.StartPrinter("");
+                app.StartPrinter();
             }
         }
 
         [Fact]
         public void Stop_DuringAJob_EndsIt()
         {
-            app.StartPrinter("--speed 5");
+            app.StartPrinter("--speed", "5");
             try
             {
                 frm_TP_Editor ed = app.Open(Etb(0, new object[] { 1, "N", "N", null, 2, "1", "20" }));
@@ -354,7 +335,7 @@ namespace RensaRel.Tests
             }
             finally
             {
-                app.StartPrinter("");
+                app.StartPrinter();
             }
         }
     }
