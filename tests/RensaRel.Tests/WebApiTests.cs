@@ -18,7 +18,8 @@ namespace RensaRel.Tests
     /// with the local MariaDB (as ZenvorixSQLTests), the web service stand-in
     /// (stubs/webapi/webapi_standin.py, which knows firmware 0150 for ET81) and a stand-in printer
     /// (ET81, firmware 01.40, printer id 7001) on /dev/ttyUSB70. dat/SQL.Json and dat/WebAPI.Json
-    /// are written for the run and put back afterwards.
+    /// are written for the run and put back afterwards. Needs root, python3 and the pty shim
+    /// preloaded, as .ci/run does.
     /// </summary>
     public class WebApiProgram : IDisposable
     {
@@ -80,8 +81,7 @@ namespace RensaRel.Tests
                 Main = new frm_Main();
                 Main.Shown += (s, e) => shown.Set();
                 Main.Show();
-                // Ends without closing the window: the program's USB watchers cannot be stopped,
-                // and their next MCU_INIT then waits for this thread for good.
+                // Ends without closing the window (see Dispose).
                 while (!bEnd) { Application.DoEvents(); Thread.Sleep(10); }
             });
             ui.IsBackground = true;
@@ -153,6 +153,7 @@ namespace RensaRel.Tests
                 Ui(() =>
                 {
                     ((System.Windows.Forms.Timer)typeof(frm_Main).GetField("timer_SQLKeepAlive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Main)).Enabled = false;
+                    // A fresh database object: the group flag alone opens diagnostic boxes elsewhere.
                     frm_Main.E_SQL.close();
                     frm_Main.E_SQL = new SolveRio.Zenvorix_SQL();
                     frm_Main.TP = new TPInfo[0];
@@ -164,7 +165,15 @@ namespace RensaRel.Tests
                 bEnd = true;
                 ui.Join(10000);
                 invokeControl.SetValue(null, previousInvokeControl);
+                // The program's USB watchers cannot be stopped: an unplug and a plug now send each
+                // into an MCU_INIT that waits for the ended thread for good, before it opens a port.
+                // Then the editors leave the static list, which later programs on other threads use.
                 Printer.Dispose();
+                File.WriteAllText("/dev/ttyUSB71", "");
+                Thread.Sleep(2500);
+                File.Delete("/dev/ttyUSB71");
+                frm_Main.MDIED = new MDIEditor[0];
+                frm_Main.ToolStripMenuItem_Windows_Edit = new ToolStripMenuItem[0];
                 web.Kill();
                 ZenvorixSQLTests.Exec("UPDATE PCID SET ZenvorixGroup=0 WHERE PCID=@p0", Environment.MachineName);
                 for (int i = 0; i < settings.Length; i++)
