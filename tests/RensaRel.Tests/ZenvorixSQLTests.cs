@@ -99,6 +99,16 @@ namespace RensaRel.Tests
             Exec("DELETE FROM MSGLOG WHERE MSG=@p0", sMsg);
         }
 
+        [Fact]
+        public void bKeepAlive_FalseOnceServerEndsTheConnection()
+        {
+            Zenvorix_SQL sql = OpenOnline("TE");
+            Assert.True(sql.bKeepAlive());
+            Exec("KILL @p0", sql.conn.ServerThread);
+            Assert.False(sql.bKeepAlive());
+            Assert.False(sql.bOpen || sql.Open_Finish);
+        }
+
         [Theory]
         [InlineData(null, 3306u)]        // no dat/SQL.Json
         [InlineData("", 3306u)]          // empty sServer
