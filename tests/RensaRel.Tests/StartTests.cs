@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -99,31 +97,15 @@ namespace RensaRel.Tests
             Assert.True(seen.bWindowsEntryChecked);
         }
 
-        [DllImport("libc")]
-        static extern int kill(int pid, int sig);
-
         [Fact]
         public void Start_WithStandinPrinter_PrintEnabledAndSerialListed()
         {
-            string dir = Directory.GetCurrentDirectory();
-            while (!File.Exists(Path.Combine(dir, "stubs", "standin_printer.py")))
-                dir = Path.GetDirectoryName(dir);
-            ProcessStartInfo psi = new ProcessStartInfo("python3", "\"" + Path.Combine(dir, "stubs", "standin_printer.py") + "\" --link /dev/ttyUSB60 --sn START0060 --firmware 01.42");
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            Process printer = Process.Start(psi);
-            try
+            using (new StandinPrinter(60, "--sn", "START0060", "--firmware", "01.42"))
             {
-                Assert.Equal("ready /dev/ttyUSB60", printer.StandardOutput.ReadLine());
                 Seen seen = StartProgram();
 
                 Assert.True(seen.bPrintEnabled);
                 Assert.Contains("START0060  FW:01.42", seen.sPrinters);
-            }
-            finally
-            {
-                kill(printer.Id, 15);   // SIGTERM: the stand-in removes its link
-                printer.WaitForExit(5000);
             }
         }
     }
