@@ -8,7 +8,7 @@ using Xunit;
 namespace RensaRel.Tests
 {
     /// <summary>
-    /// Program.Main as a start of the program runs it, in an application domain of its own: the
+    /// Program.Main, run as starting the program runs it, in an application domain of its own: the
     /// program's statics (editors, printers) start fresh, and unloading the domain ends the USB
     /// watchers and the pipe listener that the run leaves behind. Offline because the shipped
     /// dat/SQL.Json has an empty sServer.
