@@ -10,10 +10,6 @@ using GarleDor;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// Windows Forms on several threads at once crashes libgdiplus, and the printer tests share /dev:
-// the test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace RensaRel.Tests
 {
     // The program's main window runs on its own UI thread and finds the stand-in printer
