@@ -110,7 +110,7 @@ namespace Stubs
         uint[] mtLength = new uint[4];
         uint half, full, pieces, segments;
         // printing
-        int jobCount;                       // segments done since 0x23 [01] (B2 count)
+        int jobCount;                       // pieces done since 0x23 [01], SP per segment (B2, the repeating schedule)
         List<Segment> held = new List<Segment>();  // segments waiting
         Segment cur;                        // segment printing
         bool paused, stopped, ribbonError;  // stopped: after 0x41 [06], until 0x23 [01]
@@ -557,7 +557,7 @@ namespace Stubs
                 full += 1;
             pieces += (uint)seg.sp;
             segments += 1;
-            jobCount += 1;
+            jobCount += seg.sp;
             cur = null;
             Send(0xB2, U16(jobCount));
             Send(0xB1, (byte)(seg.st == 0 ? 0x05 : 0x03));     // the segment's last frame

@@ -203,12 +203,12 @@ namespace RensaRel.Tests
         }
 
         // Priority 0 sends each number once with SP = copies (the printer repeats it), priority 1
-        // every copy on its own. The printer's count of segments moves the bar; it reaches the
-        // maximum (copies in the set) when every copy is its own segment.
+        // every copy on its own. The printer's repeating schedule counts every copy, so the bar
+        // reaches its maximum (copies in the set) either way.
         [Theory]
         [InlineData(0, "A,1,1,2,2", 3)]
         [InlineData(1, "A,1,2,1,2", 5)]
-        public void TwoRows_EveryCopyInPriorityOrder_ProgressFollowsThePrinter(int du, string sLabels, int iSegments)
+        public void TwoRows_EveryCopyInPriorityOrder_ProgressReachesItsMaximum(int du, string sLabels, int iSegments)
         {
             frm_TP_Editor ed = app.Open(Etb(du, new object[] { 1, "A", "-" }, new object[] { 2, "N", "N", null, 2, "1", "2" }));
 
@@ -221,7 +221,7 @@ namespace RensaRel.Tests
             Assert.All(segs.Take(segs.Length - 1), s => Assert.Equal(1, (int)s["ST"]));
             ProgressBar bar = app.Ui(() => PrintApp.Find<ProgressBar>(ed, "progressBar_Print"));
             Assert.Equal(5, app.Ui(() => bar.Maximum));
-            Assert.Equal(iSegments, app.Ui(() => bar.Value));
+            Assert.Equal(5, app.Ui(() => bar.Value));
         }
 
         [Fact]
