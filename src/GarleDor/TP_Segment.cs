@@ -306,6 +306,28 @@ namespace GarleDor
         }
 
         /// <summary>
+        /// Columns per bitmap slice for a bitmap of iDotHeight dots.
+        /// </summary>
+        public static int iSliceWidth(int iDotHeight)
+        {
+            int iBMPWidth = 128;
+            // Slice width shrinks as bitmap height grows: height 128 gives (127)/16 = 7 and 128
+            // columns, height 64 gives 3 and 210 columns.
+            int iBytePerword = (iDotHeight - 1) / 16;
+            if (iBytePerword >= 7)
+                iBMPWidth = 128;
+            else
+            {
+                if (iBytePerword == 6) iBMPWidth = 144;
+                else if (iBytePerword == 5) iBMPWidth = 160;
+                else if (iBytePerword == 4) iBMPWidth = 180;
+                else if (iBytePerword == 3) iBMPWidth = 210;
+                else iBMPWidth = 240;
+            }
+            return iBMPWidth;
+        }
+
+        /// <summary>
         /// Splits the bitmap into column slices of at most iBMPWidth and sends each as its own
         /// segment, waiting for the printer's reply after every one.
         /// </summary>
@@ -354,20 +376,7 @@ namespace GarleDor
             PR_Segment.BK[0].BM[0].BXD = new PR_BitMapData[1];    //暫時一個空的
             PR_Segment.BK[0].BM[0].BXD[0] = new PR_BitMapData();
 
-            int iBMPWidth = 128;
-            // Slice width shrinks as bitmap height grows: height 128 gives (127)/16 = 7 and 128
-            // columns, height 64 gives 3 and 210 columns.
-            int iBytePerword = (PR_Segment.BK[0].BM[0].BSY - 1) / 16;
-            if (iBytePerword >= 7)
-                iBMPWidth = 128;
-            else
-            {
-                if (iBytePerword == 6) iBMPWidth = 144;
-                else if (iBytePerword == 5) iBMPWidth = 160;
-                else if (iBytePerword == 4) iBMPWidth = 180;
-                else if (iBytePerword == 3) iBMPWidth = 210;
-                else iBMPWidth = 240;
-            }
+            int iBMPWidth = iSliceWidth(PR_Segment.BK[0].BM[0].BSY);
             PR_Segment.BK[0].BP = Convert.ToUInt16(iBMPWidth);    //段寬度
             PR_Segment.BK[0].BM[0].BSX = Convert.ToUInt16(iBMPWidth);    //圖檔寬度
             PR_BitMapData[] pBMXD = PR_Segment.BK[0].BM[0].BXD;

@@ -114,19 +114,7 @@ namespace GarleDor
             if (BitmapDotH > 128)
                 BitmapDotH = 128;
 
-            // Slice width shrinks as the bitmap height grows, as in TP_Segment.
-            int iBMPWidth = 128;
-            int iBytePerword = (BitmapDotH - 1) / 16;
-            if (iBytePerword >= 7)
-                iBMPWidth = 128;
-            else
-            {
-                if (iBytePerword == 6) iBMPWidth = 144;
-                else if (iBytePerword == 5) iBMPWidth = 160;
-                else if (iBytePerword == 4) iBMPWidth = 180;
-                else if (iBytePerword == 3) iBMPWidth = 210;
-                else iBMPWidth = 240;
-            }
+            int iBMPWidth = TP_Segment.iSliceWidth(BitmapDotH);
 
             ushort BegPOS = iMargin;
             ushort EndPOS = iMargin;
