@@ -32,9 +32,6 @@ namespace RensaRel.Tests
         readonly string[] settings = { "dat/SQL.Json", "dat/WebAPI.Json" };
         readonly string[] shipped;
         readonly Thread ui;
-        volatile bool bEnd;
-        readonly FieldInfo invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
-        readonly object previousInvokeControl;
 
         public WebApiProgram()
         {
@@ -58,7 +55,8 @@ namespace RensaRel.Tests
             web.StandardOutput.ReadLine();
             sBase = "http://127.0.0.1:" + port;
 
-            shipped = settings.Select(f => File.Exists(f) ? File.ReadAllText(f) : null).ToArray();
+            // Put back from the shipped files, also after a run that crashed before it put them back.
+            shipped = settings.Select(f => File.ReadAllText(Path.Combine(repo, "src", f))).ToArray();
             File.WriteAllText(settings[0], "{ \"sServer\": \"127.0.0.1\", \"iPort\": 3306, \"sDatabase\": \"zenvorix\", \"sUser\": \"zenvorix\", \"sPassword\": \"zenvorix\", \"bServerAtChina\": false }");
             File.WriteAllText(settings[1], "{ \"sBootURL\": \"" + sBase + "/sURL.html\" }");
             // The administrator has put this PC into the group.
@@ -68,21 +66,15 @@ namespace RensaRel.Tests
             frm_Main.MDIED = new MDIEditor[0];
             frm_Main.ToolStripMenuItem_Windows_Edit = new ToolStripMenuItem[0];
             frm_Main.TP = new TPInfo[0];
-            previousInvokeControl = invokeControl.GetValue(null);
             ManualResetEvent shown = new ManualResetEvent(false);
             ui = new Thread(() =>
             {
-                // Mono's WindowsFormsSynchronizationContext posts every continuation to one control,
-                // made on the thread that first used the class in this process: here, this thread.
-                Control invoke = new Control();
-                invoke.CreateControl();
-                invokeControl.SetValue(null, invoke);
+                // The first thread of this test host that uses WinForms: Mono's
+                // WindowsFormsSynchronizationContext posts every continuation to a control of it.
                 Boxes = new MessageBoxCloser();
                 Main = new frm_Main();
                 Main.Shown += (s, e) => shown.Set();
-                Main.Show();
-                // Ends without closing the window (see Dispose).
-                while (!bEnd) { Application.DoEvents(); Thread.Sleep(10); }
+                Application.Run(Main);
             });
             ui.IsBackground = true;
             ui.SetApartmentState(ApartmentState.STA);
@@ -162,23 +154,16 @@ namespace RensaRel.Tests
             }
             finally
             {
-                bEnd = true;
+                // As PrintApp: the main window closes and its thread ends. The program's USB watchers
+                // cannot be stopped; with the lists empty, the unplug they see next tells no window.
+                try { Main.BeginInvoke((Action)Application.ExitThread); } catch (Exception) { }
                 ui.Join(10000);
-                invokeControl.SetValue(null, previousInvokeControl);
-                // The program's USB watchers cannot be stopped: an unplug and a plug now send each
-                // into an MCU_INIT that waits for the ended thread for good, before it opens a port.
-                // Then the editors leave the static list, which later programs on other threads use.
-                Printer.Dispose();
-                File.WriteAllText("/dev/ttyUSB71", "");
-                Thread.Sleep(2500);
-                File.Delete("/dev/ttyUSB71");
                 frm_Main.MDIED = new MDIEditor[0];
                 frm_Main.ToolStripMenuItem_Windows_Edit = new ToolStripMenuItem[0];
+                Printer.Dispose();
                 web.Kill();
                 ZenvorixSQLTests.Exec("UPDATE PCID SET ZenvorixGroup=0 WHERE PCID=@p0", Environment.MachineName);
-                for (int i = 0; i < settings.Length; i++)
-                    if (shipped[i] != null) File.WriteAllText(settings[i], shipped[i]);
-                    else File.Delete(settings[i]);
+                for (int i = 0; i < settings.Length; i++) File.WriteAllText(settings[i], shipped[i]);
             }
         }
     }
