@@ -156,13 +156,10 @@ namespace GarleDor
                 FI_Segment SG = FI.SG[i];
                 Data.dSeg[i] = new Data_Seg(SG);
 
-                string[] lines = SG.TX.Split('\n');
-                int iOffset = 0;
+                string[] sAttrib = sTA_Lines(SG);
                 for (int j = 0; j < SG.L.Length && j < MAX_LINE; j++)
                 {
-                    Data.dSeg[i].Line[j].sAttrib = sTA_Slice(SG.TA, iOffset, lines[j].Length);
-                    iOffset += lines[j].Length + 1;
-
+                    Data.dSeg[i].Line[j].sAttrib = sAttrib[j];
                     Data.dSeg[i].Line[j].sFontName = SG.L[j].FN;
                     Data.dSeg[i].Line[j].iBold = SG.L[j].BO;
                     Data.dSeg[i].Line[j].iItalic = SG.L[j].IT;
@@ -217,13 +214,21 @@ namespace GarleDor
         }
 
         /// <summary>
-        /// The part of TA that belongs to a line starting at iOffset in TX; null when TA has
-        /// nothing there, and layout then fills in '-'.
+        /// The part of TA that belongs to each line of TX; null for a line where TA has nothing,
+        /// and layout then fills in '-'.
         /// </summary>
-        private string sTA_Slice(string TA, int iOffset, int iLength)
+        private string[] sTA_Lines(FI_Segment SG)
         {
-            if (TA == null || iOffset >= TA.Length) return null;
-            return TA.Substring(iOffset, Math.Min(iLength, TA.Length - iOffset));
+            string[] lines = SG.TX.Split('\n');
+            string[] sAttrib = new string[lines.Length];
+            int iOffset = 0;
+            for (int j = 0; j < lines.Length; j++)
+            {
+                if (SG.TA != null && iOffset < SG.TA.Length)
+                    sAttrib[j] = SG.TA.Substring(iOffset, Math.Min(lines[j].Length, SG.TA.Length - iOffset));
+                iOffset += lines[j].Length + 1;
+            }
+            return sAttrib;
         }
 
         /// <summary>
@@ -243,12 +248,11 @@ namespace GarleDor
             {
                 Data_Seg OneSeg = Data.dSeg[iFirst + i];
                 string[] lines = FI.SG[i].TX.Split('\n');
-                int iOffset = 0;
+                string[] sAttrib = sTA_Lines(FI.SG[i]);
                 for (int j = 0; j < lines.Length && j < MAX_LINE; j++)
                 {
                     OneSeg.Line[j].sText = lines[j];
-                    OneSeg.Line[j].sAttrib = sTA_Slice(FI.SG[i].TA, iOffset, lines[j].Length);
-                    iOffset += lines[j].Length + 1;
+                    OneSeg.Line[j].sAttrib = sAttrib[j];
                 }
                 OneSeg.Calc_nLine();
             }
