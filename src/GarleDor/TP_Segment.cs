@@ -124,7 +124,6 @@ namespace GarleDor
             PrintMode = PrintMode.Text;
             QRCode_MaxPixel = 0;
             Align = AlignMode.AlignCenter;
-            bit_mask = new byte[] { 1, 2, 4, 8, 16, 32, 64, 128 };
             bit_maskR = new byte[] { 128, 64, 32, 16, 8, 4, 2, 1 };
             bit_maskn = new byte[] { 0xfe, 0xfd, 0xfb, 0xf7, 0xef, 0xdf, 0xbf, 0x7f };
             bit_masknR = new byte[] { 0x7f, 0xbf, 0xdf, 0xef, 0xf7, 0xfb, 0xfd, 0xfe };
@@ -328,6 +327,33 @@ namespace GarleDor
         }
 
         /// <summary>
+        /// Column x of the bitmap's lowest iDotHeight rows as the printer takes it, in hex: packed
+        /// bottom-up into bytes, bit j % 8 set for an inked pixel, a new byte every eight rows. A
+        /// height that is not a multiple of eight flushes the partly filled last byte, so 100 rows
+        /// give 13 bytes. Inked is alpha above 64 when bAlpha, else red below 128.
+        /// </summary>
+        public static string sBitmapColumn(Bitmap PR_Bitmap, int x, int iDotHeight, bool bAlpha)
+        {
+            string sSetData = "";
+            byte BitMask = 0;
+            for (int j = 0; j < iDotHeight; j++)
+            {
+                if (j % 8 == 0) BitMask = 0;
+
+                //Bitmap 的數字是上到下，Send32512的數據是底到上，所以這裡差 "- j - 1"
+                Color c = PR_Bitmap.GetPixel(x, iDotHeight - j - 1);
+                if (bAlpha ? c.A > 64 : c.R < 128)
+                    BitMask |= (byte)(1 << (j % 8));
+
+                if (j % 8 == 7)
+                    sSetData += Convert.ToString(BitMask, 16).ToUpper().PadLeft(2, '0');
+            }
+            if (iDotHeight % 8 != 0)
+                sSetData += Convert.ToString(BitMask, 16).ToUpper().PadLeft(2, '0');
+            return sSetData;
+        }
+
+        /// <summary>
         /// Splits the bitmap into column slices of at most iBMPWidth and sends each as its own
         /// segment, waiting for the printer's reply after every one.
         /// </summary>
@@ -410,39 +436,8 @@ namespace GarleDor
                 else
                     PR_Segment.SR = 0;
 
-                byte BitMask = 0;
                 for (int i = iLeftPoint; i < iLeftPoint + iThisArea; i++)
-                {
-                    string sSetData = "";
-                    for (int j = 0; j < BitmapDotH; j++)
-                    {
-                        // Each column is packed bottom-up into bytes, bit j % 8 set for dark
-                        // pixels, and a new byte starts every eight rows.
-                        if (j % 8 == 0) BitMask = 0;
-
-                        if (bTestReverse)
-                        {
-                            if (PR_Bitmap.GetPixel(i, BitmapDotH - j - 1).A > 64)
-                                BitMask |= bit_mask[j % 8];
-
-                            if (j % 8 == 7)
-                                sSetData += Convert.ToString(BitMask, 16).ToUpper().PadLeft(2, '0');
-                        }
-                        else
-                        {
-                            if (PR_Bitmap.GetPixel(i, BitmapDotH - j - 1).R < 128)//Bitmap 的數字是上到下，Send32512的數據是底到上，所以這裡差 "- j - 1"
-                                BitMask |= bit_mask[j % 8];
-
-                            if (j % 8 == 7)
-                                sSetData += Convert.ToString(BitMask, 16).ToUpper().PadLeft(2, '0');
-                        }
-                    }
-                    // A height that is not a multiple of eight flushes the partly filled last
-                    // byte, so 100 rows give 13 bytes.
-                    if (BitmapDotH % 8 != 0)
-                        sSetData += Convert.ToString(BitMask, 16).ToUpper().PadLeft(2, '0');
-                    PR_Segment.BK[0].BM[0].BXD[i - iLeftPoint].BXBT = sSetData;
-                }
+                    PR_Segment.BK[0].BM[0].BXD[i - iLeftPoint].BXBT = sBitmapColumn(PR_Bitmap, i, BitmapDotH, bTestReverse);
 
                 iLeftPoint += iThisArea;
 
@@ -682,7 +677,6 @@ namespace GarleDor
             return iWidth;
         }
 
-        private byte[] bit_mask;
         private byte[] bit_maskR;
         private byte[] bit_maskn;
         private byte[] bit_masknR;

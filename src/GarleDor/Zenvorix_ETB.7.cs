@@ -170,27 +170,10 @@ namespace GarleDor
                     }
                 }
 
-                byte BitMask = 0;
                 for (int i = iLeftPoint; i < iLeftPoint + iThisArea; i++)
                 {
-                    string sSetData = "";
-                    for (int j = 0; j < BitmapDotH; j++)
-                    {
-                        // Each column is packed bottom-up, bit j % 8 set for an inked pixel, a new
-                        // byte every eight rows.
-                        if (j % 8 == 0) BitMask = 0;
-
-                        if (PR_Bitmap.GetPixel(i, BitmapDotH - j - 1).A > 64)
-                            BitMask |= bit_mask[j % 8];
-
-                        if (j % 8 == 7)
-                            sSetData += Convert.ToString(BitMask, 16).ToUpper().PadLeft(2, '0');
-                    }
-                    if (BitmapDotH % 8 != 0)
-                        sSetData += Convert.ToString(BitMask, 16).ToUpper().PadLeft(2, '0');
-
                     PR.BK[0].BM[0].BXD[i - iLeftPoint] = new PR_BitMapData();
-                    PR.BK[0].BM[0].BXD[i - iLeftPoint].BXBT = sSetData;
+                    PR.BK[0].BM[0].BXD[i - iLeftPoint].BXBT = TP_Segment.sBitmapColumn(PR_Bitmap, i, BitmapDotH, true);
                 }
 
                 PR.SR = (iLeftPoint == 0) ? BegPOS : (ushort)0;
