@@ -20,11 +20,11 @@ namespace RensaRel.Tests
     {
         const int N = 48;           // the stand-in's /dev/ttyUSB<N>
         public frm_Main Main;
-        public List<string> Messages = new List<string>();
+        MessageBoxCloser boxes;
+        int iBoxStart;
         readonly string sDir;
         int iLogStart;
         StandinPrinter printer;
-        bool bEnd;
 
         public PrintApp()
         {
@@ -43,6 +43,8 @@ namespace RensaRel.Tests
             {
                 try
                 {
+                    // Closes every message box as it appears and keeps its text.
+                    boxes = new MessageBoxCloser();
                     Main = new frm_Main();
                     Main.Shown += (s, e) => shown.Set();
                     Application.Run(Main);
@@ -56,18 +58,6 @@ namespace RensaRel.Tests
             ui.IsBackground = true;
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
-            // Closes every message box as it appears and keeps its text.
-            Thread closer = new Thread(() =>
-            {
-                while (!bEnd)
-                {
-                    Thread.Sleep(150);
-                    try { Main.Invoke((Action)CloseMessageBoxes); } catch (Exception) { }
-                }
-            });
-            closer.IsBackground = true;
-            closer.Start();
-
             shown.WaitOne(60000);
             Assert.True(uiError == null, "the main window failed: " + uiError);
 
@@ -76,14 +66,12 @@ namespace RensaRel.Tests
             Assert.True(Ui(() => frm_Main.TP.Length > 0), "no printer found: is stubs/ptyshim.so preloaded?");
         }
 
-        void CloseMessageBoxes()
+        /// <summary>
+        /// The texts of the message boxes shown since the last Print began.
+        /// </summary>
+        public string[] Messages
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                if (f.GetType().Name == "MessageBoxForm")
-                {
-                    lock (Messages) Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
-                    f.Close();
-                }
+            get { return boxes.Texts.Skip(iBoxStart).ToArray(); }
         }
 
         /// <summary>
@@ -128,7 +116,7 @@ namespace RensaRel.Tests
         /// </summary>
         public void Print(frm_TP_Editor ed, Action whileRunning = null)
         {
-            lock (Messages) Messages.Clear();
+            iBoxStart = boxes.Texts.Length;
             iLogStart = printer.LogLines().Length;
             // Only this stand-in, should other USB serial nodes answer on the machine.
             Ui(() => frm_Main.TP = frm_Main.TP.Where(t => t.sPortName == printer.Link).ToArray());
@@ -162,7 +150,6 @@ namespace RensaRel.Tests
 
         public void Dispose()
         {
-            bEnd = true;
             if (printer != null) printer.Dispose();
             try { Main.BeginInvoke((Action)Application.ExitThread); } catch (Exception) { }
         }
