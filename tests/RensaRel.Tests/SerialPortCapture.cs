@@ -1,6 +1,6 @@
-// Stand-in for a serial port in the tests: a closed System.IO.Ports.SerialPort is made to look open
+// Test helper, a stand-in for a serial port: a closed System.IO.Ports.SerialPort is made to look open
 // and every byte written to it is kept in Written; it reports no bytes to read. Mono only (it sets
-// Mono's private fields "stream" and "is_open"). Used by tests/RensaRel.Tests.
+// Mono's private fields "stream" and "is_open").
 using System;
 using System.IO;
 using System.IO.Ports;
