@@ -21,12 +21,11 @@ namespace GarleDor
         public const ushort CHAR = 4;
     }
 
+    /// <summary>
+    /// The same codes as an enum; the code compares only Disable (0).
+    /// </summary>
     public enum ContinuousType
     {
         Disable = 0,
-        OCT = 1,
-        DEC = 2,
-        HEX = 3,
-        CHAR = 4,
     }
 }
