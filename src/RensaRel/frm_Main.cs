@@ -1826,6 +1826,11 @@ namespace RensaRel
             localChkAutoSplit.CheckedChanged += (s, args) => localCmbSplitSymbol.Enabled = localChkAutoSplit.Checked;
             // Row numbers are reapplied after every data binding.
             localDgvPreview.DataBindingComplete += (s, args) => SetRowHeaders(localDgvPreview);
+            // Mono hands a click on a column header to no header cell; the grid's header click
+            // is passed on to the check box header, as Windows does itself.
+            if (Type.GetType("Mono.Runtime") != null)
+                localDgvPreview.ColumnHeaderMouseClick += (s, args) =>
+                    (localDgvPreview.Columns[args.ColumnIndex].HeaderCell as DataGridViewCheckBoxHeaderCell)?.HeaderMouseClick(args);
 
             return previewForm;
         }
@@ -2105,7 +2110,6 @@ namespace RensaRel
                 DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
                 column.DataPropertyName = dtPreview.Columns[i].ColumnName;
                 column.Name = dtPreview.Columns[i].ColumnName;
-                column.HeaderText = dtPreview.Columns[i].ColumnName;
                 column.SortMode = DataGridViewColumnSortMode.NotSortable;
 
                 DataGridViewCheckBoxHeaderCell headerCell = new DataGridViewCheckBoxHeaderCell();
@@ -2116,11 +2120,16 @@ namespace RensaRel
                 headerCell.CheckedChanged += headerCheckedChanged;
 
                 column.HeaderCell = headerCell;
+                column.HeaderText = dtPreview.Columns[i].ColumnName;
                 dgv.Columns.Add(column);
             }
 
             chkAutoSplit.Enabled = DataGridViewCheckBoxHeaderCell.CheckedOrder.Count <= 1;
             dgv.DataSource = dtPreview;
+            // Mono sizes DisplayedCells columns before the grid is shown, to a few pixels, and
+            // measures cells without their padding; the columns are sized to the bound cells here.
+            dgv.AutoResizeColumns();
+            foreach (DataGridViewColumn column in dgv.Columns) column.Width += dgv.DefaultCellStyle.Padding.Horizontal;
             SetRowHeaders(dgv);
             UpdateLineMappingLabel(dgv, lblLineMapping);
         }
@@ -2287,6 +2296,11 @@ namespace RensaRel
                 if (this.DataGridView != null) this.DataGridView.InvalidateColumn(this.ColumnIndex);
                 CheckedChanged?.Invoke(this, EventArgs.Empty);
                 base.OnMouseClick(e);
+            }
+
+            public void HeaderMouseClick(DataGridViewCellMouseEventArgs e)
+            {
+                OnMouseClick(e);
             }
 
             protected override void Paint(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipBounds, System.Drawing.Rectangle cellBounds, int rowIndex, DataGridViewElementStates dataGridViewElementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)

@@ -416,6 +416,7 @@ namespace RensaRel
             dataGridView1.CellEndEdit += new DataGridViewCellEventHandler(dataGridView1_CellEndEdit);
 
             dataGridView1.RowsAdded += new DataGridViewRowsAddedEventHandler(dataGridView1_RowsAdded);
+            dataGridView1.UserAddedRow += new DataGridViewRowEventHandler(dataGridView1_UserAddedRow);
 
             dataGridView1.KeyDown += new KeyEventHandler(dataGridView1_KeyDown);
 

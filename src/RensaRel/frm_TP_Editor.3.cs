@@ -313,6 +313,24 @@ namespace RensaRel
         }
 
         /// <summary>
+        /// e.Row is the next new row, so the row the user added is the one above it. Mono raises
+        /// no RowsAdded for that row: when it has no segment yet, the NONE case runs here, once
+        /// the grid has committed it, and the committed cell ends its edit again on the segment.
+        /// Before Shown, Initial's Data_2_dataGridView1() clears the grid rows.
+        /// </summary>
+        private void dataGridView1_UserAddedRow(object sender, DataGridViewRowEventArgs e)
+        {
+            int iRow = e.Row.Index - 1;
+            if (iRow != ETB.Data.dSeg.Length || !b_frm_TP_Editor_Shown_Finish) return;
+            DataGridViewCell cell = dataGridView1[dataGridView1.CurrentCell.ColumnIndex, iRow];
+            object oTyped = cell.Value;
+            ETB.Data.Add(1);
+            ETB.Data_2_dataGridView1(iRow);
+            cell.Value = oTyped;
+            dataGridView1_CellEndEdit(sender, new DataGridViewCellEventArgs(cell.ColumnIndex, iRow));
+        }
+
+        /// <summary>
         /// Each column checkbox toggles the grid column of the same name and stores its state in
         /// preferences; the switch relies on checkbox names matching column names.
         /// </summary>
@@ -426,7 +444,7 @@ namespace RensaRel
             }
 
 
-            dataGridView1.CurrentCellDirtyStateChanged += (sender, e) =>
+            EventHandler commitCheckBox = (sender, e) =>
             {
                 // 確保 CheckBox cell 的變更立即提交
                 if (dataGridView1.CurrentCell is DataGridViewCheckBoxCell)
@@ -434,6 +452,10 @@ namespace RensaRel
                     dataGridView1.CommitEdit(DataGridViewDataErrorContexts.Commit);
                 }
             };
+            dataGridView1.CurrentCellDirtyStateChanged += commitCheckBox;
+            // Mono's check box cell toggles without raising CurrentCellDirtyStateChanged; the
+            // click on it commits it instead.
+            dataGridView1.CellContentClick += (sender, e) => commitCheckBox(sender, e);
 
             dataGridView1.CellValueChanged += (sender, e) =>
             {
@@ -588,6 +610,10 @@ namespace RensaRel
             if (e.RowIndex < 0 || e.ColumnIndex < 0) // 行或列索引無效時直接返回
                 return;
 
+            // A row without a segment is the new row being committed under Mono, which raises no
+            // RowsAdded for it; dataGridView1_UserAddedRow gives it its segment.
+            if (e.RowIndex >= ETB.Data.dSeg.Length) return;
+
             string columnName = dataGridView1.Columns[e.ColumnIndex].Name;
 
             if (columnName == "col_CheckBox")
@@ -630,7 +656,8 @@ namespace RensaRel
 
                 string newText = (cell.Value != null) ? cell.Value.ToString() : "";
 
-                if (ETB.Data.dSeg[e.RowIndex].Line[lineIndex] != null)
+                // Text the edit box already wrote carries its marks; they are kept.
+                if (ETB.Data.dSeg[e.RowIndex].Line[lineIndex] != null && ETB.Data.dSeg[e.RowIndex].Line[lineIndex].sText != newText)
                 {
                     ETB.Data.dSeg[e.RowIndex].Line[lineIndex].sText = newText;
                     // A grid edit that bypasses the text box cannot map character positions, so

@@ -343,6 +343,7 @@ namespace RensaRel
             this.del_button.Name = "del_button";
             this.del_button.Size = new System.Drawing.Size(80, 28);
             this.del_button.Text = "Delete";
+            this.del_button.Click += new System.EventHandler(this.DeleteItem_Click);
             // 
             // input_label
             // 

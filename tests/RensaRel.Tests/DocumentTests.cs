@@ -34,7 +34,7 @@ namespace RensaRel.Tests
         /// Shown handler is left out: its MCU_INIT scans the serial ports, and would take the
         /// stand-in printer of PrinterDetectionTests running in parallel.
         /// </summary>
-        static frm_TP_Editor NewEditor()
+        internal static frm_TP_Editor NewEditor()
         {
             frm_Main main = new frm_Main();
             main.Shown -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), main, "frm_Main_Shown");
@@ -56,7 +56,7 @@ namespace RensaRel.Tests
             l.Text = (l.Text.StartsWith(code + "-") ? code + "+" : code + "-") + path;
         }
 
-        static string TempFile(string name, string text)
+        internal static string TempFile(string name, string text)
         {
             string dir = Path.Combine(Path.GetTempPath(), "doctests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
