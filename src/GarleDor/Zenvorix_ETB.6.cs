@@ -20,6 +20,9 @@ namespace GarleDor
         /// </summary>
         public void Data_2_dataGridView1()
         {
+            // The grid is rebuilt from Data, so an open edit is dropped first: Mono's Rows.Clear
+            // would commit an edit of the new row, which adds a row in the middle of the clear.
+            dataGridView1.CancelEdit();
             dataGridView1.Rows.Clear();
             if (Data.dSeg.Length != 0) dataGridView1.Rows.Add(Data.dSeg.Length);
             for (int i = 0; i < Data.dSeg.Length; i++) Data_2_dataGridView1(i);

@@ -417,6 +417,10 @@ namespace RensaRel
 
             dataGridView1.RowsAdded += new DataGridViewRowsAddedEventHandler(dataGridView1_RowsAdded);
             dataGridView1.UserAddedRow += new DataGridViewRowEventHandler(dataGridView1_UserAddedRow);
+            // Mono adds the new row on every commit of its cell, Windows only once the user has
+            // typed into it: under Mono an empty commit of the new row is refused.
+            if (Type.GetType("Mono.Runtime") != null)
+                dataGridView1.CellValidating += (sender, e) => e.Cancel = e.RowIndex == dataGridView1.NewRowIndex && string.IsNullOrEmpty(Convert.ToString(e.FormattedValue));
 
             dataGridView1.KeyDown += new KeyEventHandler(dataGridView1_KeyDown);
 

@@ -316,12 +316,11 @@ namespace RensaRel
         /// e.Row is the next new row, so the row the user added is the one above it. Mono raises
         /// no RowsAdded for that row: when it has no segment yet, the NONE case runs here, once
         /// the grid has committed it, and the committed cell ends its edit again on the segment.
-        /// Before Shown, Initial's Data_2_dataGridView1() clears the grid rows.
         /// </summary>
         private void dataGridView1_UserAddedRow(object sender, DataGridViewRowEventArgs e)
         {
             int iRow = e.Row.Index - 1;
-            if (iRow != ETB.Data.dSeg.Length || !b_frm_TP_Editor_Shown_Finish) return;
+            if (iRow != ETB.Data.dSeg.Length) return;
             DataGridViewCell cell = dataGridView1[dataGridView1.CurrentCell.ColumnIndex, iRow];
             object oTyped = cell.Value;
             ETB.Data.Add(1);
