@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -214,6 +215,11 @@ namespace GarleDor
                     if (bCheck_tp_Sensor_State_Error(tp))
                         return;
 
+            // The document printed is the last run that Load with LastRUN ticked opens
+            // (frm_TP_Editor.b_Load_Click); bFlag false: not the user's own file.
+            string sLastRUN = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Zenvorix");
+            Directory.CreateDirectory(sLastRUN);
+            FileSave_Json(Path.Combine(sLastRUN, "LastRUN.ETB"), false);
 
             panel_printing.Visible = true;
 

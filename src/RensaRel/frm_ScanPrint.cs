@@ -49,18 +49,8 @@ namespace RensaRel
                 string path = ofd.FileName;
 
                 // 借用編輯器觸發列印
-                var editor = frm_TP_Editor.ActiveEditor;
-                // Printing goes through the open editor's ETB, so nothing is loaded without an
-                // active editor.
-                if (editor == null) { MessageBox.Show("請先開啟 TP Editor 視窗!"); return; }
-
-                editor.ETB.FileLoad_Json(path);
-                // Only the bare file name, without its folder, is kept in sFileName.
-                editor.ETB.sFileName = System.IO.Path.GetFileName(path);
-
-                editor.ETB.Print("All",editor.tp_GetTubePrinter());//列印
-
-                MessageBox.Show("檔案 " + System.IO.Path.GetFileName(path) + " 列印完成!");
+                if (QuickPrint(path))
+                    MessageBox.Show("檔案 " + System.IO.Path.GetFileName(path) + " 列印完成!");
             }
             catch (Exception ex)
             {
@@ -70,24 +60,29 @@ namespace RensaRel
         }
 
         /// <summary>
-        /// The scanned name is an ETB file, printed whole like a file chosen in b_ManualEra_Click.
+        /// Prints an ETB file whole, the scanned name or the file chosen in b_ManualEra_Click.
+        /// Printing goes through the active editor's ETB, so nothing is loaded without one. False
+        /// when nothing was printed.
         /// </summary>
-        private void QuickPrint(string fileName)
+        private bool QuickPrint(string fileName)
         {
             var editor = frm_TP_Editor.ActiveEditor;
-            if (editor == null) { MessageBox.Show("請先開啟 TP Editor 視窗!"); return; }
+            if (editor == null) { MessageBox.Show("請先開啟 TP Editor 視窗!"); return false; }
             try
             {
                 // An editor that already holds segments opens the file in a new editor, the last one.
                 bool bNewEditor = editor.ETB.Data.dSeg.Length != 0;
                 editor.ETB.FileLoad_Json(fileName);
                 if (bNewEditor) editor = frm_Main.MDIED[frm_Main.MDIED.Length - 1].mdi;
+                // Only the bare file name, without its folder, is kept in sFileName.
                 editor.ETB.sFileName = System.IO.Path.GetFileName(fileName);
                 editor.ETB.Print("All", editor.tp_GetTubePrinter());//列印
+                return true;
             }
             catch (Exception ex)
             {
                 MessageBox.Show("列印失敗: " + ex.Message);
+                return false;
             }
         }
     }

@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
-using System.Management;
-using System.Threading;
 using GarleDor;
 using Newtonsoft.Json.Linq;
 using SolveRio;
@@ -103,28 +101,6 @@ namespace RensaRel.Tests
                 JObject sent = (JObject)printer.LogLines().Single(l => (string)l["cmd"] == "0x40")["segment"];
                 Assert.Equal("00410042", (string)sent["BK"][0]["CS"][0]["CSCD"]);
                 Assert.Equal((uint)sent["SR"] + (uint)sent["BK"][0]["BP"] + (uint)sent["SO"], tp.TP_Statistics_Summary.lTotal_Length - before);
-            }
-        }
-
-        [Fact]
-        public void Watcher_RaisesCreation_WhenASecondPrinterIsPlugged()
-        {
-            using (new StandinPrinter(46))
-            {
-                ManagementEventWatcher watcher = new ManagementEventWatcher(new ManagementScope(@"root\CIMV2"),
-                    new WqlEventQuery { EventClassName = "__InstanceCreationEvent", WithinInterval = new TimeSpan(0, 0, 1), Condition = "TargetInstance ISA 'Win32_USBControllerdevice'" });
-                ManualResetEvent arrived = new ManualResetEvent(false);
-                watcher.EventArrived += (s, e) => arrived.Set();
-                watcher.Start();
-                try
-                {
-                    using (new StandinPrinter(47))
-                        Assert.True(arrived.WaitOne(10000));
-                }
-                finally
-                {
-                    watcher.Stop();
-                }
             }
         }
     }

@@ -27,14 +27,17 @@ namespace RensaRel.Tests
 
         /// <summary>
         /// Runs Program.Main in this domain; a timer on the UI thread reads the main window once its
-        /// first editor has been shown, then closes the window, which ends Application.Run.
+        /// first editor has been shown, then closes the window, which ends Application.Run. With
+        /// nPlug, a stand-in printer on /dev/ttyUSB&lt;nPlug&gt; is plugged then, and the window is read
+        /// once the editor lists it.
         /// </summary>
         public class MainRun : MarshalByRefObject
         {
-            public Seen Run()
+            public Seen Run(int nPlug)
             {
                 Seen seen = null;
                 int nTicks = 0;
+                StandinPrinter plugged = null;
                 Timer timer = new Timer { Interval = 200 };
                 timer.Tick += (s, e) =>
                 {
@@ -45,6 +48,11 @@ namespace RensaRel.Tests
                     // uiReady: frm_Main_Shown (database, USB scan, first editor) has returned.
                     bool bReady = (bool)typeof(frm_Main).GetField("uiReady", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
                     if ((!bReady || editor == null || !(bool)shown.GetValue(editor)) && ++nTicks < 300) return;
+                    if (nPlug != 0 && editor != null)
+                    {
+                        if (plugged == null) plugged = new StandinPrinter(nPlug, "--sn", "PLUG" + nPlug);
+                        if (!editor.Controls.Find("l_TPName", true)[0].Text.StartsWith("PLUG") && ++nTicks < 300) return;
+                    }
                     timer.Stop();
                     if (editor != null)
                     {
@@ -68,17 +76,18 @@ namespace RensaRel.Tests
                 timer.Start();
                 typeof(frm_Main).Assembly.GetType("RensaRel.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
                 timer.Dispose();
+                if (plugged != null) plugged.Dispose();
                 return seen;
             }
         }
 
-        static Seen StartProgram()
+        static Seen StartProgram(int nPlug = 0)
         {
             AppDomain domain = AppDomain.CreateDomain("RensaRel", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 MainRun run = (MainRun)domain.CreateInstanceAndUnwrap(typeof(MainRun).Assembly.FullName, typeof(MainRun).FullName);
-                Seen seen = run.Run();
+                Seen seen = run.Run(nPlug);
                 Assert.NotNull(seen);
                 return seen;
             }
@@ -107,6 +116,15 @@ namespace RensaRel.Tests
                 Assert.True(seen.bPrintEnabled);
                 Assert.Contains("START0060  FW:01.42", seen.sPrinters);
             }
+        }
+
+        [Fact]
+        public void PrinterPluggedWhileTheProgramRuns_IsListedInTheEditor()
+        {
+            Seen seen = StartProgram(61);
+
+            Assert.Contains("PLUG61  FW:01.40", seen.sPrinters);
+            Assert.True(seen.bPrintEnabled);
         }
     }
 }

@@ -203,7 +203,7 @@ namespace RensaRel.Tests
             app.Ui(() =>
             {
                 ed.ETB.FileLoad_Json(sFile);
-                typeof(frm_TP_Editor).GetMethod("b_Print_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ed, new object[] { null, EventArgs.Empty });
+                Press(ed, "b_Print_Click");
                 return 0;
             });
             WebApiProgram.Until(() => app.Requests("UPDA_TPSTSUM").Length > before.Length);
@@ -214,13 +214,104 @@ namespace RensaRel.Tests
             Assert.True((long)after["TP_S"]["lTotal_Length"] > (long)before.Last()["TP_S"]["lTotal_Length"], after.ToString());
         }
 
+        static void Press(Form form, string sHandler)
+        {
+            form.GetType().GetMethod(sHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Toolbar 12: the scan print window.
+        /// </summary>
+        frm_ScanPrint OpenScanPrint()
+        {
+            app.Main.BeginInvoke((Action)(() => ((ToolStripButton)typeof(frm_Main).GetField("toolStripButton12", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(app.Main)).PerformClick()));
+            frm_ScanPrint scan = null;
+            WebApiProgram.Until(() => (scan = app.Ui(() => Application.OpenForms.OfType<frm_ScanPrint>().FirstOrDefault())) != null);
+            return scan;
+        }
+
+        /// <summary>
+        /// The frames of the segments the stand-in printer received since iBefore.
+        /// </summary>
+        string[] Printed(int iBefore)
+        {
+            return app.Printer.LogLines().Skip(iBefore).Where(l => (string)l["cmd"] == "0x40").Select(l => l.ToString()).ToArray();
+        }
+
+        static string Hex(string sText)
+        {
+            return BitConverter.ToString(Encoding.BigEndianUnicode.GetBytes(sText)).Replace("-", "");
+        }
+
+        [Fact]
+        public void LoadLastRUN_AfterAPrint_OpensThePrintedRowsInANewEditor()
+        {
+            string sFile = WebApiProgram.WriteETB("webapi_last.ETB", "LAST-70");
+            frm_TP_Editor ed = app.NewEditor();
+            string[] before = null, after = null;
+            frm_TP_Editor loaded = app.Ui(() =>
+            {
+                ed.ETB.FileLoad_Json(sFile);
+                before = new[] { ed.Text, ed.ETB.sFileName };
+                Press(ed, "b_Print_Click");
+                after = new[] { ed.Text, ed.ETB.sFileName };
+                WebApiProgram.Find<CheckBox>(ed, "cb_Load_LastRUN").Checked = true;
+                Press(ed, "b_Load_Click");
+                return frm_Main.MDIED.Last().mdi;
+            });
+            File.Delete(sFile);
+
+            Assert.Equal(before, after);
+            Assert.NotSame(ed, loaded);
+            Assert.Equal("LAST-70", loaded.ETB.Data.dSeg.Single().Line[0].sText);
+        }
+
+        [Fact]
+        public void ScanPrint_ManualChoice_WithRowsInTheEditor_PrintsTheChosenFile()
+        {
+            string sOld = WebApiProgram.WriteETB("MANUAL-OLD.ETB", "MANUAL-OLD");
+            string sChosen = Path.GetFullPath(WebApiProgram.WriteETB("MANUAL-NEW.ETB", "MANUAL-NEW"));
+            frm_TP_Editor ed = app.NewEditor();
+            app.Ui(() => { ed.ETB.FileLoad_Json(sOld); return 0; });
+            frm_ScanPrint scan = OpenScanPrint();
+            int iBefore = app.Printer.LogLines().Length;
+            try
+            {
+                app.Ui(() =>
+                {
+                    // The file dialog, answered as a user types the name and presses Open.
+                    System.Windows.Forms.Timer pick = new System.Windows.Forms.Timer { Interval = 200 };
+                    pick.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+                        if (dialog == null) return;
+                        pick.Dispose();
+                        object fd = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fd)).Text = sChosen;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fd)).PerformClick();
+                    };
+                    pick.Start();
+                    Press(scan, "b_ManualEra_Click");
+                    return 0;
+                });
+            }
+            finally
+            {
+                app.Ui(() => { scan.Close(); return 0; });
+                File.Delete(sOld);
+                File.Delete(sChosen);
+            }
+
+            string[] printed = Printed(iBefore);
+            Assert.True(printed.Length == 1 && printed[0].Contains(Hex("MANUAL-NEW")), string.Join(" / ", app.Boxes.Texts) + string.Join("\n", printed));
+            Assert.Contains("檔案 MANUAL-NEW.ETB 列印完成!", app.Boxes.Texts);
+        }
+
         [Fact]
         public void ScanPrint_EachScannedFileName_PrintsThatFile()
         {
             app.NewEditor();
-            app.Main.BeginInvoke((Action)(() => ((ToolStripButton)typeof(frm_Main).GetField("toolStripButton12", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(app.Main)).PerformClick()));
-            frm_ScanPrint scan = null;
-            WebApiProgram.Until(() => (scan = app.Ui(() => Application.OpenForms.OfType<frm_ScanPrint>().FirstOrDefault())) != null);
+            frm_ScanPrint scan = OpenScanPrint();
             TextBox t = app.Ui(() => WebApiProgram.Find<TextBox>(scan, "t_ScanModeEra"));
 
             // As a scanner does: the name, then Enter. At the second scan the editor holds a document.
@@ -238,8 +329,8 @@ namespace RensaRel.Tests
                     });
                     File.Delete(sFile);
 
-                    string[] printed = app.Printer.LogLines().Skip(iBefore).Where(l => (string)l["cmd"] == "0x40").Select(l => l.ToString()).ToArray();
-                    Assert.True(printed.Length == 1 && printed[0].Contains(BitConverter.ToString(Encoding.BigEndianUnicode.GetBytes(sText)).Replace("-", "")),
+                    string[] printed = Printed(iBefore);
+                    Assert.True(printed.Length == 1 && printed[0].Contains(Hex(sText)),
                         sText + ": " + string.Join(" / ", app.Boxes.Texts) + string.Join("\n", printed));
                 }
             }
