@@ -2298,6 +2298,9 @@ namespace RensaRel
                 base.OnMouseClick(e);
             }
 
+            /// <summary>
+            /// A click on the header that the grid passed on itself (Mono).
+            /// </summary>
             public void HeaderMouseClick(DataGridViewCellMouseEventArgs e)
             {
                 OnMouseClick(e);
