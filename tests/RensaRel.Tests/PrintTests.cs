@@ -130,9 +130,9 @@ namespace RensaRel.Tests
             Assert.True(done.WaitOne(120000), "the print did not end");
         }
 
-        public static void Press(frm_TP_Editor ed, string sHandler)
+        public static void Press(Form form, string sHandler)
         {
-            typeof(frm_TP_Editor).GetMethod(sHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ed, new object[] { null, EventArgs.Empty });
+            form.GetType().GetMethod(sHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
         /// <summary>

@@ -203,7 +203,7 @@ namespace RensaRel.Tests
             app.Ui(() =>
             {
                 ed.ETB.FileLoad_Json(sFile);
-                Press(ed, "b_Print_Click");
+                PrintApp.Press(ed, "b_Print_Click");
                 return 0;
             });
             WebApiProgram.Until(() => app.Requests("UPDA_TPSTSUM").Length > before.Length);
@@ -212,11 +212,6 @@ namespace RensaRel.Tests
             JObject after = app.Requests("UPDA_TPSTSUM").Last();
             Assert.Equal("7001", (string)after["lMCUIDSN"]);
             Assert.True((long)after["TP_S"]["lTotal_Length"] > (long)before.Last()["TP_S"]["lTotal_Length"], after.ToString());
-        }
-
-        static void Press(Form form, string sHandler)
-        {
-            form.GetType().GetMethod(sHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
         /// <summary>
@@ -253,10 +248,10 @@ namespace RensaRel.Tests
             {
                 ed.ETB.FileLoad_Json(sFile);
                 before = new[] { ed.Text, ed.ETB.sFileName };
-                Press(ed, "b_Print_Click");
+                PrintApp.Press(ed, "b_Print_Click");
                 after = new[] { ed.Text, ed.ETB.sFileName };
                 WebApiProgram.Find<CheckBox>(ed, "cb_Load_LastRUN").Checked = true;
-                Press(ed, "b_Load_Click");
+                PrintApp.Press(ed, "b_Load_Click");
                 return frm_Main.MDIED.Last().mdi;
             });
             File.Delete(sFile);
@@ -291,7 +286,7 @@ namespace RensaRel.Tests
                         ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fd)).PerformClick();
                     };
                     pick.Start();
-                    Press(scan, "b_ManualEra_Click");
+                    PrintApp.Press(scan, "b_ManualEra_Click");
                     return 0;
                 });
             }
