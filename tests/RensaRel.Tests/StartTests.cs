@@ -29,7 +29,7 @@ namespace RensaRel.Tests
         /// Runs Program.Main in this domain; a timer on the UI thread reads the main window once its
         /// first editor has been shown, then closes the window, which ends Application.Run. With
         /// nPlug, a stand-in printer on /dev/ttyUSB&lt;nPlug&gt; is plugged then, and the window is read
-        /// once the editor lists it.
+        /// once its detection has ended for the editor.
         /// </summary>
         public class MainRun : MarshalByRefObject
         {
@@ -37,6 +37,7 @@ namespace RensaRel.Tests
             {
                 Seen seen = null;
                 int nTicks = 0;
+                bool bDetected = false;
                 StandinPrinter plugged = null;
                 Timer timer = new Timer { Interval = 200 };
                 timer.Tick += (s, e) =>
@@ -50,8 +51,25 @@ namespace RensaRel.Tests
                     if ((!bReady || editor == null || !(bool)shown.GetValue(editor)) && ++nTicks < 300) return;
                     if (nPlug != 0 && editor != null)
                     {
-                        if (plugged == null) plugged = new StandinPrinter(nPlug, "--sn", "PLUG" + nPlug);
-                        if (!editor.Controls.Find("l_TPName", true)[0].Text.StartsWith("PLUG") && ++nTicks < 300) return;
+                        Control print = editor.Controls.Find("b_Print", true)[0];
+                        if (plugged == null)
+                        {
+                            // The editor's TP++ handler asks the printer for its ribbon, which
+                            // runs this timer from Application.DoEvents, and MCU_INIT enables
+                            // b_Print once more after the handler, the last thing it does for the
+                            // editor. A handler of the test's own, after the editor's, disables it
+                            // so that the window is closed only once MCU_INIT no longer reads
+                            // MDIED, which the close changes.
+                            Control trigger = editor.Controls.Find("l_for_Trigger", true)[0];
+                            trigger.TextChanged += (s2, e2) =>
+                            {
+                                if (!trigger.Text.StartsWith("TP")) return;
+                                bDetected = true;
+                                print.Enabled = false;
+                            };
+                            plugged = new StandinPrinter(nPlug, "--sn", "PLUG" + nPlug);
+                        }
+                        if ((!bDetected || !print.Enabled) && ++nTicks < 300) return;
                     }
                     timer.Stop();
                     if (editor != null)
