@@ -30,6 +30,17 @@ namespace RensaRel.Tests
             grid.EndEdit();
         }
 
+        /// <summary>
+        /// A new editor with each text typed into its new row in turn.
+        /// </summary>
+        static frm_TP_Editor EditorWithRows(params string[] texts)
+        {
+            frm_TP_Editor editor = DocumentTests.NewEditor();
+            DataGridView grid = Grid(editor);
+            foreach (string text in texts) Edit(grid, grid.Rows.Count - 1, tb => tb.Text = text);
+            return editor;
+        }
+
         static JArray Saved(frm_TP_Editor editor)
         {
             string path = DocumentTests.TempFile("s.ETB", null);
@@ -40,10 +51,8 @@ namespace RensaRel.Tests
         [Fact]
         public void Rows_typed_into_the_new_row_become_segments_and_are_saved()
         {
-            frm_TP_Editor editor = DocumentTests.NewEditor();
+            frm_TP_Editor editor = EditorWithRows("ABC", "DEF");
             DataGridView grid = Grid(editor);
-            Edit(grid, 0, tb => tb.Text = "ABC");
-            Edit(grid, 1, tb => tb.Text = "DEF");
 
             // Two rows and the next new row; the editor's defaults in the other cells.
             Assert.Equal(3, grid.Rows.Count);
@@ -56,10 +65,8 @@ namespace RensaRel.Tests
         [Fact]
         public void Marks_written_by_the_edit_box_survive_the_commit()
         {
-            frm_TP_Editor editor = DocumentTests.NewEditor();
+            frm_TP_Editor editor = EditorWithRows("X", "CB-");
             DataGridView grid = Grid(editor);
-            Edit(grid, 0, tb => tb.Text = "X");
-            Edit(grid, 1, tb => tb.Text = "CB-");
 
             // Toolbar 10 (superscript), then 23 typed.
             Edit(grid, 0, tb => { editor.ApplySuperscript(true); tb.SelectedText = "23"; });
@@ -85,9 +92,8 @@ namespace RensaRel.Tests
         [Fact]
         public void Delete_button_deletes_the_checked_rows()
         {
-            frm_TP_Editor editor = DocumentTests.NewEditor();
+            frm_TP_Editor editor = EditorWithRows("A", "B", "C");
             DataGridView grid = Grid(editor);
-            foreach (string text in new[] { "A", "B", "C" }) Edit(grid, grid.Rows.Count - 1, tb => tb.Text = text);
             Button del = (Button)editor.Controls.Find("del_button", true)[0];
             Assert.False(del.Enabled);
 
