@@ -337,6 +337,10 @@ namespace RensaRel
                 result.FontSize = fontSize;
             }
 
+            CodeType = result.Format;
+            CodeHeight = result.Height;
+            CodeWidth = result.Width;
+            CodeFontSize = result.FontSize;
             DialogResult = DialogResult.OK;
             Close();
         }
@@ -374,12 +378,12 @@ namespace RensaRel
                 newY = parent.Top;
             // These checks run after the left and top ones. When the dialog is larger than the
             // reference form, they win and the left or top edge ends up outside it.
-            if (child.Right > parent.Right)
+            if (newX + child.Width > parent.Right)
                 newX = parent.Right - child.Width;
-            if (child.Bottom > parent.Bottom)
+            if (newY + child.Height > parent.Bottom)
                 newY = parent.Bottom - child.Height;
 
-            // Setting Location raises this event again. The new position already lies inside, so
+            // Setting Location raises this event again. The new position gives the same result, so
             // this check stops the repeat.
             if (newX != child.X || newY != child.Y)
             {

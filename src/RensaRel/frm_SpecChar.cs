@@ -78,6 +78,7 @@ namespace RensaRel
             ResumeLayout(false);
 
             p_ElecSymbol.Image = Image.FromFile("dat/ElecSymbol.jpg");
+            FormClosed += (s, ev) => p_ElecSymbol.Image.Dispose();
             p_ElecSymbol.SizeMode = PictureBoxSizeMode.StretchImage;
             
             l_ElecSymbol.Text = "電設符號需要安裝造字檔方能使用";
@@ -260,7 +261,7 @@ namespace RensaRel
 
         /// <summary>
         /// Keeps the dialog inside FormSize_ref. Setting Location re-enters this method, and the
-        /// second pass finds the bounds already inside, so it stops there. The right and bottom
+        /// second pass finds the same position, so it stops there. The right and bottom
         /// checks run last, so a dialog larger than the parent is aligned to the parent's right and
         /// bottom edges.
         /// </summary>
@@ -275,8 +276,8 @@ namespace RensaRel
             int newY = childBounds.Y;
             if (childBounds.Left < parentBounds.Left) newX = parentBounds.Left;
             if (childBounds.Top < parentBounds.Top) newY = parentBounds.Top;
-            if (childBounds.Right > parentBounds.Right) newX = parentBounds.Right - childBounds.Width;
-            if (childBounds.Bottom > parentBounds.Bottom) newY = parentBounds.Bottom - childBounds.Height;
+            if (newX + childBounds.Width > parentBounds.Right) newX = parentBounds.Right - childBounds.Width;
+            if (newY + childBounds.Height > parentBounds.Bottom) newY = parentBounds.Bottom - childBounds.Height;
             if (newX != childBounds.X || newY != childBounds.Y)
             {
                 this.Location = new Point(newX, newY);
