@@ -125,11 +125,12 @@ namespace RensaRel
             try
             {
                 bytes = File.ReadAllBytes(file);
+                using (MemoryStream ms = new MemoryStream(bytes)) Image.FromStream(ms).Dispose();
             }
             catch
             {
-                // Any read failure, such as missing access or a locked file, shows one message and
-                // imports nothing.
+                // Any read failure, such as missing access or a locked file, or bytes that are not
+                // a picture, shows one message and imports nothing.
                 MessageBox.Show(Zenvorix_Language.sLang("DropFig_Error_1"));
                 return ;
             }
@@ -217,10 +218,9 @@ namespace RensaRel
             pb.BackColor = Color.White;
 
             byte[] bytes = Convert.FromBase64String(pic.Base64);
-            using (MemoryStream ms = new MemoryStream(bytes))
-            {
-                pb.Image = Image.FromStream(ms);
-            }
+            // The image reads its stream again when painted (GIF, TIFF), so the stream stays open.
+            MemoryStream ms = new MemoryStream(bytes);
+            pb.Image = Image.FromStream(ms);
 
             // Both the border panel and the picture raise the same handlers. Each handler resolves
             // the sender to the outer panel.
@@ -286,7 +286,9 @@ namespace RensaRel
                     }
 
                     //檢查與原本圖檔是否重複
-                    string base64 = Convert.ToBase64String(File.ReadAllBytes(selectedFile));
+                    string base64;
+                    try { base64 = Convert.ToBase64String(File.ReadAllBytes(selectedFile)); }
+                    catch { MessageBox.Show(Zenvorix_Language.sLang("DropFig_Error_1")); return; }
                     if (tempPictures.Any(p => p.Base64 == base64 || p.FileName == Path.GetFileName(selectedFile)))
                     {
                         MessageBox.Show(Zenvorix_Language.sLang("DropFig_Error_2"));
@@ -326,6 +328,8 @@ namespace RensaRel
         private void b_Cancel_Click(object sender, EventArgs e)
         {
             panel_DropPic.Controls.Clear(); // 清除中間控件，防止阻塞關閉
+            l_DropPic.Dispose();
+            b_SelectFiles.Dispose();
             Close();
         }
 
@@ -368,9 +372,9 @@ namespace RensaRel
 
             // Bounds use the owner's outer rectangle. For example, an owner at Left 100 with Width
             // 1400 gives maxX 1500, so a 1206-wide dialog at Left 400 moves to Left 294.
-            if (this.Left < minX) this.Left = minX;
+            if (this.Left < minX) this.Left = Math.Min(minX, maxX - this.Width);
             if (this.Left + this.Width > maxX) this.Left = maxX - this.Width;
-            if (this.Top < minY) this.Top = minY;
+            if (this.Top < minY) this.Top = Math.Min(minY, maxY - this.Height);
             if (this.Top + this.Height > maxY) this.Top = maxY - this.Height;
         }
 
@@ -380,6 +384,9 @@ namespace RensaRel
             {
                 components.Dispose();
             }
+            if (disposing)
+                foreach (Control tile in flowLayoutPanel_DisplayPic.Controls)
+                    ((PictureBox)tile.Controls[0]).Image.Dispose();
             base.Dispose(disposing);
         }
 
