@@ -238,10 +238,10 @@ namespace RensaRel
             //自動轉大寫(十六、字母系輸入格式)
             if (_targetEditor.ContType == 3 || _targetEditor.ContType == 4)
             {
-                // Both boxes take the case of the letter just typed. The caret positions are saved
-                // because assigning Text moves them.
-                int startPos = t_string_start.SelectionStart;
-                int endPos = t_string_end.SelectionStart;
+                // Both boxes take the case of the letter just typed. The caret positions and
+                // selections are saved because assigning Text moves them.
+                int startPos = t_string_start.SelectionStart, startLen = t_string_start.SelectionLength;
+                int endPos = t_string_end.SelectionStart, endLen = t_string_end.SelectionLength;
 
                 if (char.IsUpper(e.KeyChar))
                 {
@@ -254,8 +254,8 @@ namespace RensaRel
                     t_string_end.Text = t_string_end.Text.ToLower();
                 }
 
-                t_string_start.SelectionStart = startPos;
-                t_string_end.SelectionStart = endPos;
+                t_string_start.Select(startPos, startLen);
+                t_string_end.Select(endPos, endLen);
             }
         }
 
@@ -303,20 +303,28 @@ namespace RensaRel
                 
                 int startVal, endVal;
                 // 解析數值
-                if (mode == "Octal")
+                try
                 {
-                    startVal = Convert.ToInt32(start, 8);
-                    endVal = Convert.ToInt32(end, 8);
+                    if (mode == "Octal")
+                    {
+                        startVal = Convert.ToInt32(start, 8);
+                        endVal = Convert.ToInt32(end, 8);
+                    }
+                    else if (mode == "Hexadecimal")
+                    {
+                        startVal = Convert.ToInt32(start, 16);
+                        endVal = Convert.ToInt32(end, 16);
+                    }
+                    else
+                    {
+                        startVal = int.Parse(start);
+                        endVal = int.Parse(end);
+                    }
                 }
-                else if (mode == "Hexadecimal")
+                catch (FormatException)
                 {
-                    startVal = Convert.ToInt32(start, 16);
-                    endVal = Convert.ToInt32(end, 16);
-                }
-                else
-                {
-                    startVal = int.Parse(start);
-                    endVal = int.Parse(end);
+                    MessageBox.Show("請輸入開始與結束字元。", "輸入錯誤", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
                 }
 
                 // The step is never negative, so dir alone sets whether the sequence counts up or
@@ -369,9 +377,9 @@ namespace RensaRel
                 // Letters step by character code. For example, A to E with step 2 gives A, C, E.
                 int dir = (s <= eChar) ? 1 : -1;
 
-                for (char i = s; (dir > 0) ? i <= eChar : i >= eChar; i = (char)(i + step * dir))
+                for (int i = s; (dir > 0) ? i <= eChar : i >= eChar; i += step * dir)
                 {
-                    list.Add(i.ToString()); // 產出字母
+                    list.Add(((char)i).ToString()); // 產出字母
                 }
             }
 
@@ -437,8 +445,8 @@ namespace RensaRel
                 // 檢查並修正座標，防止任何一角超出父視窗
                 if (myBounds.Left < psBounds.Left) newX = psBounds.Left;
                 if (myBounds.Top < psBounds.Top) newY = psBounds.Top;
-                if (myBounds.Right > psBounds.Right) newX = psBounds.Right - myBounds.Width;
-                if (myBounds.Bottom > psBounds.Bottom) newY = psBounds.Bottom - myBounds.Height;
+                if (newX + myBounds.Width > psBounds.Right) newX = psBounds.Right - myBounds.Width;
+                if (newY + myBounds.Height > psBounds.Bottom) newY = psBounds.Bottom - myBounds.Height;
 
                 // 只有當座標發生實質修改時才重新設定 (避免遞迴觸發)
                 if (newX != myBounds.X || newY != myBounds.Y)
