@@ -33,6 +33,7 @@ namespace RensaRel
         /// Printers found by the last USB scan. Entries stay closed between scans.
         /// </summary>
         public static TPInfo[] TP = new TPInfo[0];
+        private static readonly object TPLock = new object();
         /// <summary>
         /// Open editors; index i matches ToolStripMenuItem_Windows_Edit[i].
         /// </summary>
@@ -427,87 +428,92 @@ namespace RensaRel
                     l_for_Trigger_forMainLoop.Text == "REG+" ? "REG-" : "REG+");
             }
 
-            //先把舊的TP檢查一遍，看看有沒有被拔掉，被拔掉就刪掉
-            for (int i = 0; i < TP.Length; i++)
+            // One scan at a time: the start and each USB event (on a WMI thread) run this, and the
+            // scans below resize and fill the shared TP array.
+            lock (TPLock)
             {
-                // A known printer that opens again stays open until the final loop. One that fails
-                // to open is taken as unplugged.
-                if (TP[i].tp.open()) TP[i].bIsOpen = true;
-                else //代表被拔掉了，做刪除
+                //先把舊的TP檢查一遍，看看有沒有被拔掉，被拔掉就刪掉
+                for (int i = 0; i < TP.Length; i++)
                 {
-                    // Shifts later entries down one place and shrinks the array; i-- makes the
-                    // loop examine the entry that moved into slot i.
-                    for (int j = i + 1; j < TP.Length; j++) TP[j - 1] = TP[j];
-                    Array.Resize(ref TP, TP.Length - 1);
-                    i--;
+                    // A known printer that opens again stays open until the final loop. One that fails
+                    // to open is taken as unplugged.
+                    if (TP[i].tp.open()) TP[i].bIsOpen = true;
+                    else //代表被拔掉了，做刪除
+                    {
+                        // Shifts later entries down one place and shrinks the array; i-- makes the
+                        // loop examine the entry that moved into slot i.
+                        for (int j = i + 1; j < TP.Length; j++) TP[j - 1] = TP[j];
+                        Array.Resize(ref TP, TP.Length - 1);
+                        i--;
+                    }
                 }
-            }
 
-            //偵測新插入的TP
-            while ((myTP = tpCheckTubePrinter()) != null)
-            {
-                // Known printers are still held open here, and the loop stops at the first
-                // TubePrinter whose open() fails, so each pass appends one newly opened device.
-                int i = TP.Length;
-                Array.Resize(ref TP, TP.Length + 1);
-                TP[i] = new TPInfo();
-                TP[i].tp = myTP;
-                string sMachineCode = TP[i].tp.sGet_Machine_Code();
-                TP[i].tp.Read_Factory_Device_Information();
-                TP[i].sFWID = TP[i].tp.MCU.sFWID;
-                TP[i].sFWVER = TP[i].tp.MCU.sFirmwareVer;
-                TP[i].sPortName = TP[i].tp.PortName;
-                TP[i].sTPSNPR = TP[i].tp.MCU.sPrinterSN;     //1091102
-                TP[i].sTPSNPR_Show = TP[i].sTPSNPR + "  FW:" + TP[i].sFWVER;//1091102   //1110407
-                TP[i].tp.iRead_Machine_Status();//1110707
-
-                //==裁刀檢查機制Start==
-
-                if (E_SQL.bOpen)
+                //偵測新插入的TP
+                while ((myTP = tpCheckTubePrinter()) != null)
                 {
-                    // A leftover "<serial>_CBCHK.txt" in the app-data folder is read into brackets
-                    // and deleted, and its presence alone forces a report. When the database is
-                    // closed this block is skipped, so the file stays for a later detection.
-                    string sFilePath = TP_Path.sAppDataPath + "\\" + TP[i].tp.MCU.sTPSNPR + "_CBCHK.txt";
-                    string sReplace = "";
-                    bool bSendFail = false;
-                    if (File.Exists(sFilePath))
-                    {
-                        bSendFail = true;
-                        StreamReader sr = new StreamReader(sFilePath);
-                        sReplace = " [" + sr.ReadToEnd() + "]";
-                        sr.Close();
-                        File.Delete(sFilePath);
-                    }
+                    // Known printers are still held open here, and the loop stops at the first
+                    // TubePrinter whose open() fails, so each pass appends one newly opened device.
+                    int i = TP.Length;
+                    Array.Resize(ref TP, TP.Length + 1);
+                    TP[i] = new TPInfo();
+                    TP[i].tp = myTP;
+                    string sMachineCode = TP[i].tp.sGet_Machine_Code();
+                    TP[i].tp.Read_Factory_Device_Information();
+                    TP[i].sFWID = TP[i].tp.MCU.sFWID;
+                    TP[i].sFWVER = TP[i].tp.MCU.sFirmwareVer;
+                    TP[i].sPortName = TP[i].tp.PortName;
+                    TP[i].sTPSNPR = TP[i].tp.MCU.sPrinterSN;     //1091102
+                    TP[i].sTPSNPR_Show = TP[i].sTPSNPR + "  FW:" + TP[i].sFWVER;//1091102   //1110407
+                    TP[i].tp.iRead_Machine_Status();//1110707
 
-                    string 裁刀 = "Cutting_Board: ";
-                    // Cut_Knife_Error is tested as a bit of the initialize-error flags. A set bit
-                    // reports "[Fail]", otherwise "[OK]".
-                    if ((TP[i].tp.MCU.Machine_Status.Initialize_Error_Flag & e_ML_Machine_Status.Cut_Knife_Error) != 0)
-                    {
-                        bSendFail = true;
-                        裁刀 += "[Fail](TE)";
-                    }
-                    else 裁刀 += "[OK](TE)";
-                    裁刀 += sReplace;
+                    //==裁刀檢查機制Start==
 
-                    // An OK result is sent only when a leftover file was found, so a clean start
-                    // with no file sends nothing.
-                    if (bSendFail)
-                        E_SQL.SQL_MSGLOG(裁刀, TP[i].tp.MCU.lMCUIDSN);
+                    if (E_SQL.bOpen)
+                    {
+                        // A leftover "<serial>_CBCHK.txt" in the app-data folder is read into brackets
+                        // and deleted, and its presence alone forces a report. When the database is
+                        // closed this block is skipped, so the file stays for a later detection.
+                        string sFilePath = TP_Path.sAppDataPath + "\\" + TP[i].tp.MCU.sTPSNPR + "_CBCHK.txt";
+                        string sReplace = "";
+                        bool bSendFail = false;
+                        if (File.Exists(sFilePath))
+                        {
+                            bSendFail = true;
+                            StreamReader sr = new StreamReader(sFilePath);
+                            sReplace = " [" + sr.ReadToEnd() + "]";
+                            sr.Close();
+                            File.Delete(sFilePath);
+                        }
+
+                        string 裁刀 = "Cutting_Board: ";
+                        // Cut_Knife_Error is tested as a bit of the initialize-error flags. A set bit
+                        // reports "[Fail]", otherwise "[OK]".
+                        if ((TP[i].tp.MCU.Machine_Status.Initialize_Error_Flag & e_ML_Machine_Status.Cut_Knife_Error) != 0)
+                        {
+                            bSendFail = true;
+                            裁刀 += "[Fail](TE)";
+                        }
+                        else 裁刀 += "[OK](TE)";
+                        裁刀 += sReplace;
+
+                        // An OK result is sent only when a leftover file was found, so a clean start
+                        // with no file sends nothing.
+                        if (bSendFail)
+                            E_SQL.SQL_MSGLOG(裁刀, TP[i].tp.MCU.lMCUIDSN);
+                    }
+                    //==裁刀檢查機制End==
+                    TP[i].tp.iRead_Ribbon_Available_Percent();//1110707
+
+                    TP[i].bIsOpen = true;   //代表被打開
                 }
-                //==裁刀檢查機制End==
-                TP[i].tp.iRead_Ribbon_Available_Percent();//1110707
-
-                TP[i].bIsOpen = true;   //代表被打開
-            }
-            //統一關掉
-            for (int i = 0; i < TP.Length; i++)
-            {
-                // Every printer is closed and marked not open here, so ports are held only during
-                // this scan.
-                TP[i].tp.close();
-                TP[i].bIsOpen = false;
+                //統一關掉
+                for (int i = 0; i < TP.Length; i++)
+                {
+                    // Every printer is closed and marked not open here, so ports are held only during
+                    // this scan.
+                    TP[i].tp.close();
+                    TP[i].bIsOpen = false;
+                }
             }
 
             // "TP++"/"TP--" notifies each editor after the scan. Its print button is enabled only
@@ -802,7 +808,7 @@ namespace RensaRel
             Show_Panel("panel_device");
             //1110317
             frm_TP_Editor frm = frm_TP_Editor.ActiveEditor;
-            frm.Update_MaterialAndSize();
+            if (frm != null) frm.Update_MaterialAndSize();
         }
         private void toolStripButton6_Click(object sender, EventArgs e)
         {
@@ -1043,6 +1049,7 @@ namespace RensaRel
                     otherBtn.Checked = false;
                     otherBtn.Image = Resources.TS_81;
 
+                    editor.ApplySubscript(false);
                     editor.EditorDataGridView.CellEndEdit -= handler;
                 };
                 editor.EditorDataGridView.CellEndEdit -= handler;
@@ -1268,6 +1275,11 @@ namespace RensaRel
         private void ToolStripMenuItem_BarCode_Click(object sender, EventArgs e)
         {
             frm_TP_Editor frm = ActiveMdiChild as frm_TP_Editor;
+            if (frm == null)
+            {
+                MessageBox.Show("至少一開啟一個視窗");
+                return;
+            }
             // Barcodes go only into the grid column with index 2.
             if (frm.EditorDataGridView.CurrentCell == null || frm.EditorDataGridView.CurrentCell.ColumnIndex != 2)
             {
