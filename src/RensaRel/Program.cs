@@ -36,8 +36,10 @@ namespace RensaRel
             string exeDir = AppDomain.CurrentDomain.BaseDirectory;
             string currentDir = Directory.GetCurrentDirectory();
             // Relative paths resolve against the executable folder from here on, even when the app
-            // is started by a file double-click from another folder.
+            // is started by a file double-click from another folder. File arguments keep the
+            // folder they were given from.
             Directory.SetCurrentDirectory(exeDir);
+            args = Array.ConvertAll(args, a => Path.Combine(currentDir, a));
 
             // This runs before the instance check, so a second launch also repairs the file
             // association.
@@ -135,6 +137,9 @@ namespace RensaRel
                     using (var pipeServer = new NamedPipeServerStream(PipeName, PipeDirection.In, 1, PipeTransmissionMode.Message, PipeOptions.Asynchronous))
                     {
                         pipeServer.WaitForConnection();
+                        // Invoke needs the main window's handle, which exists once Application.Run
+                        // has shown it.
+                        while (!mainForm.IsHandleCreated) Thread.Sleep(100);
                         using (var sr = new StreamReader(pipeServer))
                         {
                             string filePath;
