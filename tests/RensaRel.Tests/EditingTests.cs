@@ -90,6 +90,43 @@ namespace RensaRel.Tests
         }
 
         [Fact]
+        public void Subscript_from_the_toolbar_ends_with_its_edit()
+        {
+            frm_TP_Editor editor = EditorWithRows("X");
+            DataGridView grid = Grid(editor);
+            MethodInfo toolbar11 = typeof(frm_Main).GetMethod("toolStripButton11_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            Edit(grid, 0, tb => { toolbar11.Invoke(editor.MdiParent, new object[] { null, System.EventArgs.Empty }); tb.SelectedText = "2"; });
+            Edit(grid, 0, tb => tb.SelectedText = "3");
+
+            JArray sg = Saved(editor);
+            Assert.Equal("X23\n\n\n\n\n", (string)sg[0]["TX"]);
+            Assert.Equal("-D------", (string)sg[0]["TA"]);
+        }
+
+        [Fact]
+        public void Sequence_dialog_with_a_pasted_non_digit_says_so_and_inserts_nothing()
+        {
+            frm_TP_Editor editor = EditorWithRows("CB-");
+            DataGridView grid = Grid(editor);
+
+            using (var closer = new MessageBoxCloser())
+            {
+                Edit(grid, 0, tb =>
+                {
+                    frm_SeqNum dlg = new frm_SeqNum(editor);
+                    dlg.Show();
+                    dlg.Controls.Find("t_string_start", true)[0].Text = "1x";
+                    dlg.Controls.Find("t_string_end", true)[0].Text = "5";
+                    ((Button)dlg.Controls.Find("b_submit", true)[0]).PerformClick();
+                    dlg.Dispose();
+                });
+                Assert.Equal(new[] { "請輸入開始與結束字元。" }, closer.Texts);
+            }
+            Assert.Equal("CB-\n\n\n\n\n", (string)Saved(editor)[0]["TX"]);
+        }
+
+        [Fact]
         public void Delete_button_deletes_the_checked_rows()
         {
             frm_TP_Editor editor = EditorWithRows("A", "B", "C");
