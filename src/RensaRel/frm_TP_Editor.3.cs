@@ -845,7 +845,8 @@ namespace RensaRel
                     charspacelabel[i].Visible = hasCharSpace;
                     // The no-cut option is shown when any of the three values exists for the line,
                     // and is kept visible whenever any line sets it visible.
-                    c_NoCutNoLine.Visible = (hasFontSize == false && hasCharWidth == false) ? hasCharSpace : true;
+                    if (i == 0 || hasFontSize || hasCharWidth || hasCharSpace)
+                        c_NoCutNoLine.Visible = (hasFontSize == false && hasCharWidth == false) ? hasCharSpace : true;
 
                 }
 
@@ -963,7 +964,7 @@ namespace RensaRel
                 MessageBox.Show(Msg, Zenvorix_Language.sLang("Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 
                 // ===== 恢復輸入 =====
-                object prevValue = rowIndex > 0 ? dataGridView1.Rows[rowIndex - 1].Cells[fontSizeColumn].Value : null;
+                object prevValue = selectedRow.Cells[fontSizeColumn].Value;
 
                 textBox.Text = prevValue != null ? prevValue.ToString() : "0";
                 return;

@@ -1011,13 +1011,12 @@ namespace RensaRel
                     // 手動モード
                     isAutoMode = false;
 
-                    // Leaving auto mode applies 20.0 through the same path as a button click, so
-                    // the change is validated and written to the selected cell or cells.
+                    // Leaving auto mode applies 20.0 through the button's click handler, so
+                    // the change is validated and written to the selected cell or cells. The
+                    // handler is called directly: b_select is still disabled here, and
+                    // PerformClick does nothing while it is.
                     t_select.Text = "20.0";
-                    // PerformClick does nothing while the button is disabled. b_select was
-                    // disabled when auto mode was turned on and is only re-enabled below, after
-                    // this call.
-                    b_select.PerformClick();
+                    b_select_Click(b_select, EventArgs.Empty);
 
                     t_SegLength_MIN.Visible = false;
                     b_SegLength_MIN.Visible = false;

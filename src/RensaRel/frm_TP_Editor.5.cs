@@ -465,14 +465,13 @@ namespace RensaRel
                             if (lastRow != -1) sb.AppendLine();
                             lastRow = cell.RowIndex;
                         }
-
-                        sb.Append(cellValue);
-                        // A tab is skipped only after the grid's last column, not after the last
-                        // selected cell.
-                        if (cell.ColumnIndex != dataGridView1.Columns.Count - 1)
+                        // A tab goes between the cut cells of a row, none after its last one.
+                        else
                         {
                             sb.Append('\t'); // 欄位之間使用 Tab 分隔
                         }
+
+                        sb.Append(cellValue);
 
                         // 不管是否空值，都清除原內容
                         cell.Value = string.Empty;
@@ -611,8 +610,8 @@ namespace RensaRel
             // With several rows selected, the paste fills every selected row and repeats the
             // clipboard lines in a cycle. For example, 3 clipboard lines over 6 selected rows use
             // lines 0,1,2,0,1,2. With a single row selected, all clipboard lines are pasted
-            // downward from that row.
-            int rowsToPaste = (selectedRows > 1) ? selectedRows : lines.Length;
+            // downward from that row. A clipboard without lines pastes nothing.
+            int rowsToPaste = (selectedRows > 1 && lines.Length > 0) ? selectedRows : lines.Length;
 
             // Rows must exist before the loop indexes targetRow.
             EnsureRowsForClipboardData(rowsToPaste, pasteStartRow);

@@ -223,10 +223,10 @@ namespace RensaRel
                 case 3: cb_Size.SelectedIndex = 3; break;
             }
 
-            cb_SegMark.SelectedIndex = frm_Main.Preference.PF.iHCutMethod;
+            cb_SegMark.SelectedIndex = (cb_Material.SelectedIndex == 2 && frm_Main.Preference.PF.iHCutMethod >= 2) ? frm_Main.Preference.PF.iHCutMethod - 1 : frm_Main.Preference.PF.iHCutMethod;
             // Material 2 has no half-cut entry in its list, so the preference value 1 is dropped
-            // back to None.
-            if (cb_Material.SelectedIndex == 2 && cb_SegMark.SelectedIndex == 1) cb_SegMark.SelectedIndex = 0;
+            // back to None, and dashed and solid line are its items 1 and 2.
+            if (cb_Material.SelectedIndex == 2 && frm_Main.Preference.PF.iHCutMethod == 1) cb_SegMark.SelectedIndex = 0;
 
             // While a file is loading, the cut method stored in the file wins over the preference
             // value.
@@ -499,12 +499,12 @@ namespace RensaRel
         }
 
         /// <summary>
-        /// This callback uses tp_GetTubePrinter without a null check, so it assumes a printer is
-        /// still attached when it runs.
+        /// A printer unplugged before the reply arrives leaves nothing to update.
         /// </summary>
         private void Callback_CHECK_PROG_VER(WebAPI_UpdateFW UpdateFW)
         {
             TubePrinter TPEdit = tp_GetTubePrinter();
+            if (TPEdit == null) return;
             TPEdit.MCU.FWDB_sFirmwareVer = UpdateFW.FWDB_sFirmwareVer;
             TPEdit.MCU.FWDB_sMDB5 = UpdateFW.FWDB_sMDB5;
             TPEdit.MCU.FWDB_sURL = UpdateFW.FWDB_sURL;

@@ -89,6 +89,109 @@ namespace RensaRel.Tests
             Assert.Equal(new[] { "2", "1", "5", "2" }, new[] { "CN", "CA", "CZ", "CSTP" }.Select(k => (string)sg[1][k]));
         }
 
+        static T Find<T>(frm_TP_Editor editor, string name) where T : Control => (T)editor.Controls.Find(name, true)[0];
+
+        [Fact]
+        public void Font_size_box_out_of_range_shows_the_rows_own_size()
+        {
+            frm_TP_Editor editor = EditorWithRows("AB", "CD");
+            DataGridView grid = Grid(editor);
+            TextBox size1 = Find<TextBox>(editor, "t_Line1_FontSize");
+            grid.CurrentCell = grid.Rows[1].Cells["col_Line1_Text"];
+            size1.Text = "5";
+
+            using (new MessageBoxCloser()) size1.Text = "9";
+            Assert.Equal("5", size1.Text);
+            Assert.Equal("5", grid.Rows[1].Cells["col_Line1_FontSize"].Value.ToString());
+        }
+
+        [Fact]
+        public void Leaving_automatic_segment_length_writes_20_mm()
+        {
+            frm_TP_Editor editor = EditorWithRows("A");
+            DataGridView grid = Grid(editor);
+            CheckBox auto = Find<CheckBox>(editor, "c_SegLength_MIN");
+            grid.CurrentCell = grid.Rows[0].Cells["col_SegLength"];
+
+            auto.Checked = true;
+            Assert.Equal(0, (int)Saved(editor)[0]["SL"]);
+            auto.Checked = false;
+            Assert.Equal("20.0", grid.Rows[0].Cells["col_SegLength"].Value.ToString());
+            Assert.Equal(200, (int)Saved(editor)[0]["SL"]);
+        }
+
+        [Fact]
+        public void Cut_and_paste_of_one_cell_leave_the_next_column_and_an_empty_clipboard_pastes_nothing()
+        {
+            frm_TP_Editor editor = EditorWithRows("AB", "CD");
+            DataGridView grid = Grid(editor);
+            ToolStripItemCollection menu = grid.ContextMenuStrip.Items;
+            // Line 2's text right of line 1's: line 1's size column hidden, line 2's text shown.
+            Find<CheckBox>(editor, "col_Line1_FontSize").Checked = false;
+            Find<CheckBox>(editor, "col_Line2_Text").Checked = true;
+            grid.Rows[1].Cells["col_Line2_Text"].Value = "EF";
+
+            grid.CurrentCell = grid.Rows[0].Cells["col_Line1_Text"];
+            menu[1].PerformClick();   // cut
+            grid.CurrentCell = grid.Rows[1].Cells["col_Line1_Text"];
+            menu[2].PerformClick();   // paste
+            Assert.Equal(new[] { "AB", "EF" }, editor.ETB.Data.dSeg[1].Line.Take(2).Select(l => l.sText));
+
+            // Both rows selected, nothing to paste.
+            Clipboard.Clear();
+            grid.Rows[0].Cells["col_Line1_Text"].Selected = true;
+            menu[2].PerformClick();
+            Assert.Equal(new[] { "", "AB" }, editor.ETB.Data.dSeg.Select(s => s.Line[0].sText));
+        }
+
+        [Fact]
+        public void Material_2_takes_the_preferred_line_cut()
+        {
+            frm_TP_Editor editor = DocumentTests.NewEditor();
+            ushort old = frm_Main.Preference.PF.iHCutMethod;
+            frm_Main.Preference.PF.iHCutMethod = 3;   // solid line
+            try { Find<ComboBox>(editor, "cb_Material").SelectedIndex = 2; }
+            finally { frm_Main.Preference.PF.iHCutMethod = old; }
+
+            Assert.Equal(2, Find<ComboBox>(editor, "cb_SegMark").SelectedIndex);
+            Assert.Equal(3, editor.ETB.Data.iHCutMethod);
+        }
+
+        [Fact]
+        public void Sequence_number_over_selected_text_keeps_the_marks_after_it()
+        {
+            frm_TP_Editor editor = EditorWithRows("AB");
+            DataGridView grid = Grid(editor);
+            Edit(grid, 0, tb => { editor.ApplySuperscript(true); tb.SelectedText = "23"; editor.ApplySuperscript(false); });
+
+            // "A" selected, then the sequence-number dialog.
+            Edit(grid, 0, tb =>
+            {
+                tb.Select(0, 1);
+                frm_SeqNum dlg = new frm_SeqNum(editor);
+                dlg.Show();
+                dlg.Controls.Find("t_string_start", true)[0].Text = "1";
+                dlg.Controls.Find("t_string_end", true)[0].Text = "5";
+                ((Button)dlg.Controls.Find("b_submit", true)[0]).PerformClick();
+            });
+
+            JArray sg = Saved(editor);
+            Assert.Equal("NB23\n\n\n\n\n", (string)sg[0]["TX"]);
+            Assert.Equal("N-UU-----", (string)sg[0]["TA"]);
+        }
+
+        [Fact]
+        public void Frame_type_of_the_new_row_opens_for_editing()
+        {
+            frm_TP_Editor editor = EditorWithRows("A");
+            DataGridView grid = Grid(editor);
+            Find<CheckBox>(editor, "col_FrameType").Checked = true;
+
+            grid.CurrentCell = grid.Rows[1].Cells["col_FrameType"];
+            Assert.True(grid.BeginEdit(false));
+            grid.CancelEdit();
+        }
+
         [Fact]
         public void Delete_button_deletes_the_checked_rows()
         {
