@@ -498,8 +498,7 @@ namespace RensaRel
                 if (!hasExistingSymbol)
                 {
                     // Replaces any selected text with the symbol. The attribute rebuild below
-                    // assumes a plain insert, so a selection longer than zero shifts the old
-                    // attributes out of line with the text.
+                    // skips the attributes of the replaced characters.
                     tb.SelectedText = SymbolBase;
 
                     string newText = tb.Text;
@@ -509,8 +508,9 @@ namespace RensaRel
                     tb.Select(selectionStart + symbolLen, 0); // 삽입된 문구 뒤로 커서 이동
 
                     // Every position starts as '-' (normal), then three copies fill it: the old
-                    // prefix, the 'N' block, and the old tail shifted right by the symbol length.
-                    // Old "AB-" + symbol "###" at 1 gives "A" + "NNN" + "B-".
+                    // prefix, the 'N' block, and the old tail after the selection, shifted by the
+                    // symbol length less the selection length. Old "AB-" + symbol "###" at 1
+                    // gives "A" + "NNN" + "B-".
                     char[] newAttrib = new char[newText.Length];
                     for (int i = 0; i < newText.Length; ++i)
                     {
@@ -533,9 +533,9 @@ namespace RensaRel
                         }
                     }
 
-                    for (int i = selectionStart; i < oldAttrib.Length; ++i)
+                    for (int i = selectionStart + selectionLength; i < oldAttrib.Length; ++i)
                     {
-                        int aidx = i + symbolLen;
+                        int aidx = i - selectionLength + symbolLen;
                         if (aidx < newAttrib.Length)
                         {
                             newAttrib[aidx] = oldAttrib[i];
@@ -620,6 +620,7 @@ namespace RensaRel
             frm.StartPosition = FormStartPosition.Manual;
             frm.Location = new Point(100, 150);
             frm.ShowDialog();
+            frm.Dispose();
         }
 
         // ===================================

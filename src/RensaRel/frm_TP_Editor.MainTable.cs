@@ -350,8 +350,8 @@ namespace RensaRel
             if (colName == "col_FrameType")
             {
                 // col_FrameType：dPictures時取消編輯
-                Data_Seg seg = ETB.Data.dSeg[e.RowIndex];
-                if (seg.PrintMode == PrintMode.Logo_dPictures)
+                Data_Seg seg = e.RowIndex < ETB.Data.dSeg.Length ? ETB.Data.dSeg[e.RowIndex] : null;
+                if (seg != null && seg.PrintMode == PrintMode.Logo_dPictures)
                 {
                     e.Cancel = true;
                     return;
@@ -939,6 +939,7 @@ namespace RensaRel
                             Brush fgBrush = sel ? Brushes.White : Brushes.Black;
 
                             e.Graphics.FillRectangle(bgBrush, fillRect);
+                            bgBrush.Dispose();
                             // Drawn 3 pixels above the box top to lift it as a superscript.
                             e.Graphics.DrawString(ch, smaller, fgBrush, charX, charY-3, sf);
 
@@ -966,6 +967,7 @@ namespace RensaRel
                             Brush fgBrush = sel ? Brushes.White : Brushes.Black;
 
                             e.Graphics.FillRectangle(bgBrush, fillRect);
+                            bgBrush.Dispose();
                             // Drawn 5 pixels below the box top to lower it as a subscript.
                             e.Graphics.DrawString(ch, smaller, fgBrush, charX, charY + 5, sf);
 
@@ -980,6 +982,9 @@ namespace RensaRel
                         }
 
                     }
+                    bold.Dispose();
+                    smaller.Dispose();
+                    sf.Dispose();
                 }
             }
         }
