@@ -432,6 +432,7 @@ namespace RensaRel
                         MessageBox.Show("起始值必須小於或等於結束值");
                         t_start.Clear();
                         t_end.Clear();
+                        return;
                     }
                     else
                     {
@@ -440,6 +441,7 @@ namespace RensaRel
                             MessageBox.Show(sLang.sLang("b_Print_OverRange") + $"{rowsCount:d}");
                             t_start.Clear();
                             t_end.Clear();
+                            return;
                         }
 
                         else if ((nStart <= 0 || nEnd <= 0))
@@ -447,6 +449,7 @@ namespace RensaRel
                             MessageBox.Show("開始數值和結束數值須大於 0");
                             t_start.Clear();
                             t_end.Clear();
+                            return;
                         }
 
                         else
@@ -471,6 +474,7 @@ namespace RensaRel
                     MessageBox.Show("請輸入有效的數字範圍");
                     t_start.Clear();
                     t_end.Clear();
+                    return;
                 }
             }
             else if (r_print_checked.Checked)
@@ -779,7 +783,7 @@ namespace RensaRel
                 }
 
                 // Existing pictures keep their order and come first. A new picture is added only
-                // if no existing picture has the same file name.
+                // if no existing or earlier pasted picture has the same file name.
                 var existingNames = new HashSet<string>();
                 var newPictures = new List<Data_Set.Picture>();
 
@@ -794,7 +798,7 @@ namespace RensaRel
 
                 foreach (var tp in pics)
                 {
-                    if (!existingNames.Contains(tp.FileName))
+                    if (existingNames.Add(tp.FileName))
                     {
                         newPictures.Add(new Data_Set.Picture(tp.FileName, tp.Base64));
                     }
