@@ -76,10 +76,10 @@ namespace DallaVia
 
                 var lContent = new StringContent(lPostData, Encoding.UTF8, "application/json");
 
-                HttpResponseMessage lResponse = await Hc.PostAsync(lURI, lContent);
                 string sResponse = "";
                 try
                 {
+                    HttpResponseMessage lResponse = await Hc.PostAsync(lURI, lContent);
                     lResponse.EnsureSuccessStatusCode();
                     sResponse = await lResponse.Content.ReadAsStringAsync();
 
@@ -116,10 +116,10 @@ namespace DallaVia
 
                 var lContent = new StringContent(lPostData, Encoding.UTF8, "application/json");
 
-                HttpResponseMessage lResponse = await Hc.PostAsync(lURI, lContent);
                 string sResponse = "";
                 try
                 {
+                    HttpResponseMessage lResponse = await Hc.PostAsync(lURI, lContent);
                     lResponse.EnsureSuccessStatusCode();
                     sResponse = await lResponse.Content.ReadAsStringAsync();
 
@@ -157,11 +157,11 @@ namespace DallaVia
 
                 var lContent = new StringContent(lPostData, Encoding.UTF8, "application/json");
 
-                HttpResponseMessage lResponse = await Hc.PostAsync(lURI, lContent);
                 string sResponse = "";
                 WebAPI_UpdateFW _WebAPI_UpdateFW;
                 try
                 {
+                    HttpResponseMessage lResponse = await Hc.PostAsync(lURI, lContent);
                     lResponse.EnsureSuccessStatusCode();
                     sResponse = await lResponse.Content.ReadAsStringAsync();
 

@@ -215,6 +215,46 @@ namespace RensaRel.Tests
         }
 
         /// <summary>
+        /// Runs the web calls on the UI thread as the editor does, with their continuations posted
+        /// back to it; keeps what they throw instead of letting it end the program.
+        /// </summary>
+        class UiContext : SynchronizationContext
+        {
+            readonly Control ui;
+            public Exception Thrown;
+            public int iCompleted;
+            public UiContext(Control ui) { this.ui = ui; }
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                ui.BeginInvoke((Action)(() => { try { d(state); } catch (Exception e) { Thrown = e; } }));
+            }
+            public override void OperationCompleted() { Interlocked.Increment(ref iCompleted); }
+        }
+
+        [Fact]
+        public void ServerUnreachable_CallsEndWithoutThrowing_VersionCheckShowsMessage()
+        {
+            DallaVia.Zenvorix_WebAPI api = new DallaVia.Zenvorix_WebAPI(false) { sURL = "http://127.0.0.1:1" };
+            GarleDor.TubePrinter tp = new GarleDor.TubePrinter();
+            tp.MCU.lMCUIDSN = 7001;
+            UiContext ctx = new UiContext(app.Main);
+            int iBoxes = app.Boxes.Texts.Length;
+            app.Ui(() =>
+            {
+                SynchronizationContext old = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(ctx);
+                api.PCMCUCTR(1, 7001);
+                api.CHECK_PROG_VER(1, tp);
+                SynchronizationContext.SetSynchronizationContext(old);
+                return 0;
+            });
+            WebApiProgram.Until(() => ctx.iCompleted == 2 && app.Boxes.Texts.Length > iBoxes || ctx.Thrown != null);
+
+            Assert.Null(ctx.Thrown);
+            Assert.Equal(iBoxes + 1, app.Boxes.Texts.Length);
+        }
+
+        /// <summary>
         /// Toolbar 12: the scan print window.
         /// </summary>
         frm_ScanPrint OpenScanPrint()
