@@ -138,14 +138,17 @@ namespace GarleDor
             else
             {
                 // An open port that is no longer listed as a USB device falls through, returns
-                // false and resets to Search without closing the port.
+                // false, is closed and resets to Search.
                 if (COMport.IsOpen)
                 {
                     if (bFullComputerDevicesCOMContainsUSB(PortName))
                     {
                         bOpen = bGet_Heartbeat();
                         if (bOpen == false)
+                        {
+                            close();
                             PortName = "Search";
+                        }
 
                         return bOpen;
                     }
@@ -164,7 +167,10 @@ namespace GarleDor
                 }
 
                 if (bOpen == false)
+                {
+                    close();
                     PortName = "Search";
+                }
                 return bOpen;
             }
         }
@@ -184,7 +190,7 @@ namespace GarleDor
 
         /// <summary>
         /// Tries each USB COM port in the system's order and keeps the first one that answers a
-        /// heartbeat. Ports that fail are left as they are.
+        /// heartbeat. A port that opens but does not answer is closed again.
         /// </summary>
         public bool bTryTubePrinterPort()
         {
@@ -208,6 +214,7 @@ namespace GarleDor
                             bOpen = true;
                             break;
                         }
+                        close();
                     }
                     catch (InvalidOperationException ex)
                     {
@@ -294,7 +301,10 @@ namespace GarleDor
                     {
                         bOpen = bBLE_Module_Get_Heartbeat_JDY();
                         if (bOpen == false)
+                        {
+                            close();
                             PortName = "Search";
+                        }
 
                         return bOpen;
                     }
@@ -313,7 +323,10 @@ namespace GarleDor
                 }
 
                 if (bOpen == false)
+                {
+                    close();
                     PortName = "Search";
+                }
                 return bOpen;
             }
         }
@@ -357,6 +370,7 @@ namespace GarleDor
                             bOpen = true;
                             break;
                         }
+                        COMport.Close();
                     }
                     catch (InvalidOperationException ex)
                     {
@@ -477,7 +491,7 @@ namespace GarleDor
         }
 
         /// <summary>
-        /// Connects to a scanned module. Every failure path sets JDY25State and returns true. After
+        /// Connects to a scanned module. Every failure path sets JDY25State and returns false. After
         /// a verified connect, the result is that of bBLE_Connect, which is true on success.
         /// </summary>
         public bool BLE_JDY_Conn(BLE_JDY JDY_Conn)
@@ -485,7 +499,7 @@ namespace GarleDor
             if (bRunCommand_Text("AT+CONN" + JDY_Conn.ID + "\r\n", 3.0, 3))
             {
                 JDY25State = JDY25State.AT_CONN_TimeOut;
-                return true;
+                return false;
             }
 
             string sAT_CONN = Encoding.Default.GetString(bRecv);
@@ -494,14 +508,14 @@ namespace GarleDor
             if (sAT_CONN.IndexOf("OK") == -1)
             {
                 JDY25State = JDY25State.AT_CONN_noOK;
-                return true;
+                return false;
             }
 
             int pos = sAT_CONN.IndexOf("+CONNECTED>>0x");
             if (pos == -1)
             {
                 JDY25State = JDY25State.AT_CONN_noCONNECTED;
-                return true;
+                return false;
             }
 
             // The 12 MAC characters follow the 14-character "+CONNECTED>>0x" tag and must match
@@ -509,7 +523,7 @@ namespace GarleDor
             if (sAT_CONN.Substring(pos+14, 12) != JDY_Conn.MAC)
             {
                 JDY25State = JDY25State.AT_CONN_MACDiff;
-                return true;
+                return false;
             }
 
             Debug.Print(Encoding.Default.GetString(bRecv));
@@ -1290,9 +1304,8 @@ namespace GarleDor
             byte[] bData = new byte[0];
 
             iRunCommand(MCUCMD.Read_MCU_Information, bData, dTimeOut);
-            // bRecv[4] is evaluated before the length check, so an empty reply throws
-            // IndexOutOfRangeException here.
-            if (bRecv[4] == (int)MCUCMD.Ack_MCU_Information && bRecv.Length == 40)
+            // The length is checked first, so an empty reply (timeout) leaves MCU as it is.
+            if (bRecv.Length == 40 && bRecv[4] == (int)MCUCMD.Ack_MCU_Information)
             {
                 MCU.sMachine_Code = "";
                 // The 12 bytes become 24 uppercase hex characters.
@@ -1501,7 +1514,7 @@ namespace GarleDor
             bData[6] = Convert.ToByte(dtSend.Second);
 
             iRunCommand(MCUCMD.Set_Date_and_Time, bData, 5.0d);
-            if (bRecv[4] == (int)MCUCMD.Ack_Date_and_Time)
+            if (bRecv.Length == 13 && bRecv[4] == (int)MCUCMD.Ack_Date_and_Time)
             {
                 dtTemp += (bRecv[5] * 256 + bRecv[6]).ToString();
                 dtTemp += @"/" + bRecv[7].ToString().PadLeft(2, '0');
@@ -1531,7 +1544,7 @@ namespace GarleDor
             byte[] bData = new byte[0];
 
             iRunCommand(MCUCMD.Read_Date_and_Time, bData, 5.0d);
-            if (bRecv[4] == (int)MCUCMD.Report_Date_and_Time)
+            if (bRecv.Length == 13 && bRecv[4] == (int)MCUCMD.Report_Date_and_Time)
             {
                 dtTemp += (bRecv[5] * 256 + bRecv[6]).ToString();
                 dtTemp += "/" + bRecv[7].ToString().PadLeft(2, '0');
@@ -1715,9 +1728,9 @@ namespace GarleDor
             iRunCommand(MCUCMD.Set_Factory_Device_Information, bData, 5.0d);
 
 
-            // Success is judged only by the 0x98-less ack byte 0x97; the reply length is not
-            // checked.
-            if (bRecv[4] == 0x97)
+            // Success is judged only by the 0x98-less ack byte 0x97; a reply too short to hold it
+            // (no reply) is a failure.
+            if (bRecv.Length > 4 && bRecv[4] == 0x97)
             {
                 Log.WriteFtp("Print, MCU:" + MCU.lMCUIDSN + " Set_Factory_Device_Information");
 
@@ -1747,7 +1760,7 @@ namespace GarleDor
             int iLength_ME1woFS = 85;
             int iLength_ME1wFS =  86;
 
-            if (bRecv[4] == 0x98)
+            if (bRecv.Length > 4 && bRecv[4] == 0x98)
             {
                 // && binds tighter than ||. An 86-byte reply is therefore accepted on firmware
                 // 01.20 or later for any series.

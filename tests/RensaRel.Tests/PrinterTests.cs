@@ -10,6 +10,7 @@ using Xunit;
 
 namespace RensaRel.Tests
 {
+    [Collection("printer")]
     public class PrinterTests
     {
         [Fact]
@@ -74,6 +75,40 @@ namespace RensaRel.Tests
             Assert.Equal(128, bm["BXD"].Count());
             // 128 dots per column, 8 per byte, two hex digits per byte
             Assert.All(bm["BXD"], d => Assert.Matches("^[0-9A-F]{32}$", (string)d["BXBT"]));
+        }
+
+        [Fact]
+        public void OpenPortNoLongerListed_IsClosedAndSearchedAgain()
+        {
+            TubePrinter tp = new TubePrinter { PortName = "/dev/ttyUSB79" };
+            SerialPortCapture.Attach(tp.COMport);   // opened, then unplugged
+            Assert.False(tp.open());
+            Assert.Equal(new object[] { "Search", false }, new object[] { tp.PortName, tp.COMport.IsOpen });
+        }
+
+        [Fact]
+        public void Scan_PortThatDoesNotAnswer_IsClosedAndSearchedAgain()
+        {
+            using (StandinPrinter quiet = new StandinPrinter(79))
+            {
+                quiet.Pause();
+                TubePrinter tp = new TubePrinter();
+                Assert.False(tp.open());
+                Assert.Equal(new object[] { "Search", false }, new object[] { tp.PortName, tp.COMport.IsOpen });
+            }
+        }
+
+        [Fact]
+        public void DeviceThatDoesNotAnswer_ReadsAndSetsFail()
+        {
+            TubePrinter tp = new TubePrinter { Log = new Log("TE") };
+            SerialPortCapture.Attach(tp.COMport);
+            Assert.Equal(0u, tp.lGet_lPrinterID());
+            Assert.False(tp.bSet_lPrinterID());
+            Assert.Equal("", tp.sGet_Machine_Code());
+            // No clock read gives the PC's time, here also the server's, so nothing is set.
+            Assert.InRange(tp.dSet_DateTime(DateTime.Now, tp.Log, null, 1, ""), -2, 2);
+            Assert.False(tp.BLE_JDY_Conn(new BLE_JDY { ID = "1" }));
         }
 
         // The local MariaDB of .ci/run (schema src/SolveRio/Zenvorix_SQL.sql).

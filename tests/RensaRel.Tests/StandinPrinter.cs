@@ -71,10 +71,21 @@ namespace RensaRel.Tests
             return File.Exists(sLog) ? File.ReadAllLines(sLog).Select(JObject.Parse).ToArray() : new JObject[0];
         }
 
+        /// <summary>
+        /// Stops the stand-in (SIGSTOP): its device stays listed and opens, and answers nothing.
+        /// </summary>
+        public void Pause()
+        {
+            kill(process.Id, 19);
+        }
+
         public void Dispose()
         {
             if (!process.HasExited)
+            {
                 kill(process.Id, 15);   // SIGTERM: the stand-in removes its link
+                kill(process.Id, 18);   // SIGCONT, so a paused one gets it
+            }
             process.WaitForExit(5000);
         }
     }
