@@ -98,9 +98,9 @@ namespace GarleDor
             int LO = dSeg.Length;
             Array.Resize(ref _dSeg, _dSeg.Length + n);
 
-            for (int i = dSeg.Length - 1; i > Index; i--)
+            for (int i = dSeg.Length - 1; i >= Index + n; i--)
             {
-                dSeg[i] = dSeg[i - 1];
+                dSeg[i] = dSeg[i - n];
             }
 
             for (int i = Index; i < Index + n; i++)

@@ -107,5 +107,13 @@ namespace RensaRel.Tests
             Assert.Equal(new[] { "A", "C" }, editor.ETB.Data.dSeg.Select(s => s.Line[0].sText));
             Assert.Equal(3, grid.Rows.Count);
         }
+
+        [Fact]
+        public void Inserting_two_segments_moves_the_following_ones_behind_them()
+        {
+            frm_TP_Editor editor = EditorWithRows("A", "B", "C");
+            editor.ETB.Data.Insert(1, 2);
+            Assert.Equal(new[] { "A", "", "", "B", "C" }, editor.ETB.Data.dSeg.Select(s => s.Line[0].sText));
+        }
     }
 }
