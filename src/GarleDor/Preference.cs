@@ -34,12 +34,14 @@ namespace GarleDor
                     reader.Close();
                     // Json.NET keeps the field initializers for any key missing from the file, so
                     // a file missing newer keys loads them as defaults.
-                    PF = JsonConvert.DeserializeObject<Preference_File>(json);
+                    // An empty file deserializes to null and gives the defaults.
+                    PF = JsonConvert.DeserializeObject<Preference_File>(json) ?? new Preference_File();
                 }
                 catch (Exception)
                 {
                     // An unreadable or malformed file is deleted and replaced by defaults, so
                     // every stored setting is lost.
+                    reader?.Close();
                     try { File.Delete(sPreferenceJson); } catch { }
                     try { PF = new Preference_File(); } catch { }
                 }
@@ -59,11 +61,17 @@ namespace GarleDor
             FileStream FSPreference = null;
             FSPreference = new FileStream(sPreferenceJson, FileMode.Create, FileAccess.Write);
             StreamWriter SWPreference = new StreamWriter(FSPreference, Encoding.UTF8);
-            string SPreference = JsonConvert.SerializeObject(PF, Formatting.Indented);
-            SWPreference.WriteLine(SPreference);
-            // Closing the writer also closes FSPreference, so the second Close does nothing more.
-            SWPreference.Close();
-            FSPreference.Close();
+            try
+            {
+                string SPreference = JsonConvert.SerializeObject(PF, Formatting.Indented);
+                SWPreference.WriteLine(SPreference);
+            }
+            finally
+            {
+                // Closing the writer also closes FSPreference, so the second Close does nothing more.
+                SWPreference.Close();
+                FSPreference.Close();
+            }
         }
     }
 

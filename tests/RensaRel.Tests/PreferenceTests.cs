@@ -39,10 +39,12 @@ namespace RensaRel.Tests
             Assert.False(r.ColumnCheckStates["col_Copies"]);
         }
 
-        // iCore above 3 loads as 0, missing keys keep their defaults; an unreadable file is deleted.
+        // iCore above 3 loads as 0, missing keys keep their defaults, an empty file gives the
+        // defaults; an unreadable file is deleted.
         [Theory]
         [InlineData("{ \"iCore\": 7, \"iMaterial\": 2 }", 2, true)]
         [InlineData("{ \"iCore\": ", 0, false)]
+        [InlineData("", 0, true)]
         public void BadValuesAndFilesGiveDefaults(string sJson, ushort iMaterial, bool bFileKept)
         {
             File.WriteAllText(dir + "Preference.Json", sJson);
