@@ -29,6 +29,8 @@ namespace GarleDor
             // sPath is joined without a separator, so it must end with one. Every later step reads
             // FFIF, so the file has to load.
             FFIF = bFont_File_Information_ReadLocalFile(sPath);
+            if (FFIF == null)
+                throw new InvalidDataException(sPath + @"FontFileInfo.Json");
 
             // Two fixed sizes follow the loaded fonts. With Num_Fonts = 5, __N_Font is 7 and each
             // array has eight slots: file fonts at 1..5, 106x65 at 6 and 128x77 at 7.
@@ -85,7 +87,7 @@ namespace GarleDor
                         }
                     }
                 }
-                catch (Exception) { }
+                catch (Exception ex) { throw new InvalidDataException(path, ex); }
             }
 
             return CloadFFIF;
