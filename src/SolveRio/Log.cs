@@ -102,8 +102,8 @@ namespace SolveRio
 
                 // The request connects directly and ignores any system proxy.
                 ftp.Proxy = null;
-                //  파일 다운로드 옵션 활성화
-                ftp.Method = WebRequestMethods.Ftp.DownloadFile;
+                //  파일 추가 업로드 옵션 활성화
+                ftp.Method = WebRequestMethods.Ftp.AppendFile;
                 // 전송 처리
                 ftp.ContentOffset = 0;
 
@@ -128,6 +128,8 @@ namespace SolveRio
             finally
             {
                 ftp = null;
+                if (writeStream != null)
+                    writeStream.Close();
                 writeStream = null;
                 ftp = null;
                     // The local file named sFileName is deleted whether or not the transfer
