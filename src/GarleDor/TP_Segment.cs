@@ -155,6 +155,15 @@ namespace GarleDor
 
         private void Print_Mode_Text(TubePrinter tp)
         {
+            // A barcode or QR print before this one replaced the character string with a bitmap.
+            if (CS == null)
+            {
+                PR_Segment.BK[0].NCS = 1;
+                PR_Segment.BK[0].NBM = 0;
+                PR_Segment.BK[0].BM = null;
+                CS = new PR_CharString[1];
+                CS[0] = new PR_CharString();
+            }
             PR_Segment.BK[0].CS[0].CSOY = 40;
             // BP must be computed before SetMargins, which compares the label length against it.
             PR_Segment.BK[0].BP = iCalc_SegPixelLength();
@@ -572,6 +581,7 @@ namespace GarleDor
                 Font P_Font = new Font(new FontFamily("Consolas"), TxtW, FST);
                 g.FillRectangle(Brushes.White, BmpRect);
                 g.DrawString(Text, P_Font, Brushes.Black, new PointF(0f, 0f));
+                P_Font.Dispose();
                 BitmapBound = new Rectangle();
                 CalcBitmapBound(BmpTemp, BmpTemp.Size, ref BitmapBound);
                 TxtW--;
@@ -609,6 +619,8 @@ namespace GarleDor
                     PR_Bitmap.SetPixel(iStartOffsetX + BitmapBound.Width - iOverBound - 1, iHeight + iStartOffsetY, cNoFill);
                 }
             }
+            g.Dispose();
+            BmpTemp.Dispose();
             return PR_Bitmap;
         }
 
@@ -631,8 +643,10 @@ namespace GarleDor
                 }
             };
 
-            Bitmap PR_Bitmap = bcw.Write(Text);
-            return Convert.ToUInt16(PR_Bitmap.Width);
+            // The caption's font-size prefix ("S18:") is not encoded; BarCode_1D_BITBMP_Gen strips it.
+            string sCode = Text.Length > 4 && Text[0] == 'S' && char.IsDigit(Text[1]) && char.IsDigit(Text[2]) && Text[3] == ':' ? Text.Substring(4) : Text;
+            using (Bitmap PR_Bitmap = bcw.Write(sCode))
+                return Convert.ToUInt16(PR_Bitmap.Width);
         }
 
         private Bitmap BarCode_QR_BITBMP_Gen(int iSize_Pixel)
@@ -713,20 +727,20 @@ namespace GarleDor
 
             for (j = 0; j < stringSize.Height; j++)
             {
-                for (i = left; i < right; i++)
+                for (i = left; i <= right; i++)
                     if (BmpTemp.GetPixel(i, j) != cFillBG)
                         break;
-                if (i != right)
+                if (i != right + 1)
                     break;
             }
             int top = j;
 
             for (j = stringSize.Height - 1; j > top; j--)
             {
-                for (i = left; i < right; i++)
+                for (i = left; i <= right; i++)
                     if (BmpTemp.GetPixel(i, j) != cFillBG)
                         break;
-                if (i != right)
+                if (i != right + 1)
                     break;
             }
             int bottom = j;

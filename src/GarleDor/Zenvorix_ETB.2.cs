@@ -174,7 +174,7 @@ namespace GarleDor
             switch (column_Name)
             {
                 case "col_SegLength":
-                    if (dataGridView1.Rows[i].Cells[column_Name].Value.ToString() != sLang("Auto"))
+                    if (Convert.ToString(dataGridView1.Rows[i].Cells[column_Name].Value) != sLang("Auto"))
                     {
                         var temp = dataGridView1.Rows[i].Cells[column_Name].Value;
                         // The grid shows millimetres, but the data stores tenths of a millimetre.
@@ -269,7 +269,7 @@ namespace GarleDor
         /// </summary>
         void Update_FontSize(int iSeg, int iLine, object oCSFS)
         {
-            oCSFS = Convert.ToUInt16(oCSFS.ToString() == sLang("Auto") ? (object)0 : oCSFS);
+            if (oCSFS != null) oCSFS = Convert.ToUInt16(oCSFS.ToString() == sLang("Auto") ? (object)0 : oCSFS);
             oCSFS = Convert.ToUInt16(oCSFS == null ? (object)4 : oCSFS);
             ushort iTemp = Convert.ToUInt16(oCSFS);
 
@@ -625,7 +625,8 @@ namespace GarleDor
                 return 0;
             }
 
-            return Convert.ToUInt16(mybitmap.Width);
+            using (mybitmap)
+                return Convert.ToUInt16(mybitmap.Width);
         }
 
         void TestViolation_and_CalcLength_Text(int i)

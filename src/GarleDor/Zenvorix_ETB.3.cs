@@ -102,10 +102,9 @@ namespace GarleDor
                 int iSFont_Width = OneSeg.Line[Y].__iCalcSubFontWidth_Pixel;        // 副字型的寬
 
                 // The width sum starts at minus one CharSpace because every character adds its
-                // CharSpace, including the last, which has none after it. Only the first line uses
-                // line 0's spacing; later lines restart from their own spacing at the end of the
-                // loop.
-                int X = -OneSeg.Line[0].iCharSpace;                                     //要減掉最後一個字的CharSpace
+                // CharSpace, including the last, which has none after it. Each line starts from its
+                // own spacing.
+                int X = -CharSpace;                                     //要減掉最後一個字的CharSpace
                 if (OneSeg.iCharHV == 2)                                                  // 直式邊框
                     X += OneSeg.__iBorder_H_Extra;
 

@@ -125,11 +125,11 @@ namespace GarleDor
 
                         // A white band LeftBit pixels high is drawn above the text, and the
                         // columns below clear bands on its left and right, so the bars do not
-                        // touch the characters. When the text is centred at X 0 or starts at Y 0,
-                        // these negative offsets land outside the bitmap.
-                        for (int Y = -1; Y >= -LeftBit; Y--)
+                        // touch the characters. The parts of the bands outside the bitmap are left
+                        // out.
+                        for (int Y = -1; Y >= -LeftBit && Y + Source_Y_Start >= 0; Y--)
                         {
-                            for (int X = -LeftBit; X < Math.Min(bound.Width + LeftBit, bmp.Width); X++)
+                            for (int X = Math.Max(-LeftBit, -Source_X_Start); X < Math.Min(bound.Width + LeftBit, bmp.Width - Source_X_Start); X++)
                                 bmp.SetPixel(X + Source_X_Start, Y + Source_Y_Start, PixBK);
                         }
 
@@ -137,8 +137,10 @@ namespace GarleDor
                         {
                             for (int Y = 0; Y < Math.Min(bound.Height, bmp.Height); Y++)
                             {
-                                bmp.SetPixel(X + Source_X_Start, Y + Source_Y_Start, PixBK);
-                                bmp.SetPixel(Source_X_Start + bound.Width - X - 1, Y + Source_Y_Start, PixBK);
+                                if (X + Source_X_Start >= 0)
+                                    bmp.SetPixel(X + Source_X_Start, Y + Source_Y_Start, PixBK);
+                                if (Source_X_Start + bound.Width - X - 1 < bmp.Width)
+                                    bmp.SetPixel(Source_X_Start + bound.Width - X - 1, Y + Source_Y_Start, PixBK);
                             }
                         }
 
@@ -213,7 +215,10 @@ namespace GarleDor
             if (tp.Printer_CoreType == Printer_CoreType.TubePrinter)
                 if (tp.PortName != "Virtual")
                     if (bCheck_tp_Sensor_State_Error(tp))
+                    {
+                        tp.close();
                         return;
+                    }
 
             // The document printed is the last run that Load with LastRUN ticked opens
             // (frm_TP_Editor.b_Load_Click); bFlag false: not the user's own file.
@@ -486,8 +491,7 @@ namespace GarleDor
                             { MessageBox.Show("無印刷材料—貼紙、銘版、扁平熱收縮套管"); return true; }
 
                             // 999 means the sensor pattern matched no size. A size mismatch only
-                            // warns and does not block printing, but 999 would then index past the
-                            // size list.
+                            // warns and does not block printing; 999 names no size in the warning.
                             ushort Check_MTSize_Tag = 999;
 
                             if (Data.iMaterial == 1)
@@ -510,7 +514,7 @@ namespace GarleDor
                                     MessageBox.Show("設定貼紙尺寸(" +
                                         cb_MTSize.Items[(int)Data.iMTSize] +
                                         ")與裝置不同(" + 
-                                        cb_MTSize.Items[(int)Check_MTSize_Tag] +
+                                        (Check_MTSize_Tag == 999 ? "" : cb_MTSize.Items[(int)Check_MTSize_Tag]) +
                                         ")");
                                 }
                             }
@@ -535,7 +539,7 @@ namespace GarleDor
                                     MessageBox.Show("設定銘版尺寸(" +
                                         cb_MTSize.Items[(int)Data.iMTSize] +
                                         ")與裝置不同(" +
-                                        cb_MTSize.Items[(int)Check_MTSize_Tag] +
+                                        (Check_MTSize_Tag == 999 ? "" : cb_MTSize.Items[(int)Check_MTSize_Tag]) +
                                         ")");
                                 }
                             }
@@ -792,7 +796,7 @@ namespace GarleDor
                 sReplaceValue + OneSeg.Line[iLine].sText.Substring(iStartPosition + 1);
 
             OneSeg.Line[iLine].sAttrib = OneSeg.Line[iLine].sAttrib.Substring(0, iStartPosition) +
-                ("------".Substring(0, sReplaceValue.Length)) + OneSeg.Line[iLine].sAttrib.Substring(iStartPosition + 1);
+                (new string('-', sReplaceValue.Length)) + OneSeg.Line[iLine].sAttrib.Substring(iStartPosition + 1);
 
             OneSeg.iContType = (int)ContinuousType.Disable;
             OneSeg.Violation = ViolationMode.NONE;

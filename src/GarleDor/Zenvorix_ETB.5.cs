@@ -434,8 +434,8 @@ namespace GarleDor
                 // The high edge is capped at 127 regardless of the core's print width.
                 if (tsh2 > 127) tsh2 = 127;
 
-                PR.BK[0].BF.BFH = Convert.ToUInt16(tsh2);
                 if (tsh2 - tsh1 < 0) tsh2 = tsh1;
+                PR.BK[0].BF.BFH = Convert.ToUInt16(tsh2);
 
                 switch (OneSeg.iBorder)
                 {

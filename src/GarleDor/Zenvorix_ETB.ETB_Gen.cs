@@ -35,7 +35,7 @@ namespace GarleDor
                 // bmp 檔案名稱
                 if (File.Exists(sFileName) && (sExt == "BMP" || sExt == "PNG" || sExt== "JPG"))
                 {
-                    Bitmap bmp_file = new Bitmap(sFileName);
+                    using (Bitmap bmp_file = new Bitmap(sFileName))
                     {
                         // With font size 0, the logo height comes from Data.__iPXHeight. Otherwise
                         // the size indexes the FontFileInfo pixel-height table, so the logo is as
@@ -378,6 +378,7 @@ namespace GarleDor
                             graph_Edge.DrawLines(pn, ptst4);
                             break;
                     }
+                    pn.Dispose();
                 }
 
                 // The bounds are measured again after the border is drawn, so the crop keeps the
@@ -413,10 +414,10 @@ namespace GarleDor
                     graph3.FillRectangle(Brushes.Black, 0, 0, bmp_sp3.Width, bmp_sp3.Height);
                     for (int x = 0; x < BmpTemp4.Width; x++)
                     {
-                        for (int y = 0; y < BmpTemp4.Height; y++)
+                        for (int y = 0; y < BmpTemp4.Height && y + tmpPosY < iHt2; y++)
                         {
                             // Any pixel with alpha above 64, whether text or border, is punched
-                            // out of the black fill.
+                            // out of the black fill; rows below the capped height are cut off.
                             if (BmpTemp4.GetPixel(x, y).A > 64)  //相反轉成白色，印表機只印黑的
                                 bmp_sp3.SetPixel(x + tmpPosX, y + tmpPosY, Color.FromArgb(0, 0, 0, 0));
                         }
@@ -427,8 +428,11 @@ namespace GarleDor
                 else
                     OneSeg.bmp = BmpTemp4;
 
-                // Only the first canvas is disposed here. BmpTemp_Edge or its crop is still used
-                // through OneSeg.bmp.
+                // The canvases are disposed here; only the crop of BmpTemp_Edge, or its inverse, is
+                // still used through OneSeg.bmp.
+                graph.Dispose();
+                graph_Edge.Dispose();
+                BmpTemp_Edge.Dispose();
                 BmpTemp.Dispose();
             }
             #endregion
@@ -508,8 +512,10 @@ namespace GarleDor
                 tmpStr = "微軟正黑體";
             else
             {
-                FontFamily tmpTpFm = new FontFamily(OneLine.sFontName);
-                if (tmpTpFm.IsStyleAvailable(FontS) == true)
+                // A family that is not installed makes the constructor throw; it takes the fallback.
+                FontFamily tmpTpFm = null;
+                try { tmpTpFm = new FontFamily(OneLine.sFontName); } catch (ArgumentException) { }
+                if (tmpTpFm != null && tmpTpFm.IsStyleAvailable(FontS) == true)
                     tmpStr = OneLine.sFontName;
                 else
                     tmpStr = "微軟正黑體";
@@ -624,6 +630,7 @@ namespace GarleDor
                             graph2.FillRectangle(brs, tmpBaseX + tmpBaseW - tmpHH1_5 / 2, tmpY2, 5, 5);
                     }
                     tmpWidth = tmpWidth + stringSize.Width + tmpGap;
+                    pn.Dispose();
                 }
             }
             else
@@ -658,6 +665,9 @@ namespace GarleDor
             else
                 tmpBitMap = BmpTemp2.Clone(BitmapBound2, BmpTemp2.PixelFormat);
 
+            graph2.Dispose();
+            if (bmp_sp != tmpBitMap) bmp_sp.Dispose();
+            if (BmpTemp2 != tmpBitMap) BmpTemp2.Dispose();
             return tmpBitMap;
         }
         /// <summary>
@@ -730,26 +740,25 @@ namespace GarleDor
 
             for (k = 0; k < stringSize.Height; k++) //計算上缘
             {
-                // Top and bottom are scanned only in columns from rectL up to, but not including,
-                // rectR.
-                for (l = rectL; l < rectR; l++)
+                // Top and bottom are scanned in the columns from rectL to rectR.
+                for (l = rectL; l <= rectR; l++)
                 {
                     if (BmpTemp.GetPixel(l, k) != colorCheck)
                         break;
                 }
-                if (l != rectR)
+                if (l != rectR + 1)
                     break;
             }
             int rectT = k;
 
             for (k = stringSize.Height - 1; k > rectT; k--) //計算下緣
             {
-                for (l = rectL; l < rectR; l++)
+                for (l = rectL; l <= rectR; l++)
                 {
                     if (BmpTemp.GetPixel(l, k) != colorCheck)
                         break;
                 }
-                if (l != rectR)
+                if (l != rectR + 1)
                     break;
             }
             int rectD = k;

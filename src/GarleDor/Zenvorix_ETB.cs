@@ -191,6 +191,7 @@ namespace GarleDor
 
         public Zenvorix_ETB()
         {
+            TP_Path = new ETB_Path();
             Initial();
         }
 
@@ -198,8 +199,8 @@ namespace GarleDor
         {
             FI = new FI_Set();
             Data = new Data_Set();
-            // TP_Path must be set before this runs. The parameterless constructor leaves it null,
-            // so this line throws there.
+            // TP_Path must be set before this runs; the parameterless constructor sets the default
+            // paths.
             FontFileInfo = new FontFileInfo(TP_Path.sdatPath);
 
             // An empty segment array marks a new, unloaded document. FileLoad_Json relies on this.
@@ -295,10 +296,15 @@ namespace GarleDor
                 stm.Close();
                 RensaRel.frm_Main.TP_Core = JsonConvert.DeserializeObject<TP_Core[]>(jstr);
             }
-            catch (Exception exc) { }
+            catch (Exception exc)
+            {
+                // The failure is shown. Without a size table read before, no editor can be made,
+                // so the program ends, as it does when its language file cannot be read.
+                MessageBox.Show(TP_Path.sdatPath + "PrintSize.Json" + Environment.NewLine + Environment.NewLine + exc.Message);
+                if (RensaRel.frm_Main.TP_Core == null) Environment.Exit(0);
+            }
 
-            // If the JSON read above failed, TP_Core keeps whatever value it had before. If that
-            // value is null, this loop throws.
+            // If the JSON read above failed, TP_Core keeps the table read before.
             for (var c = 0; c < RensaRel.frm_Main.TP_Core.Length; c++)
             {
                 // Margins are stored in tenths of a millimetre. Dividing by 254 converts them to
@@ -327,7 +333,7 @@ namespace GarleDor
                 Label pl2 = frm_Main_Control.Controls.Find("l_for_Trigger_Main", true).FirstOrDefault() as Label;
                 pl2.Text = (pl2.Text.Substring(0, 4) == "NEW-" ? "NEW+" : "NEW-") + sFilename_Parm;
             }
-            else
+            else if (FileLoad_Json_ETB(sFilename_Parm))
             {
                 // The split is made after the last separator. With no separator, index is 0, so
                 // the path is empty and the whole string becomes the name.
@@ -341,7 +347,6 @@ namespace GarleDor
                 // refreshes.
                 RowsAddedMode = RowsAddedMode.FileLoading;
 
-                FileLoad_Json_ETB(sFilename_Parm);
                 FI_2_Data_Format();
                 Data_2_dataGridView1();
                 Set___iPXHeight();
@@ -368,7 +373,7 @@ namespace GarleDor
             }
         }
 
-        private void FileLoad_Json_ETB(string sFilename)
+        private bool FileLoad_Json_ETB(string sFilename)
         {
             StreamReader stm = null;
             try
@@ -378,7 +383,13 @@ namespace GarleDor
                 stm.Close();
                 FI = JsonConvert.DeserializeObject<FI_Set>(jstr);
             }
-            catch (Exception exc) { }
+            catch (Exception exc)
+            {
+                // An unreadable or malformed file loads nothing; the editor keeps its document.
+                MessageBox.Show(exc.Message);
+                return false;
+            }
+            return true;
         }
 
         private void UpdateToolStripMenuItem(string sFileName)
@@ -500,12 +511,8 @@ namespace GarleDor
                         // break inside that segment's text.
                         FI.SG[i] = new FI_Segment();
                         FI.SG[i].TX = InputAnsi[i].Replace(",", "\n");
-                        // TA gets one '-' per character of TX. The source string holds 100 dashes
-                        // and the slice starts at index 1, so only 99 are available. A line longer
-                        // than 99 characters makes Substring throw, and the catch below then
-                        // reports an import error.
-                        FI.SG[i].TA = "----------------------------------------------------------------------------------------------------"
-                            .Substring(1, FI.SG[i].TX.Length);
+                        // TA gets one '-' per character of TX.
+                        FI.SG[i].TA = new string('-', FI.SG[i].TX.Length);
                     }
 
                     jFileStream.Close();

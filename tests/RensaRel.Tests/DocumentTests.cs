@@ -184,6 +184,36 @@ namespace RensaRel.Tests
         }
 
         [Fact]
+        public void Opening_a_malformed_file_reports_it_and_keeps_the_editor()
+        {
+            frm_TP_Editor editor = NewEditor();
+            string title = editor.Text;
+            using (MessageBoxCloser boxes = new MessageBoxCloser())
+            {
+                Trigger(editor, "NEW", TempFile("bad.ETB", "{ \"NSG\": 1, \"SG\": [ {"));
+                Assert.Single(boxes.Texts);
+            }
+
+            Assert.Empty(editor.ETB.Data.dSeg);
+            Assert.Equal(title, editor.Text);
+        }
+
+        [Fact]
+        public void A_barcode_whose_caption_reaches_the_top_of_its_bars_is_drawn()
+        {
+            // Bars 10 pixels high, the caption at size 6: the white band above it would start
+            // above the bitmap.
+            string etb = @"{ ""NSG"": 1, ""CO"": 0, ""MT"": 0, ""MS"": 2, ""ED"": 1, ""DU"": 1, ""CS69"": 0, ""CSIJ"": 0, ""AL"": 1, ""SLMIN"": 50, ""PIC"": [],
+  ""SG"": [ { ""MU"": 1, ""SL"": 0, ""LS"": 3, ""CN"": 0, ""CA"": """", ""CZ"": """", ""TX"": ""AB12"", ""TA"": ""----"",
+    ""L"": [ { ""CSFS"": 4, ""CSCW"": 1, ""CSLS"": 3, ""BC"": { ""FMT"": ""CODE_128"", ""H"": 10, ""W"": 0, ""FS"": 6 } } ] } ] }";
+            frm_TP_Editor editor = NewEditor();
+            Trigger(editor, "NEW", TempFile("f.ETB", etb));
+
+            editor.ETB.GenSegBitmap(0);
+            Assert.Equal(10, editor.ETB.Data.dSeg[0].bmp.Height);
+        }
+
+        [Fact]
         public void Opening_a_file_leaves_the_document_unchanged()
         {
             string path = TempFile("a.ETB", OneRowETB);

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using GarleDor;
 using Newtonsoft.Json.Linq;
 using RensaRel;
 using Xunit;
@@ -87,6 +88,23 @@ namespace RensaRel.Tests
             Assert.Equal("CB-N\n\n\n\n\n", (string)sg[1]["TX"]);
             Assert.Equal("---N-----", (string)sg[1]["TA"]);
             Assert.Equal(new[] { "2", "1", "5", "2" }, new[] { "CN", "CA", "CZ", "CSTP" }.Select(k => (string)sg[1][k]));
+        }
+
+        [Fact]
+        public void Cleared_length_and_font_size_cells_take_their_defaults()
+        {
+            frm_TP_Editor editor = EditorWithRows("A");
+            DataGridView grid = Grid(editor);
+            Data_Seg seg = editor.ETB.Data.dSeg[0];
+            seg.iSegLength = 300; seg.Line[0].iFontSize = 6;
+
+            foreach (string c in new[] { "col_SegLength", "col_Line1_FontSize" })
+            {
+                grid.Rows[0].Cells[c].Value = null;
+                editor.ETB.Update_Data(0, c);
+            }
+
+            Assert.Equal(new ushort[] { 200, 4 }, new[] { seg.iSegLength, seg.Line[0].iFontSize });
         }
 
         [Fact]

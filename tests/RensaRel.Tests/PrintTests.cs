@@ -290,9 +290,36 @@ namespace RensaRel.Tests
 
                 Assert.Contains("請更換新色帶", app.Messages);
                 Assert.Empty(app.Segments());
+                // The refused print closes the port it opened.
+                Assert.False(app.Ui(() => frm_Main.TP.Single().tp.COMport.IsOpen));
             }
             finally
             {
+                app.StartPrinter();
+            }
+        }
+
+        [Fact]
+        public void Sticker_SensorMatchingNoSize_WarnsAndPrints()
+        {
+            // An ME_2 printer with sticker stock whose size sensors (bits 2 and 3) are both set.
+            app.StartPrinter("--model", "85", "--sensor", "14");
+            TubePrinter tp = app.Ui(() => frm_Main.TP.Single().tp);
+            tp.MCU.iFWIDClass = FWIDClass.ME_2_Series;
+            try
+            {
+                JObject etb = JObject.Parse(Etb(0, new object[] { 1, "A", "-" }));
+                etb["MT"] = 1; etb["MS"] = 0;
+                frm_TP_Editor ed = app.Open(etb.ToString());
+
+                app.Print(ed);
+
+                Assert.Contains(app.Messages, m => m.StartsWith("設定貼紙尺寸(") && m.EndsWith(")與裝置不同()"));
+                Assert.Single(app.Segments());
+            }
+            finally
+            {
+                tp.MCU.iFWIDClass = FWIDClass.ME_1_Series;
                 app.StartPrinter();
             }
         }

@@ -76,6 +76,25 @@ namespace RensaRel.Tests
             Assert.All(bm["BXD"], d => Assert.Matches("^[0-9A-F]{32}$", (string)d["BXBT"]));
         }
 
+        [Fact]
+        public void TextSegment_AfterABitmapPrint_SendsItsText()
+        {
+            TubePrinter tp = new TubePrinter();
+            SerialPortCapture port = SerialPortCapture.Attach(tp.COMport);
+            tp.bPrinting_flag_ForceStop = true;
+            TP_Segment seg = new TP_Segment { PrintMode = PrintMode.QR_CODE, Text = "AB12", Length_mm = 20 };
+            tp.Print(seg);
+            port.Written.SetLength(0);
+
+            seg.PrintMode = PrintMode.Text;
+            tp.Print(seg);
+
+            byte[] frame = port.Written.ToArray();
+            JToken bk = JObject.Parse(Encoding.ASCII.GetString(frame, 5, frame[2] * 256 + frame[3] - 1))["BK"][0];
+            Assert.Equal(new[] { 1, 0 }, new[] { (int)bk["NCS"], (int)bk["NBM"] });
+            Assert.Equal("0041004200310032", (string)bk["CS"][0]["CSCD"]);
+        }
+
         // The local MariaDB of .ci/run (schema src/SolveRio/Zenvorix_SQL.sql).
         const string sConn = "Server=127.0.0.1;Port=3306;Database=zenvorix;User Id=zenvorix;Password=zenvorix;SslMode=Disabled";
 
