@@ -72,15 +72,7 @@ namespace RensaRel.Tests
             // Toolbar 10 (superscript), then 23 typed.
             Edit(grid, 0, tb => { editor.ApplySuperscript(true); tb.SelectedText = "23"; });
             // Toolbar 8: the sequence-number dialog, 1 to 5 step 2.
-            Edit(grid, 1, tb =>
-            {
-                frm_SeqNum dlg = new frm_SeqNum(editor);
-                dlg.Show();
-                dlg.Controls.Find("t_string_start", true)[0].Text = "1";
-                dlg.Controls.Find("t_string_end", true)[0].Text = "5";
-                dlg.Controls.Find("t_string_step", true)[0].Text = "2";
-                ((Button)dlg.Controls.Find("b_submit", true)[0]).PerformClick();
-            });
+            Edit(grid, 1, tb => SubmitSequence(editor, "1", "5", "2"));
 
             JArray sg = Saved(editor);
             Assert.Equal("X23\n\n\n\n\n", (string)sg[0]["TX"]);
@@ -88,6 +80,18 @@ namespace RensaRel.Tests
             Assert.Equal("CB-N\n\n\n\n\n", (string)sg[1]["TX"]);
             Assert.Equal("---N-----", (string)sg[1]["TA"]);
             Assert.Equal(new[] { "2", "1", "5", "2" }, new[] { "CN", "CA", "CZ", "CSTP" }.Select(k => (string)sg[1][k]));
+        }
+
+        // Toolbar 8: the sequence-number dialog, submitted with these values.
+        static frm_SeqNum SubmitSequence(frm_TP_Editor editor, string start, string end, string step = null)
+        {
+            frm_SeqNum dlg = new frm_SeqNum(editor);
+            dlg.Show();
+            dlg.Controls.Find("t_string_start", true)[0].Text = start;
+            dlg.Controls.Find("t_string_end", true)[0].Text = end;
+            if (step != null) dlg.Controls.Find("t_string_step", true)[0].Text = step;
+            ((Button)dlg.Controls.Find("b_submit", true)[0]).PerformClick();
+            return dlg;
         }
 
         static T Find<T>(frm_TP_Editor editor, string name) where T : Control => (T)editor.Controls.Find(name, true)[0];
@@ -169,11 +173,7 @@ namespace RensaRel.Tests
             Edit(grid, 0, tb =>
             {
                 tb.Select(0, 1);
-                frm_SeqNum dlg = new frm_SeqNum(editor);
-                dlg.Show();
-                dlg.Controls.Find("t_string_start", true)[0].Text = "1";
-                dlg.Controls.Find("t_string_end", true)[0].Text = "5";
-                ((Button)dlg.Controls.Find("b_submit", true)[0]).PerformClick();
+                SubmitSequence(editor, "1", "5");
             });
 
             JArray sg = Saved(editor);
@@ -216,15 +216,7 @@ namespace RensaRel.Tests
 
             using (var closer = new MessageBoxCloser())
             {
-                Edit(grid, 0, tb =>
-                {
-                    frm_SeqNum dlg = new frm_SeqNum(editor);
-                    dlg.Show();
-                    dlg.Controls.Find("t_string_start", true)[0].Text = "1x";
-                    dlg.Controls.Find("t_string_end", true)[0].Text = "5";
-                    ((Button)dlg.Controls.Find("b_submit", true)[0]).PerformClick();
-                    dlg.Dispose();
-                });
+                Edit(grid, 0, tb => SubmitSequence(editor, "1x", "5").Dispose());
                 Assert.Equal(new[] { "請輸入開始與結束字元。" }, closer.Texts);
             }
             Assert.Equal("CB-\n\n\n\n\n", (string)Saved(editor)[0]["TX"]);
