@@ -386,7 +386,7 @@ namespace GarleDor
             catch (Exception exc)
             {
                 // An unreadable or malformed file loads nothing; the editor keeps its document.
-                MessageBox.Show(exc.Message);
+                MessageBox.Show(sFilename + Environment.NewLine + Environment.NewLine + exc.Message);
                 return false;
             }
             return true;

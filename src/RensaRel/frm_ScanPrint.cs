@@ -74,6 +74,8 @@ namespace RensaRel
                 bool bNewEditor = editor.ETB.Data.dSeg.Length != 0;
                 editor.ETB.FileLoad_Json(fileName);
                 if (bNewEditor) editor = frm_Main.MDIED[frm_Main.MDIED.Length - 1].mdi;
+                // A file that could not be read (its message is shown) leaves the editor empty.
+                if (editor.ETB.Data.dSeg.Length == 0) return false;
                 // Only the bare file name, without its folder, is kept in sFileName.
                 editor.ETB.sFileName = System.IO.Path.GetFileName(fileName);
                 editor.ETB.Print("All", editor.tp_GetTubePrinter());//列印

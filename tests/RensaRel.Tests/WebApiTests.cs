@@ -266,6 +266,19 @@ namespace RensaRel.Tests
         }
 
         /// <summary>
+        /// As a scanner does: the name, then Enter.
+        /// </summary>
+        void Scan(TextBox t, string sText)
+        {
+            app.Ui(() =>
+            {
+                t.Text = sText;
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(t, new object[] { new KeyPressEventArgs('\r') });
+                return 0;
+            });
+        }
+
+        /// <summary>
         /// The frames of the segments the stand-in printer received since iBefore.
         /// </summary>
         string[] Printed(int iBefore)
@@ -349,19 +362,14 @@ namespace RensaRel.Tests
             frm_ScanPrint scan = OpenScanPrint();
             TextBox t = app.Ui(() => WebApiProgram.Find<TextBox>(scan, "t_ScanModeEra"));
 
-            // As a scanner does: the name, then Enter. At the second scan the editor holds a document.
+            // At the second scan the editor holds a document.
             try
             {
                 foreach (string sText in new[] { "SCAN-A", "SCAN-B" })
                 {
                     string sFile = WebApiProgram.WriteETB(sText + ".ETB", sText);
                     int iBefore = app.Printer.LogLines().Length;
-                    app.Ui(() =>
-                    {
-                        t.Text = sFile;
-                        typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(t, new object[] { new KeyPressEventArgs('\r') });
-                        return 0;
-                    });
+                    Scan(t, sFile);
                     File.Delete(sFile);
 
                     string[] printed = Printed(iBefore);
@@ -373,6 +381,26 @@ namespace RensaRel.Tests
             {
                 app.Ui(() => { scan.Close(); return 0; });
             }
+        }
+
+        [Fact]
+        public void ScanPrint_NameOfNoFile_PrintsNothingAndKeepsTheEditorsName()
+        {
+            frm_TP_Editor ed = app.NewEditor();
+            string sName = app.Ui(() => ed.ETB.sFileName);
+            frm_ScanPrint scan = OpenScanPrint();
+            int iBefore = app.Printer.LogLines().Length;
+            try
+            {
+                Scan(app.Ui(() => WebApiProgram.Find<TextBox>(scan, "t_ScanModeEra")), "NO-SUCH.ETB");
+            }
+            finally
+            {
+                app.Ui(() => { scan.Close(); return 0; });
+            }
+
+            Assert.Empty(Printed(iBefore));
+            Assert.Equal(sName, app.Ui(() => ed.ETB.sFileName));
         }
     }
 }
