@@ -552,15 +552,17 @@ namespace GarleDor
         ViolationMode TestViolation_and_CalcLength_BarCode1D(ref Data_Seg OneSeg)
         {
             // The minimum width is double the narrowest rendering of the barcode. This uses
-            // printer core entry 0, not the selected one.
-            ushort sMinWidth = Convert.ToUInt16(iGenBarCode1D_Calc_MinWidth(OneSeg) * 2);
-            // An automatic length uses exactly the minimum width, so it always passes the check
-            // below.
+            // printer core entry 0, not the selected one. Text the format cannot encode has no
+            // width and is a violation.
+            ushort iMinWidth = iGenBarCode1D_Calc_MinWidth(OneSeg);
+            ushort sMinWidth = Convert.ToUInt16(iMinWidth == ushort.MaxValue ? 0 : iMinWidth * 2);
+            // An automatic length uses exactly the minimum width, so it passes the check below
+            // unless the text cannot be encoded.
             if (OneSeg.iSegLength == 0)
                 OneSeg.__iCalc_ActualPrintLength_pixel = sMinWidth;
             else OneSeg.__iCalc_ActualPrintLength_pixel = Convert.ToUInt16(OneSeg.iSegLength * frm_Main.TP_Core[0].iDPI / 254 - frm_Main.TP_Core[0].__iMARGIN_PIXEL_LR * 2);
 
-            if (OneSeg.__iCalc_ActualPrintLength_pixel >= sMinWidth)
+            if (iMinWidth != ushort.MaxValue && OneSeg.__iCalc_ActualPrintLength_pixel >= sMinWidth)
             {
                 OneSeg.Violation = ViolationMode.COMPLETEOK;
                 if (OneSeg.iSegLength == 0)
@@ -622,7 +624,7 @@ namespace GarleDor
             }
             catch (Exception)
             {
-                return 0;
+                return ushort.MaxValue;
             }
 
             using (mybitmap)

@@ -182,10 +182,10 @@ namespace GarleDor
             Data.dPictures = FI.PIC == null ? null : FI.PIC.Select(P => new Data_Set.Picture(P.FileName, P.Base64)).ToArray();
 
             // Material 2's cut-mark list has no half-cut item: stored 2/3 are list items 1/2. The
-            // material handler copies Data.iHCutMethod into cb_SegMark while a file loads, so it
-            // holds the list index until the material is set.
+            // material handler maps Data.iHCutMethod onto cb_SegMark while a file loads, so it
+            // holds the stored value before the material is set.
             ushort iSegMark = (ushort)((FI.MT == 2 && FI.ED >= 2) ? FI.ED - 1 : FI.ED);
-            Data.iHCutMethod = iSegMark;
+            Data.iHCutMethod = FI.ED;
 
             // A connected printer has set the core and disabled the box; the file's core then
             // stays unapplied.

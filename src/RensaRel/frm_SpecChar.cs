@@ -70,8 +70,8 @@ namespace RensaRel
             if (symbolToSelect >= 0 && symbolToSelect < MAX_SPECCHAR_PPAGE)
             {
                 l_SpecChar[symbolToSelect].BackColor = Color.LightBlue;
+                this.BeginInvoke(new Action(() => this.flp_SpecChar.ScrollControlIntoView(this.l_SpecChar[symbolToSelect])));
             }
-            this.BeginInvoke(new Action(() => this.flp_SpecChar.ScrollControlIntoView(this.l_SpecChar[symbolToSelect])));
 
             flp_SpecChar.ResumeLayout(false);
             flp_SpecCharBtn.ResumeLayout(false);

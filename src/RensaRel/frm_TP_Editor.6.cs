@@ -229,8 +229,8 @@ namespace RensaRel
             if (cb_Material.SelectedIndex == 2 && frm_Main.Preference.PF.iHCutMethod == 1) cb_SegMark.SelectedIndex = 0;
 
             // While a file is loading, the cut method stored in the file wins over the preference
-            // value.
-            if (ETB.RowsAddedMode == RowsAddedMode.FileLoading) cb_SegMark.SelectedIndex = ETB.Data.iHCutMethod;
+            // value, mapped onto material 2's shorter list as above.
+            if (ETB.RowsAddedMode == RowsAddedMode.FileLoading) cb_SegMark.SelectedIndex = (cb_Material.SelectedIndex == 2 && ETB.Data.iHCutMethod >= 2) ? ETB.Data.iHCutMethod - 1 : ETB.Data.iHCutMethod;
 
             if (ETB.RowsAddedMode != RowsAddedMode.FileLoading)
             {

@@ -227,5 +227,17 @@ namespace RensaRel.Tests
             Assert.Equal("------U", editor.ETB.Data.dSeg[0].Line[1].sAttrib);
             Assert.Equal(Path.GetDirectoryName(path) + Path.DirectorySeparatorChar, editor.ETB.sFilePath);
         }
+
+        [Fact]
+        public void A_sign_plate_file_opens_with_its_cut_method()
+        {
+            // Material 2's list has no half cut, so the stored solid line (3) is its item 2.
+            string etb = OneRowETB.Replace(@"""MT"": 0", @"""MT"": 2").Replace(@"""MS"": 2", @"""MS"": 0").Replace(@"""ED"": 1", @"""ED"": 3");
+            frm_TP_Editor editor = NewEditor();
+            Trigger(editor, "NEW", TempFile("m.ETB", etb));
+
+            Assert.Equal(2, ((ComboBox)editor.Controls.Find("cb_SegMark", true)[0]).SelectedIndex);
+            Assert.Equal(3, editor.ETB.Data.iHCutMethod);
+        }
     }
 }
