@@ -269,7 +269,7 @@ namespace GarleDor
         /// </summary>
         void Update_FontSize(int iSeg, int iLine, object oCSFS)
         {
-            if (oCSFS != null) oCSFS = Convert.ToUInt16(oCSFS.ToString() == sLang("Auto") ? (object)0 : oCSFS);
+            if (oCSFS != null) oCSFS = Convert.ToUInt16(oCSFS.ToString() == sLang("Auto") ? (object)0 : Convert.ToDouble(oCSFS));
             oCSFS = Convert.ToUInt16(oCSFS == null ? (object)4 : oCSFS);
             ushort iTemp = Convert.ToUInt16(oCSFS);
 
@@ -500,6 +500,7 @@ namespace GarleDor
             if (OneSeg.Line[0].BarCode != null)
             {
                 TestViolation_and_CalcLength_BarCode1D(ref OneSeg);
+                if (OneSeg.Violation == ViolationMode.COMPLETEOK && RowsAddedMode != RowsAddedMode.FileLoading) Reflash_panel_print();
             }
             else
             {
@@ -560,7 +561,7 @@ namespace GarleDor
             // unless the text cannot be encoded.
             if (OneSeg.iSegLength == 0)
                 OneSeg.__iCalc_ActualPrintLength_pixel = sMinWidth;
-            else OneSeg.__iCalc_ActualPrintLength_pixel = Convert.ToUInt16(OneSeg.iSegLength * frm_Main.TP_Core[0].iDPI / 254 - frm_Main.TP_Core[0].__iMARGIN_PIXEL_LR * 2);
+            else OneSeg.__iCalc_ActualPrintLength_pixel = Convert.ToUInt16(Math.Max(0, OneSeg.iSegLength * frm_Main.TP_Core[0].iDPI / 254 - frm_Main.TP_Core[0].__iMARGIN_PIXEL_LR * 2));
 
             if (iMinWidth != ushort.MaxValue && OneSeg.__iCalc_ActualPrintLength_pixel >= sMinWidth)
             {

@@ -33,6 +33,10 @@ namespace RensaRel
             Color Lc = Color.White;
             Color Bc = Color.FromArgb(128, 128, 255);
 
+            // A symbol picked on an earlier open is not picked again when this one is closed
+            // without a click.
+            frm_Main.sSpecChar = null;
+
             SuspendLayout();
 
             flp_SpecCharBtn = new System.Windows.Forms.FlowLayoutPanel();

@@ -98,6 +98,8 @@ namespace RensaRel
 
                     //刪除對應DATA的內容
                     ETB.Data.Delete(selectedIndices);
+                    ETB.bDataChange_For_Save = true;
+                    UpdateToolStripMenuItem(ETB.sFilePath + ETB.sFileName + "*");
 
                     // 更新序號欄位
                     for (int i = minIndex; i < ETB.Data.dSeg.Length; i++)
@@ -182,9 +184,11 @@ namespace RensaRel
         {
             cb_Size.Items.Clear();
             for (int i = 0; i < frm_Main.TP_Core[cb_Core.SelectedIndex].TP_Material[cb_Material.SelectedIndex].TP_MTSize.Length; i++) cb_Size.Items.Add(Zenvorix_Language.sLang(frm_Main.TP_Core[cb_Core.SelectedIndex].TP_Material[cb_Material.SelectedIndex].TP_MTSize[i].sMTSizeName));
-            // During file loading the size is left for the loaded data to set instead of the
-            // preference.
-            if (ETB.RowsAddedMode != RowsAddedMode.FileLoading) cb_Size.SelectedIndex = frm_Main.Preference.PF.iMTSize;
+            // The size handler reads the material, so it is stored first. During file loading the
+            // size is left for the loaded data to set instead of the preference, and so is a
+            // preferred size that this material does not have.
+            ETB.Data.iMaterial = (UInt16)cb_Material.SelectedIndex;
+            if (ETB.RowsAddedMode != RowsAddedMode.FileLoading && frm_Main.Preference.PF.iMTSize < cb_Size.Items.Count) cb_Size.SelectedIndex = frm_Main.Preference.PF.iMTSize;
 
             int i_SizeState = 0;
             if (cb_Core.SelectedIndex == 0 || cb_Core.SelectedIndex == 1) i_SizeState = cb_Material.SelectedIndex;
@@ -211,7 +215,6 @@ namespace RensaRel
                     cb_SegMark.Items.Add(Zenvorix_Language.sLang("SegMode_SolidLine"));
                     break;
             }
-            ETB.Data.iMaterial = (UInt16)cb_Material.SelectedIndex;
 
             switch (cb_Material.SelectedIndex)
             {
@@ -378,9 +381,9 @@ namespace RensaRel
 
             int iTPindex;
             // With a single printer, index 0 is used without looking up this editor's selection.
-            // The form's Name is parsed as its slot in frm_Main.MDIED.
+            // The editor's slot in frm_Main.MDIED is looked up, as slots move when an editor closes.
             if (frm_Main.TP.Length == 1) iTPindex = 0;
-            else iTPindex = frm_Main.MDIED[System.Convert.ToInt32(this.Name)].iTPSelected;
+            else iTPindex = frm_Main.MDIED[Array.FindIndex(frm_Main.MDIED, x => x.mdi == this)].iTPSelected;
             System.Diagnostics.Debug.Print("iTPIndex:" + iTPindex.ToString());
             return frm_Main.TP[iTPindex].tp;
         }
@@ -419,7 +422,6 @@ namespace RensaRel
                     break;
                 case "SVA+":
                 case "SVA-":
-                    ETB.bDataChange_For_Save = false;
                     UpdateToolStripMenuItem(ETB.sFilePath + ETB.sFileName);
                     SaveAs();
                     ((frm_Main)MdiParent).AddRecentFile(ETB.sFilePath + ETB.sFileName);
@@ -474,7 +476,7 @@ namespace RensaRel
                         cb_Core.SelectedIndex = iTPindex_2_cb_CoreSelectedIndex(cb_TPName.SelectedIndex);
                         cb_Core.Enabled = false;
 
-                        frm_Main.MDIED[System.Convert.ToInt32(this.Name)].iTPSelected = cb_TPName.SelectedIndex;
+                        frm_Main.MDIED[Array.FindIndex(frm_Main.MDIED, x => x.mdi == this)].iTPSelected = cb_TPName.SelectedIndex;
 
                         b_Print.Enabled = true;
                         TubePrinter_Online(b_Print.Enabled, cb_TPName.SelectedIndex);
@@ -575,7 +577,7 @@ namespace RensaRel
 
         private void cb_TPName_SelectedIndexChanged(object sender, EventArgs e)
         {
-            frm_Main.MDIED[System.Convert.ToInt32(this.Name)].iTPSelected = cb_TPName.SelectedIndex;
+            frm_Main.MDIED[Array.FindIndex(frm_Main.MDIED, x => x.mdi == this)].iTPSelected = cb_TPName.SelectedIndex;
             cb_Core.SelectedIndex = iTPindex_2_cb_CoreSelectedIndex(cb_TPName.SelectedIndex);
             cb_Core.Enabled = false;
         }
@@ -587,9 +589,10 @@ namespace RensaRel
                 DialogResult mbResult = MessageBox.Show(Zenvorix_Language.sLang("Msg_Save?"), Zenvorix_Language.sLang("Msg_Msg"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Information);
                 switch (mbResult)
                 {
-                    // Choosing No closes without saving, and Cancel keeps the form open. The
-                    // window state and the device status are stored in every case.
-                    case System.Windows.Forms.DialogResult.Yes: Save(); e.Cancel = false; break;
+                    // Choosing No closes without saving, and Cancel keeps the form open, as does
+                    // Yes when its save dialog is cancelled. The window state and the device
+                    // status are stored in every case.
+                    case System.Windows.Forms.DialogResult.Yes: Save(); e.Cancel = ETB.bDataChange_For_Save && dataGridView1.RowCount > 1; break;
                     case System.Windows.Forms.DialogResult.No: break;
                     case System.Windows.Forms.DialogResult.Cancel: e.Cancel = true; break;
                 }

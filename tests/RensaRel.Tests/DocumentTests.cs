@@ -50,7 +50,7 @@ namespace RensaRel.Tests
         /// What a menu handler writes into the editor's trigger label: the code, '+' or '-' so the
         /// text always changes, then the path.
         /// </summary>
-        static void Trigger(frm_TP_Editor editor, string code, string path = "")
+        internal static void Trigger(frm_TP_Editor editor, string code, string path = "")
         {
             Label l = (Label)editor.Controls.Find("l_for_Trigger", true)[0];
             l.Text = (l.Text.StartsWith(code + "-") ? code + "+" : code + "-") + path;
@@ -198,19 +198,44 @@ namespace RensaRel.Tests
             Assert.Equal(title, editor.Text);
         }
 
+        // One barcode row, "AB12": bars 10 pixels high, the caption at size 6.
+        const string BarcodeRowETB = @"{ ""NSG"": 1, ""CO"": 0, ""MT"": 0, ""MS"": 2, ""ED"": 1, ""DU"": 1, ""CS69"": 0, ""CSIJ"": 0, ""AL"": 1, ""SLMIN"": 50, ""PIC"": [],
+  ""SG"": [ { ""MU"": 1, ""SL"": 0, ""LS"": 3, ""CN"": 0, ""CA"": """", ""CZ"": """", ""TX"": ""AB12"", ""TA"": ""----"",
+    ""L"": [ { ""CSFS"": 4, ""CSCW"": 1, ""CSLS"": 3, ""BC"": { ""FMT"": ""CODE_128"", ""H"": 10, ""W"": 0, ""FS"": 6 } } ] } ] }";
+
         [Fact]
         public void A_barcode_whose_caption_reaches_the_top_of_its_bars_is_drawn()
         {
-            // Bars 10 pixels high, the caption at size 6: the white band above it would start
-            // above the bitmap.
-            string etb = @"{ ""NSG"": 1, ""CO"": 0, ""MT"": 0, ""MS"": 2, ""ED"": 1, ""DU"": 1, ""CS69"": 0, ""CSIJ"": 0, ""AL"": 1, ""SLMIN"": 50, ""PIC"": [],
-  ""SG"": [ { ""MU"": 1, ""SL"": 0, ""LS"": 3, ""CN"": 0, ""CA"": """", ""CZ"": """", ""TX"": ""AB12"", ""TA"": ""----"",
-    ""L"": [ { ""CSFS"": 4, ""CSCW"": 1, ""CSLS"": 3, ""BC"": { ""FMT"": ""CODE_128"", ""H"": 10, ""W"": 0, ""FS"": 6 } } ] } ] }";
+            // The white band above the caption would start above the bitmap.
             frm_TP_Editor editor = NewEditor();
-            Trigger(editor, "NEW", TempFile("f.ETB", etb));
+            Trigger(editor, "NEW", TempFile("f.ETB", BarcodeRowETB));
 
             editor.ETB.GenSegBitmap(0);
             Assert.Equal(10, editor.ETB.Data.dSeg[0].bmp.Height);
+        }
+
+        [Fact]
+        public void A_barcode_rows_length_and_copies_reach_the_row_and_the_print_panel()
+        {
+            frm_TP_Editor editor = NewEditor();
+            Trigger(editor, "NEW", TempFile("f.ETB", BarcodeRowETB));
+            DataGridView grid = (DataGridView)editor.Controls.Find("dataGridView1", true)[0];
+            Label perSet = (Label)editor.Controls.Find("l_PerSet2", true)[0];
+            string one = perSet.Text;
+            void Type(string column, string text)
+            {
+                grid.CurrentCell = grid.Rows[0].Cells[column];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = text;
+                grid.EndEdit();
+            }
+
+            Type("col_Copies", "3");
+            Assert.NotEqual(one, perSet.Text);
+
+            // 0.5 mm, shorter than the printer's margins.
+            Type("col_SegLength", "0.5");
+            Assert.Equal(ViolationMode.VIOLATION, editor.ETB.Data.dSeg[0].Violation);
         }
 
         [Fact]

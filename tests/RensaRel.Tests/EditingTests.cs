@@ -111,6 +111,17 @@ namespace RensaRel.Tests
         }
 
         [Fact]
+        public void Font_size_box_takes_a_decimal_point_as_it_is_typed()
+        {
+            frm_TP_Editor editor = EditorWithRows("AB");
+            TextBox size1 = Find<TextBox>(editor, "t_Line1_FontSize");
+            Grid(editor).CurrentCell = Grid(editor).Rows[0].Cells["col_Line1_Text"];
+            size1.Text = "3";
+            size1.Text = "3.";
+            Assert.Equal(3, editor.ETB.Data.dSeg[0].Line[0].iFontSize);
+        }
+
+        [Fact]
         public void Leaving_automatic_segment_length_writes_20_mm()
         {
             frm_TP_Editor editor = EditorWithRows("A");
@@ -163,6 +174,36 @@ namespace RensaRel.Tests
         }
 
         [Fact]
+        public void A_preferred_size_the_material_lacks_leaves_the_materials_own()
+        {
+            frm_TP_Editor editor = DocumentTests.NewEditor();
+            ushort old = frm_Main.Preference.PF.iMTSize;
+            frm_Main.Preference.PF.iMTSize = 3;   // the fourth size, which only material 3 has
+            try
+            {
+                Find<ComboBox>(editor, "cb_Material").SelectedIndex = 3;
+                Find<ComboBox>(editor, "cb_Material").SelectedIndex = 0;
+            }
+            finally { frm_Main.Preference.PF.iMTSize = old; }
+
+            Assert.Equal(2, Find<ComboBox>(editor, "cb_Size").SelectedIndex);
+        }
+
+        [Fact]
+        public void A_cancelled_save_dialog_leaves_the_document_changed_and_the_editor_open()
+        {
+            frm_TP_Editor editor = EditorWithRows("A");
+            using (new MessageBoxCloser("Yes", closeDialogs: true))
+            {
+                DocumentTests.Trigger(editor, "SVA");
+                Assert.True(editor.ETB.bDataChange_For_Save);
+
+                editor.Close();
+                Assert.False(editor.IsDisposed);
+            }
+        }
+
+        [Fact]
         public void Sequence_number_over_selected_text_keeps_the_marks_after_it()
         {
             frm_TP_Editor editor = EditorWithRows("AB");
@@ -206,6 +247,20 @@ namespace RensaRel.Tests
             JArray sg = Saved(editor);
             Assert.Equal("X23\n\n\n\n\n", (string)sg[0]["TX"]);
             Assert.Equal("-D------", (string)sg[0]["TA"]);
+        }
+
+        [Fact]
+        public void Symbol_dialog_closed_without_a_pick_inserts_nothing()
+        {
+            frm_TP_Editor editor = EditorWithRows("AB");
+            DataGridView grid = Grid(editor);
+            grid.CurrentCell = grid.Rows[0].Cells["col_Line1_Text"];
+            frm_Main.sSpecChar = "③";   // what a pick on an earlier open leaves
+            using (new MessageBoxCloser(closeDialogs: true))
+                typeof(frm_Main).GetMethod("toolStripButton7_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor.MdiParent, new object[] { null, System.EventArgs.Empty });
+            grid.EndEdit();
+
+            Assert.Equal("AB", editor.ETB.Data.dSeg[0].Line[0].sText);
         }
 
         [Fact]
@@ -253,9 +308,11 @@ namespace RensaRel.Tests
                 .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["col_CheckBox"].Index, 1) });
             Assert.True(del.Enabled);
 
+            editor.ETB.bDataChange_For_Save = false;   // as a save leaves it
             del.PerformClick();
             Assert.Equal(new[] { "A", "C" }, editor.ETB.Data.dSeg.Select(s => s.Line[0].sText));
             Assert.Equal(3, grid.Rows.Count);
+            Assert.True(editor.ETB.bDataChange_For_Save);
         }
 
         [Fact]

@@ -324,6 +324,20 @@ namespace RensaRel.Tests
             }
         }
 
+        // Two printers: an editor left after another one closes still finds its own choice.
+        [Fact]
+        public void TwoPrinters_EditorLeftAfterAnotherCloses_PrintsOnItsChoice()
+        {
+            frm_TP_Editor a = app.Open(Etb(0, new object[] { 1, "A", "-" }));
+            frm_TP_Editor b = app.Open(Etb(0, new object[] { 1, "B", "-" }));
+            TPInfo[] one = app.Ui(() => frm_Main.TP);
+            app.Ui(() => { frm_Main.TP = new[] { one[0], one[0] }; a.Close(); return 0; });
+            try { app.Print(b); }
+            finally { app.Ui(() => frm_Main.TP = one); }
+
+            Assert.Equal("B", Text(app.Segments().Single()));
+        }
+
         [Fact]
         public void Stop_DuringAJob_EndsIt()
         {
