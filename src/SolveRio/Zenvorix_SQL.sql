@@ -4,7 +4,7 @@
 CREATE DATABASE IF NOT EXISTS zenvorix CHARACTER SET utf8mb4;
 USE zenvorix;
 
--- the given SQL, GarleDor/GarleDor.cs:87-116
+-- SQL_UpdateMCUIDPARM in GarleDor/GarleDor.cs
 CREATE TABLE IF NOT EXISTS MCUID (
   MCUIDSN           INT UNSIGNED NOT NULL PRIMARY KEY,
   MO                VARCHAR(64)  NOT NULL DEFAULT '',
