@@ -53,7 +53,7 @@ namespace SolveRio
             // Use the default Ttl value which is 128,
             // but change the fragmentation behavior.
             options.Ttl = 64;
-            // A packet too large for the path fails instead of being split. The six-byte payload
+            // A packet too large for the path fails instead of being split. The eight-byte payload
             // stays well below that.
             options.DontFragment = true;
 
@@ -122,8 +122,7 @@ namespace SolveRio
             catch (Exception e)
             {
                 e.ToString();
-                string strUri1 = uri1.ToString();
-                Debug.WriteLine("Log WriteFtp2: uri = " + strUri1);
+                Debug.WriteLine("Log WriteFtp2: uri = " + uri1.ToString());
             }
             finally
             {
