@@ -260,13 +260,13 @@ namespace GarleDor
                 {
                     switch (MaterialSize)
                     {
-                        case MaterialSize.Tube_0_5mm2:
+                        case MaterialSize.Label_6mm:
                             iMiniSize = 64;
                             break;
-                        case MaterialSize.Tube_0_75mm2:
+                        case MaterialSize.Label_9mm:
                             iMiniSize = 96;
                             break;
-                        case MaterialSize.Tube_1_25mm2:
+                        case MaterialSize.Label_12mm:
                         default:
                             break;
                     }
@@ -526,13 +526,13 @@ namespace GarleDor
             {
                 switch (MaterialSize)
                 {
-                    case MaterialSize.Tube_0_5mm2:
+                    case MaterialSize.Label_6mm:
                         iSize_Pixel = 64;
                         break;
-                    case MaterialSize.Tube_0_75mm2:
+                    case MaterialSize.Label_9mm:
                         iSize_Pixel = 96;
                         break;
-                    case MaterialSize.Tube_1_25mm2:
+                    case MaterialSize.Label_12mm:
                     default:
                         break;
                 }
