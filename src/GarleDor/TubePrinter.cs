@@ -201,9 +201,6 @@ namespace GarleDor
             {
                 if (bFullComputerDevicesCOMContainsUSB(ports[i]))
                 {
-                    string COMn = ports[i];
-
-
                     PortName = ports[i];
                     try
                     {
@@ -358,9 +355,6 @@ namespace GarleDor
             {
                 if (bFullComputerDevicesCOMContainsUSB(ports[i], sContainsString))
               {
-                    string COMn = ports[i];
-
-
                     PortName = ports[i];
                     try
                     {
@@ -532,23 +526,23 @@ namespace GarleDor
         }
 
 
-        bool bRunCommand_Text(string bATSend, double dTimeOut)
+        bool bRunCommand_Text(string sATSend, double dTimeOut)
         {
-            return bRunCommand_Text(bATSend, dTimeOut, 0);
+            return bRunCommand_Text(sATSend, dTimeOut, 0);
         }
 
         /// <summary>
         /// 單純指令收發到字串收発 BLE版使用
         /// </summary>
-        /// <param name="bATSend"></param>
+        /// <param name="sATSend"></param>
         /// <param name="dTimeOut"></param>
         /// <returns></returns>
-        bool bRunCommand_Text(string bATSend, double dTimeOut, int iExtraDelay)
+        bool bRunCommand_Text(string sATSend, double dTimeOut, int iExtraDelay)
         {
             int css;
             bool bTimeOut = false;
 
-            bSend = Encoding.ASCII.GetBytes(bATSend);
+            bSend = Encoding.ASCII.GetBytes(sATSend);
 
             try
             {
@@ -877,7 +871,7 @@ namespace GarleDor
             open();
             Get_Read_Device_Configuration();
             close();
-            return ConvertSignedBytetoString(MCU.Device_Configuration.OffsetDarkness).ToString();
+            return ConvertSignedBytetoString(MCU.Device_Configuration.OffsetDarkness);
         }
 
         /// <summary>
@@ -1097,8 +1091,7 @@ namespace GarleDor
             int iRet = Convert.ToSByte(sText);
             if (iRet < 0)
                 iRet += 256;
-            byte bData = (byte)iRet;
-            return bData;
+            return (byte)iRet;
         }
 
         /// <summary>
@@ -1108,8 +1101,7 @@ namespace GarleDor
         {
             if (iRet < 0)
                 iRet += 256;
-            byte bData = (byte)iRet;
-            return bData;
+            return (byte)iRet;
         }
 
         bool bFullComputerDevicesCOMContainsUSB(string COMn)
@@ -1125,10 +1117,10 @@ namespace GarleDor
         {
             ManagementClass mc;
             mc = new ManagementClass("Win32_PnPEntity");
-            ManagementObjectCollection dddd;
-            dddd = mc.GetInstances();
+            ManagementObjectCollection devices;
+            devices = mc.GetInstances();
             bool bContainsUSB = false;
-            foreach (ManagementObject tempMO in dddd)
+            foreach (ManagementObject tempMO in devices)
             {
                 if (tempMO.GetPropertyValue("Name") != null)
                 {
@@ -1170,10 +1162,10 @@ namespace GarleDor
         {
             ManagementClass mc;
             mc = new ManagementClass("Win32_PnPEntity");
-            ManagementObjectCollection dddd;
-            dddd = mc.GetInstances();
+            ManagementObjectCollection devices;
+            devices = mc.GetInstances();
             bool bContainsUSB1 = false;
-            foreach (ManagementObject tempMO in dddd)
+            foreach (ManagementObject tempMO in devices)
             {
                 if (tempMO.GetPropertyValue("Name") != null)
                 {
@@ -1200,7 +1192,7 @@ namespace GarleDor
             if (iRunCommand(MCUCMD.Heartbeat, bData, dTimeOut) == 0)
             {
                 if (bRecv.Length == 6)
-                    if (bRecv[4] == 0x81)
+                    if (bRecv[4] == (int)MCUCMD.Reply_Heartbeat)
                       retBool = true;
 
                 if (bRecv.Length == 6)
@@ -1253,7 +1245,7 @@ namespace GarleDor
                 bData[5] = MCU.Calib_H_Tube;
 
                 iRunCommand(MCUCMD.Set_Factory_Calibration, bData, 5.0d);
-                if (bRecv.Length == 6 && bRecv[4] == 0x83)
+                if (bRecv.Length == 6 && bRecv[4] == (int)MCUCMD.Ack_Factory_Calibration)
                 {
                 }
                 else
@@ -1275,7 +1267,7 @@ namespace GarleDor
                 bData[4] = MCU.Calib_Darkness;
 
                 iRunCommand(MCUCMD.Set_Factory_Calibration, bData, 5.0d);
-                if (bRecv.Length == 6 && bRecv[4] == 0x83)
+                if (bRecv.Length == 6 && bRecv[4] == (int)MCUCMD.Ack_Factory_Calibration)
                 {
                 }
                 else
@@ -1377,7 +1369,7 @@ namespace GarleDor
             // value, 12 bytes with it.
             if (MCU.iFWIDClass == FWIDClass.ME_1_Series)
             {
-                if (bRecv.Length == 11 && bRecv[4] == 0x89)
+                if (bRecv.Length == 11 && bRecv[4] == (int)MCUCMD.Reply_Factory_Calibration)
                 {
                     MCU.Calib_H = bRecv[5];
                     MCU.Calib_V = bRecv[6];
@@ -1385,7 +1377,7 @@ namespace GarleDor
                     MCU.Calib_Cutter_Full = bRecv[8];
                     MCU.Calib_Darkness = bRecv[9];
                 }
-                else if (MCU.bFWGE0136 && (bRecv.Length == 12 && bRecv[4] == 0x89)) 
+                else if (MCU.bFWGE0136 && (bRecv.Length == 12 && bRecv[4] == (int)MCUCMD.Reply_Factory_Calibration)) 
                 {
                     MCU.Calib_H = bRecv[5];
                     MCU.Calib_V = bRecv[6];
@@ -1408,7 +1400,7 @@ namespace GarleDor
 
             else if (MCU.iFWIDClass == FWIDClass.ME_2_Series)
             {
-                if (bRecv.Length == 12 && bRecv[4] == 0x89)
+                if (bRecv.Length == 12 && bRecv[4] == (int)MCUCMD.Reply_Factory_Calibration)
                 {
                     MCU.Calib_H = bRecv[5];
                     MCU.Calib_V = bRecv[6];
@@ -1563,10 +1555,10 @@ namespace GarleDor
 
             bData[0] = Convert.ToByte(MT);
             bData[1] = Convert.ToByte(MS);
-            bData[2] = Convert.ToByte(Adju.bHorizontal);
-            bData[3] = Convert.ToByte(Adju.bVertical);
-            bData[4] = Convert.ToByte(Adju.bHalf_Cut);
-            bData[5] = Convert.ToByte(Adju.bFull_Cut);
+            bData[2] = Adju.bHorizontal;
+            bData[3] = Adju.bVertical;
+            bData[4] = Adju.bHalf_Cut;
+            bData[5] = Adju.bFull_Cut;
             iRunCommand(MCUCMD.Set_Material_Printing_Parameters, bData, 5.0d);
 
             if (bRecv.Length == 6)
@@ -1728,9 +1720,9 @@ namespace GarleDor
             iRunCommand(MCUCMD.Set_Factory_Device_Information, bData, 5.0d);
 
 
-            // Success is judged only by the 0x98-less ack byte 0x97; a reply too short to hold it
-            // (no reply) is a failure.
-            if (bRecv.Length > 4 && bRecv[4] == 0x97)
+            // Success is judged only by the ack byte; a reply too short to hold it (no reply) is a
+            // failure.
+            if (bRecv.Length > 4 && bRecv[4] == (int)MCUCMD.Ack_Factory_Device_Information_setting)
             {
                 Log.WriteFtp("Print, MCU:" + MCU.lMCUIDSN + " Set_Factory_Device_Information");
 
@@ -1760,7 +1752,7 @@ namespace GarleDor
             int iLength_ME1woFS = 85;
             int iLength_ME1wFS =  86;
 
-            if (bRecv.Length > 4 && bRecv[4] == 0x98)
+            if (bRecv.Length > 4 && bRecv[4] == (int)MCUCMD.Reply_Factory_Device_Information)
             {
                 // && binds tighter than ||. An 86-byte reply is therefore accepted on firmware
                 // 01.20 or later for any series.
@@ -1805,14 +1797,14 @@ namespace GarleDor
                     x = 81;
                     // Factory state is big-endian at 81-82, and the module type is at 83.
                     MCU.iFactoryState = (ushort)(bRecv[x] * 256 + bRecv[x + 1]);
-                    MCU.BLEModuleType = (byte)bRecv[x + 2];
+                    MCU.BLEModuleType = bRecv[x + 2];
                 }
 
                 if (bRecv.Length == iLength_ME1wFS && MCU.bFWGE0120 )
                 {
                     int x;
                     x = 84; 
-                    MCU.LanguageVersion = (byte)bRecv[x]; //存查
+                    MCU.LanguageVersion = bRecv[x]; //存查
                 }
             }
             else
