@@ -179,7 +179,6 @@ namespace GarleDor
             string sLOG = JsonConvert.SerializeObject(PR_Segment, Newtonsoft.Json.Formatting.Indented); //把電腦端的PR文件存LOG
             string s1 = JsonConvert.SerializeObject(PR_Segment); //Json 檔中沒有縮排效果(更節省Data)
             byte[] dat = System.Text.Encoding.ASCII.GetBytes(s1);
-            byte[] buffer = new byte[1024];
 
             byte[] byteSend = new byte[0];
             // The frame is built first; the write goes out only after SetFrameData fills byteSend.
@@ -301,7 +300,6 @@ namespace GarleDor
             //MCU端收到的不是字串字尾補字串值為null的字串，是Node本身為null
 
             byte[] dat = System.Text.Encoding.ASCII.GetBytes(s1);
-            byte[] buffer = new byte[1024];
 
             byte[] byteSend = new byte[0];
             tp.SetFrameData(MCUCMD.Print_a_Segment, dat, ref byteSend);
@@ -371,7 +369,7 @@ namespace GarleDor
             bool bTestReverse = false;
             // Only the last slice may carry the full cut; earlier ones are chained with
             // WithNextSegment.
-            bool bDrawLabelCutNot = PR_Segment.ST == STMode.FullCut;
+            bool bEndFullCut = PR_Segment.ST == STMode.FullCut;
             PR_Segment.SP = 1;
             PR_Segment.NB = 1;  //永遠 1個Block
 
@@ -450,7 +448,7 @@ namespace GarleDor
 
                 iLeftPoint += iThisArea;
 
-                if (bDrawLabelCutNot == true && iLeftPoint >= PR_Bitmap.Width)
+                if (bEndFullCut == true && iLeftPoint >= PR_Bitmap.Width)
                 {
                     PR_Segment.ST = STMode.FullCut;
                 }
@@ -488,7 +486,6 @@ namespace GarleDor
             sLOG = sLOG.Replace("              \"BXBT\": null," + Environment.NewLine, "");
             sLOG = sLOG.Replace("," + Environment.NewLine + "              \"BXBE\": null", "");
             byte[] dat = System.Text.Encoding.ASCII.GetBytes(s1);
-            byte[] buffer = new byte[1024];
 
             byte[] byteSend = new byte[0];
             tp.SetFrameData(MCUCMD.Print_a_Segment, dat, ref byteSend);
@@ -662,8 +659,7 @@ namespace GarleDor
                     CharacterSet = "UTF-8"
                 }
             };
-            Bitmap PR_Bitmap = bcw.Write(Text);
-            return PR_Bitmap;
+            return bcw.Write(Text);
         }
 
         /// <summary>
