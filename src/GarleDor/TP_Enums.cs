@@ -45,9 +45,9 @@ namespace GarleDor
     }
 
     /// <summary>
-    /// Command codes 16–47 are host requests, and adding 113 gives the matching reply (16→129,
-    /// 18→130), except that 16 pairs with Reset_Completely at 128. 64–73 pair with 176–183 on the
-    /// same +112 scheme. The BLE handshake uses 80–82 and 192–193. Codes 45 and 74–75 are unused,
+    /// Command codes 16–47 are host requests, and adding 112 gives the matching reply (17→129,
+    /// 18→130), so 16 pairs with Reset_Completely at 128. 64–73 pair with 176–183 on the same
+    /// +112 scheme. The BLE handshake uses 80–82 and 192–193. Codes 45 and 74–75 are unused,
     /// so new values must keep these pairings.
     /// </summary>
     public enum MCUCMD : byte
