@@ -2072,17 +2072,17 @@ namespace GarleDor
         /// </summary>
         private byte[] Get_ConnectAccessCode(string InputString, byte Param1, byte Param2)
         {
-            byte[] OutputData_aa = Encoding.ASCII.GetBytes(InputString);
+            byte[] InputData = Encoding.ASCII.GetBytes(InputString);
 
-            byte[] OutputData_bb;
+            byte[] OutputData;
 
-            OutputData_bb = new byte[OutputData_aa.Length];
+            OutputData = new byte[InputData.Length];
             
-            for (int i = 0; i < OutputData_aa.Length; i++)
+            for (int i = 0; i < InputData.Length; i++)
             {
-                OutputData_bb[i] = Convert.ToByte(((OutputData_aa[i] ^ Param1) + Param2) % 256);
+                OutputData[i] = Convert.ToByte(((InputData[i] ^ Param1) + Param2) % 256);
             }
-            return OutputData_bb;
+            return OutputData;
         }
 
         /// <summary>
