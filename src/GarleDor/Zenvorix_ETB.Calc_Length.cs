@@ -491,9 +491,9 @@ namespace GarleDor
                 b_GenSegBitmap_Running = true;
         }
 
-        private void GenSegBitmap_RUN_forData(int iSeg, bool bAntiAntiAlias)
+        private void GenSegBitmap_RUN_forData(int iSeg, bool bAntiAlias)
         {
-            GenSegBitmap_RUN_forData(ref Data.dSeg[iSeg],bAntiAntiAlias);
+            GenSegBitmap_RUN_forData(ref Data.dSeg[iSeg],bAntiAlias);
         }
 
         public PrintMode bGet_PrintMode(Data_Seg OneSeg)
@@ -511,9 +511,9 @@ namespace GarleDor
                 if (OneSeg.Line[0].BarCode.sFormat == "CODE_39") return PrintMode.CODE_39;                  //   共用 iFont_YN=0 ，iFont_Size=0
             }
 
-            string iTEXT = OneSeg.Line[0].sText;
-            if (bLogoMode_Files(iTEXT)) return PrintMode.Logo_Files;
-            if (bLogoMode_dPictures(iTEXT)) return PrintMode.Logo_dPictures;
+            string sText = OneSeg.Line[0].sText;
+            if (bLogoMode_Files(sText)) return PrintMode.Logo_Files;
+            if (bLogoMode_dPictures(sText)) return PrintMode.Logo_dPictures;
 
             return PrintMode.Text;
         }
@@ -525,10 +525,10 @@ namespace GarleDor
             if (sLine0sText.Length >= 5)
             {
                 string sFile = sLine0sText;
-                string iRight3 = sLine0sText.Right(3).ToUpper();
+                string sRight3 = sLine0sText.Right(3).ToUpper();
 
 
-                if (System.IO.File.Exists(sFile) && (iRight3 == "BMP" || iRight3 == "PNG" || iRight3 == "JPG"))
+                if (System.IO.File.Exists(sFile) && (sRight3 == "BMP" || sRight3 == "PNG" || sRight3 == "JPG"))
                 {
                     bResult = true;
                 }
@@ -540,11 +540,11 @@ namespace GarleDor
             bool bResult = false;
             if (Data.dPictures != null)
             {
-                var FI = Data.dPictures.FirstOrDefault(P => P.FileName == sLine0sText);
+                var picInfo = Data.dPictures.FirstOrDefault(P => P.FileName == sLine0sText);
 
-                if (FI != null)
+                if (picInfo != null)
                 { 
-                    if (!string.IsNullOrEmpty(FI.Base64))
+                    if (!string.IsNullOrEmpty(picInfo.Base64))
                         bResult = true;
                 }
             }

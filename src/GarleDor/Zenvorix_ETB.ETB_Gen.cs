@@ -18,7 +18,7 @@ namespace GarleDor
         /// branches change it before they return early. If the first line is not a usable image
         /// file or picture ID, the lines are drawn as text.
         /// </summary>
-        private void GenSegBitmap_RUN_forData(ref Data_Seg OneSeg, bool bAntiAntiAlias)
+        private void GenSegBitmap_RUN_forData(ref Data_Seg OneSeg, bool bAntiAlias)
         {
             OneSeg.PrintMode = PrintMode.Text;
 
@@ -195,9 +195,9 @@ namespace GarleDor
                     else
                     {
                         if (OneSeg.iCharHV == 0 || OneSeg.iCharHV == 2) //字體直-NG10/NGD10兩種橫式; 1:直式(0 or 2 直式由垂直與水平合成橫式)
-                            BmpLine[i] = GenBitmapString(OneSeg.Line[i].sText, OneSeg.Line[i].sAttrib, OneSeg.Line[i], Data.iCS69, bAntiAntiAlias);
+                            BmpLine[i] = GenBitmapString(OneSeg.Line[i].sText, OneSeg.Line[i].sAttrib, OneSeg.Line[i], Data.iCS69, bAntiAlias);
                         else
-                            BmpLine[i] = GenBitmapStringVertical(OneSeg.Line[i].sText, OneSeg.Line[i].sAttrib, OneSeg.Line[i], Data.iCS69, bAntiAntiAlias);
+                            BmpLine[i] = GenBitmapStringVertical(OneSeg.Line[i].sText, OneSeg.Line[i].sAttrib, OneSeg.Line[i], Data.iCS69, bAntiAlias);
                     }
                     if (iLineMaxWidth < BmpLine[i].Width) iLineMaxWidth = BmpLine[i].Width;
                     iLineTotalHeight += BmpLine[i].Height + OneSeg.iCharVSpace;
@@ -241,7 +241,7 @@ namespace GarleDor
                 Bitmap BmpTemp_Edge = new Bitmap(BmpTemp);
                 Graphics graph_Edge = Graphics.FromImage(BmpTemp_Edge);
 
-                if (bAntiAntiAlias)
+                if (bAntiAlias)
                     graph_Edge.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 else
                     graph_Edge.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
@@ -442,7 +442,7 @@ namespace GarleDor
         /// <summary>
         /// 垂直向->水平向
         /// </summary>
-        public Bitmap GenBitmapStringVertical(string sText, string sAttrib, Data_Seg_Line OneLine, UInt16 iCS69, bool bAntiAntiAlias)
+        public Bitmap GenBitmapStringVertical(string sText, string sAttrib, Data_Seg_Line OneLine, UInt16 iCS69, bool bAntiAlias)
         {
             // Each character is rendered on its own, turned 270 degrees and placed left to right.
             // This makes a horizontal strip from vertically set characters. sAttrib must be at
@@ -453,7 +453,7 @@ namespace GarleDor
 
             for (int i = 0; i < sText.Length; i++)
             {
-                med[i] = GenBitmapString(sText.Substring(i, 1), sAttrib.Substring(i, 1), OneLine, iCS69, bAntiAntiAlias);
+                med[i] = GenBitmapString(sText.Substring(i, 1), sAttrib.Substring(i, 1), OneLine, iCS69, bAntiAlias);
                 med[i].RotateFlip(RotateFlipType.Rotate270FlipNone);
                 iLineTotalWidth += med[i].Width;
 
@@ -481,7 +481,7 @@ namespace GarleDor
             return bmp;
         }
 
-        public Bitmap GenBitmapString(string sText, string sAttrib, Data_Seg_Line OneLine, UInt16 iCS69, bool bAntiAntiAlias)
+        public Bitmap GenBitmapString(string sText, string sAttrib, Data_Seg_Line OneLine, UInt16 iCS69, bool bAntiAlias)
         {
             SizeF stringSize;
             stringSize = new SizeF();
@@ -563,7 +563,7 @@ namespace GarleDor
             Bitmap bmp_sp = new Bitmap((int)stringSize.Width + 2 + OneLine.iCharSpace * (sText.Length - 1) * 2, (int)stringSize.Height + 2); // +2 保护圆边角
             Graphics graph2 = Graphics.FromImage(bmp_sp);
 
-            if (bAntiAntiAlias) //反鋸齒
+            if (bAntiAlias) //反鋸齒
                 graph2.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
             else
                 graph2.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;

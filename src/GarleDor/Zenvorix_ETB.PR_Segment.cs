@@ -259,8 +259,8 @@ namespace GarleDor
                 //但是, tp.bGetReply_Printing_State() 也有timeout設定...
                 //但是, tp.bGetReply_Printing_State() 依然有 retry 的問題存在 20210318... Solved already.
                 //需要有所警覺
-                double b3_2 = 5 + (PR_Segment_inETB[i].BK[0].BP + PR_Segment_inETB[i].SR + PR_Segment_inETB[i].SO) / 11.811 / 40d;
-                tp.bGetReply_Printing_State(PR_Segment_inETB[i].ST, b3_2, Callback_PR_RUN);
+                double dPRTimeOut = 5 + (PR_Segment_inETB[i].BK[0].BP + PR_Segment_inETB[i].SR + PR_Segment_inETB[i].SO) / 11.811 / 40d;
+                tp.bGetReply_Printing_State(PR_Segment_inETB[i].ST, dPRTimeOut, Callback_PR_RUN);
             }
         }
 

@@ -334,8 +334,8 @@ namespace GarleDor
             {
                 case "Update_Progress":
                     int.TryParse(sValue, out iCtr);
-                    string iCur_Set = "";
-                    string iCur_Seg = "";
+                    string sCur_Set = "";
+                    string sCur_Seg = "";
                     string sPercent = "";
 
                     //每套間不補反切(強制 一套 補 一次反切
@@ -344,19 +344,19 @@ namespace GarleDor
                         // With one reverse cut per set, each set counts as one more step than its
                         // segment count. With 10 segments per set, counter 10 gives set 2, segment
                         // 0, and counter 14 gives set 2, segment 4.
-                        int iSetSeg = (iCtr + 1) / (Set_Length.iPR_OneSet_Seg + 1) + 1;
-                        int iSetCount = (iCtr + 1) % (Set_Length.iPR_OneSet_Seg + 1) - 1;
+                        int iSet = (iCtr + 1) / (Set_Length.iPR_OneSet_Seg + 1) + 1;
+                        int iSeg = (iCtr + 1) % (Set_Length.iPR_OneSet_Seg + 1) - 1;
 
                         // At the start of each set the remainder is 0, so the result is -1 and is
                         // clamped to 0 to stay within the progress bar.
-                        if (iSetCount < 0)
-                            iSetCount = 0;
+                        if (iSeg < 0)
+                            iSeg = 0;
 
-                        progressBar_Print.Value = iSetCount;
+                        progressBar_Print.Value = iSeg;
 
-                        iCur_Set = iSetSeg.ToString();
-                        iCur_Seg = iSetCount.ToString();
-                        sPercent = (Convert.ToDouble(iSetCount) / progressBar_Print.Maximum).ToString("##0%");
+                        sCur_Set = iSet.ToString();
+                        sCur_Seg = iSeg.ToString();
+                        sPercent = (Convert.ToDouble(iSeg) / progressBar_Print.Maximum).ToString("##0%");
                     }
                     else
                     {
@@ -368,13 +368,13 @@ namespace GarleDor
 
                         progressBar_Print.Value = iCtr;
 
-                        iCur_Set = (i_SetCtr + 1).ToString();
-                        iCur_Seg = iCtr.ToString();
+                        sCur_Set = (i_SetCtr + 1).ToString();
+                        sCur_Seg = iCtr.ToString();
                         sPercent = (Convert.ToDouble(iCtr) / progressBar_Print.Maximum).ToString("##0%");
                     }
                     l_Print_Progress.Text = ("列印中:  " +
-                        "第 " + iCur_Set + "套: " +
-                        iCur_Seg + "/" + progressBar_Print.Maximum.ToString() + "段 (" +
+                        "第 " + sCur_Set + "套: " +
+                        sCur_Seg + "/" + progressBar_Print.Maximum.ToString() + "段 (" +
                         sPercent + ")");
                     break;
                 case "Show_Message":
@@ -406,7 +406,7 @@ namespace GarleDor
 
         private bool bCheck_PrintSeg_Violation(string sType, int iStart, int iStop, List<int> PrintSeg)
         {
-            bool iVioFlag = false;
+            bool bVioFlag = false;
 
             switch (sType)
             {
@@ -416,7 +416,7 @@ namespace GarleDor
                     {
                         if (Data.dSeg[i].Violation != ViolationMode.COMPLETEOK)
                         {
-                            iVioFlag = true;
+                            bVioFlag = true;
                             break;
                         }
                     }
@@ -427,7 +427,7 @@ namespace GarleDor
                     {
                         if (Data.dSeg[i].Violation != ViolationMode.COMPLETEOK)
                         {
-                            iVioFlag = true;
+                            bVioFlag = true;
                             break;
                         }
                     }
@@ -438,13 +438,13 @@ namespace GarleDor
                     {
                         if (Data.dSeg[PrintSeg[i]].Violation != ViolationMode.COMPLETEOK)
                         {
-                            iVioFlag = true;
+                            bVioFlag = true;
                             break;
                         }
                     }
                     break;
             }
-            return iVioFlag;
+            return bVioFlag;
         }
 
         private bool bCheck_tp_Sensor_State_Error(TubePrinter tp)
@@ -589,7 +589,7 @@ namespace GarleDor
             // at the end.
             Bitmap Temp_Bitmap = Data.dSeg[iSeg].bmp;
             Data.dSeg[iSeg].bmp = null;
-            string OneSeg = JsonConvert.SerializeObject(Data.dSeg[iSeg], Formatting.Indented);
+            string sOneSeg_Json = JsonConvert.SerializeObject(Data.dSeg[iSeg], Formatting.Indented);
             int iContStart = 0;
             int iContStop = 0;
             int iContStep = 1;
@@ -627,7 +627,7 @@ namespace GarleDor
                     // segment of a job); every earlier value is sent as ROW.
                     STMode _STMode = ((iCont + iContStep > iContStop) ? STMode : STMode.ROW);
 
-                    Data_Seg OneSeg_Seq = JsonConvert.DeserializeObject<Data_Seg>(OneSeg);
+                    Data_Seg OneSeg_Seq = JsonConvert.DeserializeObject<Data_Seg>(sOneSeg_Json);
 
                     ReplaceSeqContNumber(ref OneSeg_Seq, iCont, bZeroPadding);
 
@@ -667,7 +667,7 @@ namespace GarleDor
 
                         STMode _STMode = ((iCont + iContStep > iContStop) ? __STMode : STMode.ROW);
 
-                        Data_Seg OneSeg_Seq = JsonConvert.DeserializeObject<Data_Seg>(OneSeg);
+                        Data_Seg OneSeg_Seq = JsonConvert.DeserializeObject<Data_Seg>(sOneSeg_Json);
 
                         ReplaceSeqContNumber(ref OneSeg_Seq, iCont, bZeroPadding);
                         OneSeg_Seq.iMultiple = 1;
@@ -806,19 +806,19 @@ namespace GarleDor
 
         private bool bsContUpper(string sContStart, string sContStop)
         {
-            bool iCaseFlag = false;
-            string iTestValue = sContStart + sContStop;
+            bool bCaseFlag = false;
+            string sTestValue = sContStart + sContStop;
 
-            for (int i = 0; i < iTestValue.Length; i++)
+            for (int i = 0; i < sTestValue.Length; i++)
             {
-                if (char.IsUpper(iTestValue, i))
+                if (char.IsUpper(sTestValue, i))
                 {
-                    iCaseFlag = true;
+                    bCaseFlag = true;
                     break;
                 }
             }
 
-            return iCaseFlag;
+            return bCaseFlag;
         }
 
         private void Print_One_Segment_SeqNum_Extend(TubePrinter tp, ref Data_Seg OneSeg, STMode STMode, Callback_PR_UpdatePanel Callback_PR_RUN = null)

@@ -556,14 +556,14 @@ namespace GarleDor
             // printer core entry 0, not the selected one. Text the format cannot encode has no
             // width and is a violation.
             ushort iMinWidth = iGenBarCode1D_Calc_MinWidth(OneSeg);
-            ushort sMinWidth = Convert.ToUInt16(iMinWidth == ushort.MaxValue ? 0 : iMinWidth * 2);
+            ushort iMinPrintLength = Convert.ToUInt16(iMinWidth == ushort.MaxValue ? 0 : iMinWidth * 2);
             // An automatic length uses exactly the minimum width, so it passes the check below
             // unless the text cannot be encoded.
             if (OneSeg.iSegLength == 0)
-                OneSeg.__iCalc_ActualPrintLength_pixel = sMinWidth;
+                OneSeg.__iCalc_ActualPrintLength_pixel = iMinPrintLength;
             else OneSeg.__iCalc_ActualPrintLength_pixel = Convert.ToUInt16(Math.Max(0, OneSeg.iSegLength * frm_Main.TP_Core[0].iDPI / 254 - frm_Main.TP_Core[0].__iMARGIN_PIXEL_LR * 2));
 
-            if (iMinWidth != ushort.MaxValue && OneSeg.__iCalc_ActualPrintLength_pixel >= sMinWidth)
+            if (iMinWidth != ushort.MaxValue && OneSeg.__iCalc_ActualPrintLength_pixel >= iMinPrintLength)
             {
                 OneSeg.Violation = ViolationMode.COMPLETEOK;
                 if (OneSeg.iSegLength == 0)

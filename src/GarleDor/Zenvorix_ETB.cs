@@ -395,15 +395,15 @@ namespace GarleDor
         private void UpdateToolStripMenuItem(string sFileName)
         {
             frm_TP_Editor.Text = sFileName;
-            RensaRel.MDIEditor eu = RensaRel.frm_Main.MDIED.FirstOrDefault(x => x.mdi == frm_TP_Editor);
-            if (eu == null)
+            RensaRel.MDIEditor mdi = RensaRel.frm_Main.MDIED.FirstOrDefault(x => x.mdi == frm_TP_Editor);
+            if (mdi == null)
                 return;
 
             Label pl2 = frm_Main_Control.Controls.Find("l_for_Trigger", true).FirstOrDefault() as Label;
             // The main form is notified through a hidden label whose text is "UPDA", the menu item
             // index, "<", and the file name. Nothing is sent if this editor is not registered in
             // MDIED.
-            pl2.Text = "UPDA" + eu.iToolStripItemIndex + "<" + sFileName;
+            pl2.Text = "UPDA" + mdi.iToolStripItemIndex + "<" + sFileName;
         }
 
         /// <summary>
