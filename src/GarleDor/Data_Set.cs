@@ -95,7 +95,6 @@ namespace GarleDor
         /// </summary>
         public void Insert(int Index, int n) // 插入到指定位置。
         {
-            int LO = dSeg.Length;
             Array.Resize(ref _dSeg, _dSeg.Length + n);
 
             for (int i = dSeg.Length - 1; i >= Index + n; i--)

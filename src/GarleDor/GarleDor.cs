@@ -124,7 +124,7 @@ namespace GarleDor
                 // with the statement, since only the MO and CORESN statements contain @Value.
                 if (sValue != null)
                     cmd.Parameters.AddWithValue("@Value", sValue);
-                int Count = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             };
             // Both log entries run only after ExecuteNonQuery returns. If the update throws,
             // neither the FTP log nor the message log records the attempt.

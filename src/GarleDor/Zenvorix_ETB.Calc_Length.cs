@@ -309,7 +309,7 @@ namespace GarleDor
             }
             else
             {                                                                                                                                                                          // 不處理 ,在Process Exche 才修正為 最大限制 
-                OneSeg.__lCalc_OneSeg_PRLength_mmd10 = Convert.ToUInt16(OneSeg.iSegLength);
+                OneSeg.__lCalc_OneSeg_PRLength_mmd10 = OneSeg.iSegLength;
             }
 
             OneSeg.__lCalc_TTL_PRLength_mmd10 = OneSeg.__lCalc_OneSeg_PRLength_mmd10;
@@ -417,9 +417,7 @@ namespace GarleDor
             if (MyString.Length == 0) return 0;
             // Only the first character counts, and an empty string gives 0.
             if (MyString.Length > 1) MyString = MyString[0].ToString();
-            int AsciiCode = Convert.ToChar(MyString);
-
-            return AsciiCode;
+            return Convert.ToChar(MyString);
         }
         public void SetAllSeg_BitmapNull()
         {

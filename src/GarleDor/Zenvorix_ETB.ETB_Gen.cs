@@ -532,7 +532,7 @@ namespace GarleDor
 
             double dAdjX = 1; //X比例
             // The point size is 12/16 of the pixel height. For example, 48 pixels gives 36.
-            double dSizeX = Convert.ToDouble(OneLine.__iCalcFontHeight_Pixel * 12.0 / 16.0 * dAdjX);
+            double dSizeX = OneLine.__iCalcFontHeight_Pixel * 12.0 / 16.0 * dAdjX;
             double dSizeP = dSizeX * 0.666666666; //上下標字體為一般字體的2/3
 
             // The size is scaled by the printer DPI relative to 300. For example, iDPI 600 doubles
@@ -541,7 +541,7 @@ namespace GarleDor
             Font Fnt = new Font(new FontFamily(tmpStr), (float)dSizeX * tmpDPIFont, FontS);
             Font FntP = new Font(new FontFamily(tmpStr), (float)dSizeP * tmpDPIFont, FontS);
 
-            Bitmap BmpTemp = new Bitmap(OneLine.__iCalcFontWidth_Pixel * 2, (int)OneLine.__iCalcFontHeight_Pixel);
+            Bitmap BmpTemp = new Bitmap(OneLine.__iCalcFontWidth_Pixel * 2, OneLine.__iCalcFontHeight_Pixel);
             Graphics graph = Graphics.FromImage(BmpTemp);
 
             stringSize = graph.MeasureString(sText, Fnt);

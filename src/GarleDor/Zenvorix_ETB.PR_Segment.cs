@@ -42,13 +42,13 @@ namespace GarleDor
 
                 // iSLMIN is in 0.1 mm, hence /10 for mm here and /254 for inches below.
                 if (dl < (double)Data.iSLMIN / 10)
-                    h = Convert.ToInt16((double)Data.iSLMIN / 254 * (double)frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
+                    h = Convert.ToInt16((double)Data.iSLMIN / 254 * frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
             }
             else
             {
                 // iSegLength is in 0.1 mm units, so /254 gives inches and * DPI gives dots. For
                 // example, 300 (30 mm) at 300 DPI gives 354 dots.
-                h = Convert.ToInt16((double)OneSeg.iSegLength / 254 * (double)frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
+                h = Convert.ToInt16((double)OneSeg.iSegLength / 254 * frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
             }
 
             // The label is never shorter than the bitmap plus both margins, whatever length was
@@ -447,13 +447,13 @@ namespace GarleDor
                     case 4:
                         // Border 4 rounds corners by a quarter of the text height. Borders 3, 5, 6
                         // and 7 use half, which gives fully round ends.
-                        PR.BK[0].BF.BFR = Convert.ToUInt16((double)OneSeg.__iCalc_ActualPrintHeight_pixel / 4d);
+                        PR.BK[0].BF.BFR = Convert.ToUInt16(OneSeg.__iCalc_ActualPrintHeight_pixel / 4d);
                         break;
                     case 3:
                     case 5:
                     case 6:
                     case 7:
-                        PR.BK[0].BF.BFR = Convert.ToUInt16((double)OneSeg.__iCalc_ActualPrintHeight_pixel / 2d);
+                        PR.BK[0].BF.BFR = Convert.ToUInt16(OneSeg.__iCalc_ActualPrintHeight_pixel / 2d);
                         break;
                 }
             }
@@ -618,7 +618,7 @@ namespace GarleDor
                                 case 0:
                                     Char_W_DM = Convert.ToInt32((OneSeg.Line[idx].__iCalcSubFontHeight_Pixel * 3d / 4d)); break;
                                 case 1:
-                                    Char_W_DM = Convert.ToInt32(OneSeg.Line[idx].__iCalcSubFontHeight_Pixel); break;
+                                    Char_W_DM = OneSeg.Line[idx].__iCalcSubFontHeight_Pixel; break;
                                 case 2:
                                     Char_W_DM = Convert.ToInt32(OneSeg.Line[idx].__iCalcSubFontHeight_Pixel * 3d / 2d); break;
                                 default: Char_W_DM = 0; break;
@@ -719,7 +719,7 @@ namespace GarleDor
                         // Code units above 126 (beyond ASCII) advance by the character height,
                         // treated as full-width. ASCII characters advance by the width. Every
                         // character also adds the character spacing.
-                        unicode = Convert.ToUInt16((int)bytes[1] * 256 + (int)bytes[0]);
+                        unicode = Convert.ToUInt16(bytes[1] * 256 + bytes[0]);
 
                         if (unicode > 126)
                             walk += Char_Height;

@@ -25,7 +25,7 @@ namespace GarleDor
             if (OneSeg.Line[0].sText.Length == 0)
             {
                 // Empty text gives a blank square bitmap as wide as the print head.
-                OneSeg.bmp = new Bitmap((int)frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH, (int)frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH);
+                OneSeg.bmp = new Bitmap(frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH, frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH);
             }
             else
             {
@@ -41,8 +41,8 @@ namespace GarleDor
                         if (OneSeg.Line[0].BarCode.sFormat == BarcodeFormat.CODE_39.ToString())
                             writer.Format = BarcodeFormat.CODE_39;
 
-                        writer.Options.Height = (int)OneSeg.Line[0].BarCode.iHeight;
-                        writer.Options.Width = (int)OneSeg.__iCalc_ActualPrintLength_pixel;
+                        writer.Options.Height = OneSeg.Line[0].BarCode.iHeight;
+                        writer.Options.Width = OneSeg.__iCalc_ActualPrintLength_pixel;
                         writer.Options.Margin = 0;
                         writer.Options.PureBarcode = true;
 
@@ -57,7 +57,7 @@ namespace GarleDor
                         {
                             // If the text cannot be encoded, the segment gets a blank square as
                             // wide as the print head instead of an image.
-                            OneSeg.bmp = new Bitmap((int)frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH, (int)frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH);
+                            OneSeg.bmp = new Bitmap(frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH, frm_Main.TP_Core[cb_Core.SelectedIndex].iPRINT_WIDTH);
                             return;
                         }
 
@@ -512,9 +512,9 @@ namespace GarleDor
                                 if (Data.iMTSize != Check_MTSize_Tag)
                                 {
                                     MessageBox.Show("設定貼紙尺寸(" +
-                                        cb_MTSize.Items[(int)Data.iMTSize] +
+                                        cb_MTSize.Items[Data.iMTSize] +
                                         ")與裝置不同(" + 
-                                        (Check_MTSize_Tag == 999 ? "" : cb_MTSize.Items[(int)Check_MTSize_Tag]) +
+                                        (Check_MTSize_Tag == 999 ? "" : cb_MTSize.Items[Check_MTSize_Tag]) +
                                         ")");
                                 }
                             }
@@ -537,9 +537,9 @@ namespace GarleDor
                                 if (Data.iMTSize != Check_MTSize_Tag)
                                 {
                                     MessageBox.Show("設定銘版尺寸(" +
-                                        cb_MTSize.Items[(int)Data.iMTSize] +
+                                        cb_MTSize.Items[Data.iMTSize] +
                                         ")與裝置不同(" +
-                                        (Check_MTSize_Tag == 999 ? "" : cb_MTSize.Items[(int)Check_MTSize_Tag]) +
+                                        (Check_MTSize_Tag == 999 ? "" : cb_MTSize.Items[Check_MTSize_Tag]) +
                                         ")");
                                 }
                             }
@@ -728,10 +728,7 @@ namespace GarleDor
             if (MyString.Length > 1)
                 MyString = MyString[0].ToString();
 
-            int ascii = Convert.ToChar(MyString);
-            byte[] b = Encoding.ASCII.GetBytes(MyString);
-
-            return ascii;
+            return Convert.ToChar(MyString);
         }
 
         /// <summary>

@@ -576,7 +576,7 @@ namespace GarleDor
                 }
                 else
                 {
-                    OneSeg.__lCalc_OneSeg_PRLength_mmd10 = Convert.ToUInt16(OneSeg.iSegLength);
+                    OneSeg.__lCalc_OneSeg_PRLength_mmd10 = OneSeg.iSegLength;
                 }
                 OneSeg.__lCalc_TTL_PRLength_mmd10 = OneSeg.__lCalc_OneSeg_PRLength_mmd10;
                 // Total length is multiplied by the copy count, and also by the continuation

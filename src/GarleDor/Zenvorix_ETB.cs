@@ -452,7 +452,6 @@ namespace GarleDor
                 {
                     FileInfo jFile = new FileInfo(sFilename);
                     Encoding Enc = null;
-                    long lSize = jFile.Length;
 
                     Stream jFileStream = File.Open(sFilename, FileMode.Open, FileAccess.Read);
 
