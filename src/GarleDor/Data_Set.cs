@@ -178,7 +178,7 @@ namespace GarleDor
 
                 // Lines 1 to 5 chain from line 0 one step at a time, so all six lines share line
                 // 0's font settings. Barcodes are not copied to these lines.
-                for (int j = 1; j < 6; j++)
+                for (int j = 1; j < Zenvorix_ETB.MAX_LINE; j++)
                 {
                     dSeg[i].dSeg_Line_inherit(j, j - 1);
                 }
@@ -213,7 +213,7 @@ namespace GarleDor
                 else
                     dSeg[i].Line[0].BarCode = null;
 
-                for (int j = 1; j < 6; j++)
+                for (int j = 1; j < Zenvorix_ETB.MAX_LINE; j++)
                 {
                     dSeg[i].dSeg_Line_inherit(j, j - 1);
                 }        
@@ -356,7 +356,7 @@ namespace GarleDor
             sContStop = SG.CZ;
             iContStep = SG.CSTP;
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < Zenvorix_ETB.MAX_LINE; i++)
             {
                 if (SG.L.Length == 0) { System.Windows.Forms.MessageBox.Show("FI_Segment 格式錯誤，Line == 0 (至少需要 1 行)"); return; }
 
@@ -419,8 +419,8 @@ namespace GarleDor
         /// </summary>
         private void New_Data_Seg_Line()
         {
-            Line = new Data_Seg_Line[6];
-            for (int i = 0; i < 6; i++) Line[i] = new Data_Seg_Line();
+            Line = new Data_Seg_Line[Zenvorix_ETB.MAX_LINE];
+            for (int i = 0; i < Zenvorix_ETB.MAX_LINE; i++) Line[i] = new Data_Seg_Line();
         }
     }
     /// <summary>

@@ -113,7 +113,7 @@ namespace GarleDor
                 if (r_print_checked.Checked && !Convert.ToBoolean(dataGridView1.Rows[i].Cells["col_CheckBox"].Value)) continue;
 
                 // A counter prints every copy once per counter value.
-                iPR_OneSet_Seg += Data.dSeg[i].iMultiple * (Data.dSeg[i].iContType != 0 ? Data.dSeg[i].__iCalc_ContMul : 1);
+                iPR_OneSet_Seg += Data.dSeg[i].iMultiple * (Data.dSeg[i].iContType != ContinuousMode.NONE ? Data.dSeg[i].__iCalc_ContMul : 1);
                 lSegLength_OneSet_mmd10 += Data.dSeg[i].__lCalc_TTL_PRLength_mmd10;
             }
             Set_Length = new Set_Length { iPR_OneSet_Seg = iPR_OneSet_Seg, lSegLength_OneSet_mmd10 = lSegLength_OneSet_mmd10 };

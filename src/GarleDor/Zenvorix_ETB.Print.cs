@@ -682,21 +682,21 @@ namespace GarleDor
         {
             switch (OneSeg.iContType)
             {
-                case 1:
+                case ContinuousMode.OCT:
                     // Type 1 is octal, 2 decimal, 3 hex, 4 a single character taken by its code.
                     // Unknown types give a run of 0..0.
                     iContStart = Convert.ToInt32(OneSeg.sContStart, 8);
                     iContStop = Convert.ToInt32(OneSeg.sContStop, 8);
                     break;
-                case 2:
+                case ContinuousMode.DEC:
                     iContStart = Convert.ToInt32(OneSeg.sContStart, 10);
                     iContStop = Convert.ToInt32(OneSeg.sContStop, 10);
                     break;
-                case 3:
+                case ContinuousMode.HEX:
                     iContStart = Convert.ToInt32(OneSeg.sContStart, 16);
                     iContStop = Convert.ToInt32(OneSeg.sContStop, 16);
                     break;
-                case 4:
+                case ContinuousMode.CHAR:
                     iContStart = iRetAsciiCode(OneSeg.sContStart);
                     iContStop = iRetAsciiCode(OneSeg.sContStop);
                     break;
@@ -738,7 +738,7 @@ namespace GarleDor
         /// </summary>
         private void ReplaceSeqContNumber(ref Data_Seg OneSeg, int iCont, bool bZeroPadding)
         {
-            if (OneSeg.iContType == 0)
+            if (OneSeg.iContType == ContinuousMode.NONE)
                 return;
 
             // Descending runs arrive as negatives (see Print_One_Segment); the sign is dropped
@@ -762,20 +762,20 @@ namespace GarleDor
 
             switch (OneSeg.iContType)
             {
-                case 1:
+                case ContinuousMode.OCT:
                     sReplaceValue = Convert.ToString(iCont, 8);
                     break;
-                case 2:
+                case ContinuousMode.DEC:
                     sReplaceValue = Convert.ToString(iCont, 10);
                     break;
-                case 3:
+                case ContinuousMode.HEX:
                     // Hex digits are upper case if either bound has any upper-case letter.
                     if (bsContUpper(OneSeg.sContStart, OneSeg.sContStop))
                         sReplaceValue = Convert.ToString(iCont, 16).ToUpper();
                     else
                         sReplaceValue = Convert.ToString(iCont, 16).ToLower();
                     break;
-                case 4:
+                case ContinuousMode.CHAR:
                     if (char.IsUpper(Convert.ToChar(OneSeg.sContStart)) ||
                         char.IsUpper(Convert.ToChar(OneSeg.sContStop)))
                         sReplaceValue = Convert.ToChar(iCont).ToString().ToUpper();

@@ -278,7 +278,7 @@ namespace GarleDor
             // are refreshed.
             if (Data.dSeg[iSeg].Line[iLine].iFontSize == 0 && iTemp != 0)
             {
-                for (int i = 0; i < 6; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
+                for (int i = 0; i < MAX_LINE; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
                 for (int i = 0; i < 4; i++)
                 {
                     if (i != iLine) Data_2_dataGridView1(iSeg, "col_Line" + (i + 1) + "_FontSize");
@@ -286,7 +286,7 @@ namespace GarleDor
             }
             else if (Data.dSeg[iSeg].Line[iLine].iFontSize != 0 && iTemp == 0)
             {
-                for (int i = 0; i < 6; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
+                for (int i = 0; i < MAX_LINE; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
                 for (int i = 0; i < 4; i++)
                 {
                     if (i != iLine) Data_2_dataGridView1(iSeg, "col_Line" + (i + 1) + "_FontSize");
@@ -556,7 +556,7 @@ namespace GarleDor
             // printer core entry 0, not the selected one. Text the format cannot encode has no
             // width and is a violation.
             ushort iMinWidth = iGenBarCode1D_Calc_MinWidth(OneSeg);
-            ushort iMinPrintLength = Convert.ToUInt16(iMinWidth == ushort.MaxValue ? 0 : iMinWidth * 2);
+            ushort iMinPrintLength = Convert.ToUInt16(iMinWidth == ushort.MaxValue ? 0 : iMinWidth * MIN_BARCODE1D_FACTOR);
             // An automatic length uses exactly the minimum width, so it passes the check below
             // unless the text cannot be encoded.
             if (OneSeg.iSegLength == 0)
@@ -582,7 +582,7 @@ namespace GarleDor
                 // Total length is multiplied by the copy count, and also by the continuation
                 // multiplier when a continuation type is set.
                 OneSeg.__lCalc_TTL_PRLength_mmd10 *= OneSeg.iMultiple;
-                if (OneSeg.iContType != 0)
+                if (OneSeg.iContType != ContinuousMode.NONE)
                 {
                     OneSeg.__lCalc_TTL_PRLength_mmd10 *= OneSeg.__iCalc_ContMul;
                 }

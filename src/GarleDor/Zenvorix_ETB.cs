@@ -356,7 +356,7 @@ namespace GarleDor
                 // Segments with a counter type are recalculated only after the violation flags
                 // have been set. ReCalc_Violation_if_NONE then runs last.
                 for (int i = 0; i < Data.dSeg.Length; i++)
-                    if (Data.dSeg[i].iContType != 0)
+                    if (Data.dSeg[i].iContType != ContinuousMode.NONE)
                         Calc_Cont_MUL_MAXDigit(i);
                 ReCalc_Violation_if_NONE();
 
