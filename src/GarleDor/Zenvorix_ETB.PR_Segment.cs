@@ -82,10 +82,10 @@ namespace GarleDor
 
             // Each label row holds the bitmap height packed 8 pixels per byte, rounded up. For
             // example, a height of 20 gives 3 bytes.
-            int byteFlag = (OneSeg.bmp.Height + 7) / 8;
+            int nRowBytes = (OneSeg.bmp.Height + 7) / 8;
 
             //Clear target buffer
-            int nbytes = byteFlag * h;
+            int nbytes = nRowBytes * h;
             Byte[] mcu = new Byte[nbytes];
 
             for (int i = 0; i < nbytes; i++)
@@ -99,7 +99,7 @@ namespace GarleDor
                     // Columns are read from the right edge so the text runs in reverse along the
                     // length. Only pixels with alpha above 64 print, whatever their colour.
                     if (OneSeg.bmp.GetPixel(OneSeg.bmp.Width - 1 - i, j).A > 64) //Font is 黑色!!
-                        mcu[(i + disX) * byteFlag + j / 8] |= bit_maskR[j % 8];
+                        mcu[(i + disX) * nRowBytes + j / 8] |= bit_maskR[j % 8];
                 }
             }
 
@@ -119,13 +119,13 @@ namespace GarleDor
                 // The "head" is the last three rows of the buffer and the "tail" the first three.
                 // Both are overwritten after the text, so the cut line wins over any glyph pixels
                 // there.
-                for (int i = 0; i < byteFlag; i++)//'for Head
+                for (int i = 0; i < nRowBytes; i++)//'for Head
                     for (int j = 0; j < HCutLineW; j++)
-                        mcu[byteFlag * (h - 1 - j) + i] = mask;
+                        mcu[nRowBytes * (h - 1 - j) + i] = mask;
 
-                for (int i = 0; i < byteFlag; i++)//'for Tail
+                for (int i = 0; i < nRowBytes; i++)//'for Tail
                     for (int j = 0; j < HCutLineW; j++)
-                        mcu[byteFlag * j + i] = mask;
+                        mcu[nRowBytes * j + i] = mask;
             }
 
             //Convert target bufer:mcu to string.
@@ -147,7 +147,7 @@ namespace GarleDor
                     tBytes = Encoding.ASCII.GetBytes(otext);
 
                     outp = outp +
-                           "^GFA," + nbytes + "," + nbytes + "," + byteFlag + ",:B64:"
+                           "^GFA," + nbytes + "," + nbytes + "," + nRowBytes + ",:B64:"
                             + otext + ":" + do_crc(tBytes, tBytes.Length).ToString("X4");
                     break;
 
@@ -159,7 +159,7 @@ namespace GarleDor
 
                     outp = outp +
                             "^GFA," + nbytes + "," +
-                            nbytes + "," + byteFlag + "," + cb;
+                            nbytes + "," + nRowBytes + "," + cb;
                     break;
 
                 case "DG_B64":
@@ -171,7 +171,7 @@ namespace GarleDor
                     // overwrites that same stored name.
                     outp = outp +
                         "~DGR:SSGFX000.GRF," + nbytes + "," +
-                        byteFlag + ",:B64:" +
+                        nRowBytes + ",:B64:" +
                          otext + ":" + do_crc(tBytes, tBytes.Length).ToString("X4") +
                          "^XGR:SSGFX000.GRF,1,1";
                     break;
@@ -181,7 +181,7 @@ namespace GarleDor
 
                     outp = outp +
                         "~DGR:SSGFX000.GRF," + nbytes + "," +
-                        byteFlag + "," + cb + "^XGR:SSGFX000.GRF,1,1";
+                        nRowBytes + "," + cb + "^XGR:SSGFX000.GRF,1,1";
                     break;
             }
 

@@ -486,10 +486,10 @@ namespace GarleDor
                     // The buffer holds only the bytes after the BOM. For example, a 100-byte UTF-8
                     // file with a BOM gives a 97-byte buffer, read starting at position 3.
                     byte[] ppText = new byte[jFile.Length - jFileStream.Position];
-                    int data1 = jFileStream.Read(ppText, 0, Convert.ToInt32(jFile.Length - jFileStream.Position));
-                    // Decoding uses only the count actually read (data1), not the full buffer
+                    int nBytesRead = jFileStream.Read(ppText, 0, Convert.ToInt32(jFile.Length - jFileStream.Position));
+                    // Decoding uses only the count actually read (nBytesRead), not the full buffer
                     // length.
-                    string sData = Enc.GetString(ppText, 0, data1);
+                    string sData = Enc.GetString(ppText, 0, nBytesRead);
                     jFileStream.Close();
 
                     // Tabs are removed before splitting, so a tab never reaches the segment text.
