@@ -79,8 +79,8 @@ namespace GarleDor
                 //圖片ID
                 if (Data.dPictures != null)
                 {
-                    // A picture is matched when its No equals the whole first-line text. The first
-                    // match wins when Nos repeat.
+                    // A picture is matched when its FileName equals the whole first-line text. The first
+                    // match wins when file names repeat.
                     Data_Set.Picture picInfo = Data.dPictures.FirstOrDefault(w => w.FileName == sFileName);//取得物件
                     // A picture with an empty Base64 falls through to ordinary text rendering.
                     if (picInfo != null && !string.IsNullOrEmpty(picInfo.Base64))//處理base64料
