@@ -356,7 +356,7 @@ namespace GarleDor
                 // Segments with a counter type are recalculated only after the violation flags
                 // have been set. ReCalc_Violation_if_NONE then runs last.
                 for (int i = 0; i < Data.dSeg.Length; i++)
-                    if (Data.dSeg[i].iContType != 0)
+                    if (Data.dSeg[i].iContType != ContinuousMode.NONE)
                         Calc_Cont_MUL_MAXDigit(i);
                 ReCalc_Violation_if_NONE();
 
@@ -395,15 +395,15 @@ namespace GarleDor
         private void UpdateToolStripMenuItem(string sFileName)
         {
             frm_TP_Editor.Text = sFileName;
-            RensaRel.MDIEditor eu = RensaRel.frm_Main.MDIED.FirstOrDefault(x => x.mdi == frm_TP_Editor);
-            if (eu == null)
+            RensaRel.MDIEditor mdi = RensaRel.frm_Main.MDIED.FirstOrDefault(x => x.mdi == frm_TP_Editor);
+            if (mdi == null)
                 return;
 
             Label pl2 = frm_Main_Control.Controls.Find("l_for_Trigger", true).FirstOrDefault() as Label;
             // The main form is notified through a hidden label whose text is "UPDA", the menu item
             // index, "<", and the file name. Nothing is sent if this editor is not registered in
             // MDIED.
-            pl2.Text = "UPDA" + eu.iToolStripItemIndex + "<" + sFileName;
+            pl2.Text = "UPDA" + mdi.iToolStripItemIndex + "<" + sFileName;
         }
 
         /// <summary>
@@ -452,7 +452,6 @@ namespace GarleDor
                 {
                     FileInfo jFile = new FileInfo(sFilename);
                     Encoding Enc = null;
-                    long lSize = jFile.Length;
 
                     Stream jFileStream = File.Open(sFilename, FileMode.Open, FileAccess.Read);
 
@@ -487,10 +486,10 @@ namespace GarleDor
                     // The buffer holds only the bytes after the BOM. For example, a 100-byte UTF-8
                     // file with a BOM gives a 97-byte buffer, read starting at position 3.
                     byte[] ppText = new byte[jFile.Length - jFileStream.Position];
-                    int data1 = jFileStream.Read(ppText, 0, Convert.ToInt32(jFile.Length - jFileStream.Position));
-                    // Decoding uses only the count actually read (data1), not the full buffer
+                    int nBytesRead = jFileStream.Read(ppText, 0, Convert.ToInt32(jFile.Length - jFileStream.Position));
+                    // Decoding uses only the count actually read (nBytesRead), not the full buffer
                     // length.
-                    string sData = Enc.GetString(ppText, 0, data1);
+                    string sData = Enc.GetString(ppText, 0, nBytesRead);
                     jFileStream.Close();
 
                     // Tabs are removed before splitting, so a tab never reaches the segment text.

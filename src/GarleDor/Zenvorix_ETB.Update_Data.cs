@@ -278,7 +278,7 @@ namespace GarleDor
             // are refreshed.
             if (Data.dSeg[iSeg].Line[iLine].iFontSize == 0 && iTemp != 0)
             {
-                for (int i = 0; i < 6; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
+                for (int i = 0; i < MAX_LINE; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
                 for (int i = 0; i < 4; i++)
                 {
                     if (i != iLine) Data_2_dataGridView1(iSeg, "col_Line" + (i + 1) + "_FontSize");
@@ -286,7 +286,7 @@ namespace GarleDor
             }
             else if (Data.dSeg[iSeg].Line[iLine].iFontSize != 0 && iTemp == 0)
             {
-                for (int i = 0; i < 6; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
+                for (int i = 0; i < MAX_LINE; i++) Data.dSeg[iSeg].Line[i].iFontSize = iTemp;
                 for (int i = 0; i < 4; i++)
                 {
                     if (i != iLine) Data_2_dataGridView1(iSeg, "col_Line" + (i + 1) + "_FontSize");
@@ -556,14 +556,14 @@ namespace GarleDor
             // printer core entry 0, not the selected one. Text the format cannot encode has no
             // width and is a violation.
             ushort iMinWidth = iGenBarCode1D_Calc_MinWidth(OneSeg);
-            ushort sMinWidth = Convert.ToUInt16(iMinWidth == ushort.MaxValue ? 0 : iMinWidth * 2);
+            ushort iMinPrintLength = Convert.ToUInt16(iMinWidth == ushort.MaxValue ? 0 : iMinWidth * MIN_BARCODE1D_FACTOR);
             // An automatic length uses exactly the minimum width, so it passes the check below
             // unless the text cannot be encoded.
             if (OneSeg.iSegLength == 0)
-                OneSeg.__iCalc_ActualPrintLength_pixel = sMinWidth;
+                OneSeg.__iCalc_ActualPrintLength_pixel = iMinPrintLength;
             else OneSeg.__iCalc_ActualPrintLength_pixel = Convert.ToUInt16(Math.Max(0, OneSeg.iSegLength * frm_Main.TP_Core[0].iDPI / 254 - frm_Main.TP_Core[0].__iMARGIN_PIXEL_LR * 2));
 
-            if (iMinWidth != ushort.MaxValue && OneSeg.__iCalc_ActualPrintLength_pixel >= sMinWidth)
+            if (iMinWidth != ushort.MaxValue && OneSeg.__iCalc_ActualPrintLength_pixel >= iMinPrintLength)
             {
                 OneSeg.Violation = ViolationMode.COMPLETEOK;
                 if (OneSeg.iSegLength == 0)
@@ -576,13 +576,13 @@ namespace GarleDor
                 }
                 else
                 {
-                    OneSeg.__lCalc_OneSeg_PRLength_mmd10 = Convert.ToUInt16(OneSeg.iSegLength);
+                    OneSeg.__lCalc_OneSeg_PRLength_mmd10 = OneSeg.iSegLength;
                 }
                 OneSeg.__lCalc_TTL_PRLength_mmd10 = OneSeg.__lCalc_OneSeg_PRLength_mmd10;
                 // Total length is multiplied by the copy count, and also by the continuation
                 // multiplier when a continuation type is set.
                 OneSeg.__lCalc_TTL_PRLength_mmd10 *= OneSeg.iMultiple;
-                if (OneSeg.iContType != 0)
+                if (OneSeg.iContType != ContinuousMode.NONE)
                 {
                     OneSeg.__lCalc_TTL_PRLength_mmd10 *= OneSeg.__iCalc_ContMul;
                 }

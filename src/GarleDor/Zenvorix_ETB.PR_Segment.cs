@@ -42,13 +42,13 @@ namespace GarleDor
 
                 // iSLMIN is in 0.1 mm, hence /10 for mm here and /254 for inches below.
                 if (dl < (double)Data.iSLMIN / 10)
-                    h = Convert.ToInt16((double)Data.iSLMIN / 254 * (double)frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
+                    h = Convert.ToInt16((double)Data.iSLMIN / 254 * frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
             }
             else
             {
                 // iSegLength is in 0.1 mm units, so /254 gives inches and * DPI gives dots. For
                 // example, 300 (30 mm) at 300 DPI gives 354 dots.
-                h = Convert.ToInt16((double)OneSeg.iSegLength / 254 * (double)frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
+                h = Convert.ToInt16((double)OneSeg.iSegLength / 254 * frm_Main.TP_Core[cb_Core.SelectedIndex].iDPI);
             }
 
             // The label is never shorter than the bitmap plus both margins, whatever length was
@@ -82,10 +82,10 @@ namespace GarleDor
 
             // Each label row holds the bitmap height packed 8 pixels per byte, rounded up. For
             // example, a height of 20 gives 3 bytes.
-            int byteFlag = (OneSeg.bmp.Height + 7) / 8;
+            int nRowBytes = (OneSeg.bmp.Height + 7) / 8;
 
             //Clear target buffer
-            int nbytes = byteFlag * h;
+            int nbytes = nRowBytes * h;
             Byte[] mcu = new Byte[nbytes];
 
             for (int i = 0; i < nbytes; i++)
@@ -99,7 +99,7 @@ namespace GarleDor
                     // Columns are read from the right edge so the text runs in reverse along the
                     // length. Only pixels with alpha above 64 print, whatever their colour.
                     if (OneSeg.bmp.GetPixel(OneSeg.bmp.Width - 1 - i, j).A > 64) //Font is 黑色!!
-                        mcu[(i + disX) * byteFlag + j / 8] |= bit_maskR[j % 8];
+                        mcu[(i + disX) * nRowBytes + j / 8] |= bit_maskR[j % 8];
                 }
             }
 
@@ -119,13 +119,13 @@ namespace GarleDor
                 // The "head" is the last three rows of the buffer and the "tail" the first three.
                 // Both are overwritten after the text, so the cut line wins over any glyph pixels
                 // there.
-                for (int i = 0; i < byteFlag; i++)//'for Head
+                for (int i = 0; i < nRowBytes; i++)//'for Head
                     for (int j = 0; j < HCutLineW; j++)
-                        mcu[byteFlag * (h - 1 - j) + i] = mask;
+                        mcu[nRowBytes * (h - 1 - j) + i] = mask;
 
-                for (int i = 0; i < byteFlag; i++)//'for Tail
+                for (int i = 0; i < nRowBytes; i++)//'for Tail
                     for (int j = 0; j < HCutLineW; j++)
-                        mcu[byteFlag * j + i] = mask;
+                        mcu[nRowBytes * j + i] = mask;
             }
 
             //Convert target bufer:mcu to string.
@@ -147,7 +147,7 @@ namespace GarleDor
                     tBytes = Encoding.ASCII.GetBytes(otext);
 
                     outp = outp +
-                           "^GFA," + nbytes + "," + nbytes + "," + byteFlag + ",:B64:"
+                           "^GFA," + nbytes + "," + nbytes + "," + nRowBytes + ",:B64:"
                             + otext + ":" + do_crc(tBytes, tBytes.Length).ToString("X4");
                     break;
 
@@ -159,7 +159,7 @@ namespace GarleDor
 
                     outp = outp +
                             "^GFA," + nbytes + "," +
-                            nbytes + "," + byteFlag + "," + cb;
+                            nbytes + "," + nRowBytes + "," + cb;
                     break;
 
                 case "DG_B64":
@@ -171,7 +171,7 @@ namespace GarleDor
                     // overwrites that same stored name.
                     outp = outp +
                         "~DGR:SSGFX000.GRF," + nbytes + "," +
-                        byteFlag + ",:B64:" +
+                        nRowBytes + ",:B64:" +
                          otext + ":" + do_crc(tBytes, tBytes.Length).ToString("X4") +
                          "^XGR:SSGFX000.GRF,1,1";
                     break;
@@ -181,7 +181,7 @@ namespace GarleDor
 
                     outp = outp +
                         "~DGR:SSGFX000.GRF," + nbytes + "," +
-                        byteFlag + "," + cb + "^XGR:SSGFX000.GRF,1,1";
+                        nRowBytes + "," + cb + "^XGR:SSGFX000.GRF,1,1";
                     break;
             }
 
@@ -259,8 +259,8 @@ namespace GarleDor
                 //但是, tp.bGetReply_Printing_State() 也有timeout設定...
                 //但是, tp.bGetReply_Printing_State() 依然有 retry 的問題存在 20210318... Solved already.
                 //需要有所警覺
-                double b3_2 = 5 + (PR_Segment_inETB[i].BK[0].BP + PR_Segment_inETB[i].SR + PR_Segment_inETB[i].SO) / 11.811 / 40d;
-                tp.bGetReply_Printing_State(PR_Segment_inETB[i].ST, b3_2, Callback_PR_RUN);
+                double dPRTimeOut = 5 + (PR_Segment_inETB[i].BK[0].BP + PR_Segment_inETB[i].SR + PR_Segment_inETB[i].SO) / 11.811 / 40d;
+                tp.bGetReply_Printing_State(PR_Segment_inETB[i].ST, dPRTimeOut, Callback_PR_RUN);
             }
         }
 
@@ -447,13 +447,13 @@ namespace GarleDor
                     case 4:
                         // Border 4 rounds corners by a quarter of the text height. Borders 3, 5, 6
                         // and 7 use half, which gives fully round ends.
-                        PR.BK[0].BF.BFR = Convert.ToUInt16((double)OneSeg.__iCalc_ActualPrintHeight_pixel / 4d);
+                        PR.BK[0].BF.BFR = Convert.ToUInt16(OneSeg.__iCalc_ActualPrintHeight_pixel / 4d);
                         break;
                     case 3:
                     case 5:
                     case 6:
                     case 7:
-                        PR.BK[0].BF.BFR = Convert.ToUInt16((double)OneSeg.__iCalc_ActualPrintHeight_pixel / 2d);
+                        PR.BK[0].BF.BFR = Convert.ToUInt16(OneSeg.__iCalc_ActualPrintHeight_pixel / 2d);
                         break;
                 }
             }
@@ -618,7 +618,7 @@ namespace GarleDor
                                 case 0:
                                     Char_W_DM = Convert.ToInt32((OneSeg.Line[idx].__iCalcSubFontHeight_Pixel * 3d / 4d)); break;
                                 case 1:
-                                    Char_W_DM = Convert.ToInt32(OneSeg.Line[idx].__iCalcSubFontHeight_Pixel); break;
+                                    Char_W_DM = OneSeg.Line[idx].__iCalcSubFontHeight_Pixel; break;
                                 case 2:
                                     Char_W_DM = Convert.ToInt32(OneSeg.Line[idx].__iCalcSubFontHeight_Pixel * 3d / 2d); break;
                                 default: Char_W_DM = 0; break;
@@ -719,7 +719,7 @@ namespace GarleDor
                         // Code units above 126 (beyond ASCII) advance by the character height,
                         // treated as full-width. ASCII characters advance by the width. Every
                         // character also adds the character spacing.
-                        unicode = Convert.ToUInt16((int)bytes[1] * 256 + (int)bytes[0]);
+                        unicode = Convert.ToUInt16(bytes[1] * 256 + bytes[0]);
 
                         if (unicode > 126)
                             walk += Char_Height;
