@@ -7,7 +7,7 @@ namespace RensaRel
 {
     public partial class frm_About : Form
     {
-        private Form pt;
+        private Form formSizeRef;
 
         public frm_About()
         {
@@ -32,8 +32,8 @@ namespace RensaRel
 
         public Form FormSize_ref
         {
-            get { return pt; }
-            set { pt = value; }
+            get { return formSizeRef; }
+            set { formSizeRef = value; }
         }
 
         protected override void OnLocationChanged(EventArgs e)

@@ -28,7 +28,7 @@ namespace RensaRel
         /// </summary>
         public static FontSetting FirstFont = new FontSetting();
 
-        private Form pt;
+        private Form formSizeRef;
         private frm_TP_Editor editor;
 
         public bool IsPCFont;
@@ -163,8 +163,8 @@ namespace RensaRel
 
         public Form FormSize_ref
         {
-            get { return pt; }
-            set { pt = value; }
+            get { return formSizeRef; }
+            set { formSizeRef = value; }
         }
 
         protected override void OnLocationChanged(EventArgs e)

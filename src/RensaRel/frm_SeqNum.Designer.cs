@@ -189,7 +189,7 @@ namespace RensaRel
         private System.Windows.Forms.TextBox t_string_start;
         private System.Windows.Forms.TextBox t_string_end;
         private System.Windows.Forms.TextBox t_string_step;
-        System.Windows.Forms.Form ps;
+        System.Windows.Forms.Form formSizeRef;
         private bool _isLoading = false; // 追蹤初始化狀態
     }
 }

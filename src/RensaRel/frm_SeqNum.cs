@@ -420,8 +420,8 @@ namespace RensaRel
         /// </summary>
         public Form FormSize_ref
         {
-            get { return ps; }
-            set { ps = value; }
+            get { return formSizeRef; }
+            set { formSizeRef = value; }
         }
 
         /// <summary>
@@ -436,17 +436,17 @@ namespace RensaRel
             // 強制編輯區內移動 - 放在最後 SizeGrip 沒有正常顯示
             if (FormSize_ref != null)
             {
-                Rectangle psBounds = FormSize_ref.Bounds;
+                Rectangle refBounds = FormSize_ref.Bounds;
                 Rectangle myBounds = this.Bounds;
 
                 int newX = myBounds.X;
                 int newY = myBounds.Y;
 
                 // 檢查並修正座標，防止任何一角超出父視窗
-                if (myBounds.Left < psBounds.Left) newX = psBounds.Left;
-                if (myBounds.Top < psBounds.Top) newY = psBounds.Top;
-                if (newX + myBounds.Width > psBounds.Right) newX = psBounds.Right - myBounds.Width;
-                if (newY + myBounds.Height > psBounds.Bottom) newY = psBounds.Bottom - myBounds.Height;
+                if (myBounds.Left < refBounds.Left) newX = refBounds.Left;
+                if (myBounds.Top < refBounds.Top) newY = refBounds.Top;
+                if (newX + myBounds.Width > refBounds.Right) newX = refBounds.Right - myBounds.Width;
+                if (newY + myBounds.Height > refBounds.Bottom) newY = refBounds.Bottom - myBounds.Height;
 
                 // 只有當座標發生實質修改時才重新設定 (避免遞迴觸發)
                 if (newX != myBounds.X || newY != myBounds.Y)

@@ -252,15 +252,15 @@ namespace RensaRel
         }
 
         // 傳回 frm_Main
-        private Form rp;
+        private Form formSizeRef;
 
         /// <summary>
         /// This is the form whose bounds confine this dialog. Null turns the confinement off.
         /// </summary>
         public Form FormSize_ref
         {
-            get { return rp; }
-            set { rp = value; }
+            get { return formSizeRef; }
+            set { formSizeRef = value; }
         }
 
         /// <summary>

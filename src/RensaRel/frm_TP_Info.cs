@@ -7,7 +7,7 @@ namespace RensaRel
     public class frm_TP_Info : Form
     {
         private const int n_TubePrinterInfo = 8;
-        private Form tk;
+        private Form formSizeRef;
         private Label[] l_TubePrinterInfo = new Label[n_TubePrinterInfo];
         private System.ComponentModel.IContainer components = null;
 
@@ -134,8 +134,8 @@ namespace RensaRel
         /// </summary>
         public Form FormSize_ref
         {
-            get { return tk; }
-            set { tk = value; }
+            get { return formSizeRef; }
+            set { formSizeRef = value; }
         }
 
         protected override void OnLocationChanged(EventArgs e)
