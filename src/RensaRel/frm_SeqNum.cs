@@ -1,4 +1,5 @@
 using TellaZo;
+using GarleDor;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -14,7 +15,7 @@ namespace RensaRel
         /// designer default r_Dec stays checked while ContType keeps that value. The editor's
         /// ContType changes at once, even if the dialog is later cancelled.
         /// </summary>
-        public frm_SeqNum(frm_TP_Editor editor, string start = "", string stop = "", ushort step = 1, ushort contType = 2)
+        public frm_SeqNum(frm_TP_Editor editor, string start = "", string stop = "", ushort step = 1, ushort contType = ContinuousMode.DEC)
         {
             InitializeComponent();
 
@@ -33,16 +34,16 @@ namespace RensaRel
             // and step passed in are not cleared.
             switch (contType)
             {
-                case 1:
+                case ContinuousMode.OCT:
                     r_Oct.Checked = true;
                     break;
-                case 2:
+                case ContinuousMode.DEC:
                     r_Dec.Checked = true;
                     break;
-                case 3:
+                case ContinuousMode.HEX:
                     r_Hex.Checked = true;
                     break;
-                case 4:
+                case ContinuousMode.CHAR:
                     r_Letter.Checked = true;
                     break;
 
@@ -115,11 +116,11 @@ namespace RensaRel
                 }
 
                 // 執行共用邏輯：更新編輯器類型
-                if (radio.Tag.ToString() == "Octal") _targetEditor.ContType = 1;
-                else if (radio.Tag.ToString() == "Decimal") _targetEditor.ContType = 2;
-                else if (radio.Tag.ToString() == "Hexadecimal") _targetEditor.ContType = 3;
-                else if (radio.Tag.ToString() == "Letter") _targetEditor.ContType = 4;
-                else _targetEditor.ContType = 0;
+                if (radio.Tag.ToString() == "Octal") _targetEditor.ContType = ContinuousMode.OCT;
+                else if (radio.Tag.ToString() == "Decimal") _targetEditor.ContType = ContinuousMode.DEC;
+                else if (radio.Tag.ToString() == "Hexadecimal") _targetEditor.ContType = ContinuousMode.HEX;
+                else if (radio.Tag.ToString() == "Letter") _targetEditor.ContType = ContinuousMode.CHAR;
+                else _targetEditor.ContType = ContinuousMode.NONE;
 
                 // 執行共用邏輯：清空輸入框，避免資料格式不相容
                 if (!_isLoading)
@@ -146,8 +147,8 @@ namespace RensaRel
                 int predictLen = totalLen - selection; // 預估輸入後的長度
 
                 // 執行位數檢查
-                if ((_targetEditor.ContType == 4 && predictLen >= 1 && e.KeyChar != (char)Keys.Back) ||
-                    (_targetEditor.ContType != 4 && predictLen >= 4 && e.KeyChar != (char)Keys.Back))
+                if ((_targetEditor.ContType == ContinuousMode.CHAR && predictLen >= 1 && e.KeyChar != (char)Keys.Back) ||
+                    (_targetEditor.ContType != ContinuousMode.CHAR && predictLen >= 4 && e.KeyChar != (char)Keys.Back))
                 {
                     e.Handled = true;
                     return;
@@ -157,7 +158,7 @@ namespace RensaRel
             // 2. 連續型別的「輸入驗證」：不合法直接攔截，不准進入
             switch (_targetEditor.ContType)
             {
-                case 1: // 八進位
+                case ContinuousMode.OCT: // 八進位
                     // The step is decimal in every mode, so in octal mode only the step accepts 8
                     // and 9.
                     if (tb.Name == "t_string_step")
@@ -174,18 +175,18 @@ namespace RensaRel
                     }
                     break;
 
-                case 2: // 十進位 (0-9)
+                case ContinuousMode.DEC: // 十進位 (0-9)
                     if ((e.KeyChar < '0' || e.KeyChar > '9') && e.KeyChar != (char)Keys.Back)
                         e.Handled = true;
                     break;
 
-                case 3: // 十六進位 (0-9, A-F, a-f)
+                case ContinuousMode.HEX: // 十六進位 (0-9, A-F, a-f)
                     if ((e.KeyChar < '0' || e.KeyChar > '9') && !(e.KeyChar >= 'A' && e.KeyChar <= 'F')
                         && !(e.KeyChar >= 'a' && e.KeyChar <= 'f') && e.KeyChar != (char)Keys.Back)
                         e.Handled = true;
                     break;
 
-                case 4: // 字母
+                case ContinuousMode.CHAR: // 字母
                     if (tb.Name == "t_string_start" || tb.Name == "t_string_end")
                     {
                         if (!char.IsLetter(e.KeyChar) && e.KeyChar != (char)Keys.Back)
@@ -236,7 +237,7 @@ namespace RensaRel
             }
 
             //自動轉大寫(十六、字母系輸入格式)
-            if (_targetEditor.ContType == 3 || _targetEditor.ContType == 4)
+            if (_targetEditor.ContType == ContinuousMode.HEX || _targetEditor.ContType == ContinuousMode.CHAR)
             {
                 // Both boxes take the case of the letter just typed. The caret positions and
                 // selections are saved because assigning Text moves them.
@@ -387,7 +388,7 @@ namespace RensaRel
             string result = string.Join(", ", list);
 
             // 設定編碼數值型式為 0-9/A-F，多國編碼方式 "N" (0-9,), "Q" (0-9,A-F)
-            string s_SymbolBase = "N";
+            string s_SymbolBase = GlobalSymbols.SymbolBase;
 
             // The editor gets the trimmed bound texts as typed, not the generated values.
             _targetEditor.ContStart = start;
