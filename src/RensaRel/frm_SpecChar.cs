@@ -219,7 +219,7 @@ namespace RensaRel
                 p_ElecSymbol.Location = Point_Calc(30, 18);
                 p_ElecSymbol.Size = Size_Calc(885, 762);
 
-                l_ElecSymbol.Location = Point_Calc(50, MAX_SPECCHAR_PPAGE);
+                l_ElecSymbol.Location = Point_Calc(50, 150);
                 l_ElecSymbol.Size = Size_Calc(880, 200);
                 l_ElecSymbol.Font = elecFont;
                 b_ElecSymbol.Location = Point_Calc(330, 550);
