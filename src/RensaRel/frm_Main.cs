@@ -902,7 +902,7 @@ namespace RensaRel
                 {
                     // stSpecChar holds structs, so fields are set in place on the array element; a
                     // copy in a local would not change the array.
-                    stSpecChar[i].sName = ss[i].Name[(int)Zenvorix_Language.iLanguage];
+                    stSpecChar[i].sName = ss[i].Name[Zenvorix_Language.iLanguage];
                     stSpecChar[i].sSpecChar = ss[i].Data;
                 }
             }
@@ -931,11 +931,11 @@ namespace RensaRel
                 }
                 else
                 {
-                    FileInfo fiEndu = new FileInfo(fontsPath + "EUDC.TTE");
-                    FileInfo fiEcap = new FileInfo(fontsPath + "EUDC.EUF");
-                    Int64 lIw = fiEndu.Length, lIp = fiEcap.Length;
-                    DateTime dtEndu = fiEndu.LastWriteTimeUtc.Date, dtEcap = fiEcap.LastWriteTimeUtc.Date;
-                    if (lIw == 107792 && lIp == 81154 && dtEndu == Dt && dtEcap == Dt)
+                    FileInfo fiTTE = new FileInfo(fontsPath + "EUDC.TTE");
+                    FileInfo fiEUF = new FileInfo(fontsPath + "EUDC.EUF");
+                    Int64 lTTELength = fiTTE.Length, lEUFLength = fiEUF.Length;
+                    DateTime dtTTE = fiTTE.LastWriteTimeUtc.Date, dtEUF = fiEUF.LastWriteTimeUtc.Date;
+                    if (lTTELength == 107792 && lEUFLength == 81154 && dtTTE == Dt && dtEUF == Dt)
                     {
                         b = true;
                     }
