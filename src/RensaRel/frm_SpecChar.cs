@@ -219,7 +219,7 @@ namespace RensaRel
                 p_ElecSymbol.Location = Point_Calc(30, 18);
                 p_ElecSymbol.Size = Size_Calc(885, 762);
 
-                l_ElecSymbol.Location = Point_Calc(50, MAX_SPECCHAR_PPAGE);
+                l_ElecSymbol.Location = Point_Calc(50, 150);
                 l_ElecSymbol.Size = Size_Calc(880, 200);
                 l_ElecSymbol.Font = elecFont;
                 b_ElecSymbol.Location = Point_Calc(330, 550);
@@ -252,15 +252,15 @@ namespace RensaRel
         }
 
         // 傳回 frm_Main
-        private Form rp;
+        private Form formSizeRef;
 
         /// <summary>
         /// This is the form whose bounds confine this dialog. Null turns the confinement off.
         /// </summary>
         public Form FormSize_ref
         {
-            get { return rp; }
-            set { rp = value; }
+            get { return formSizeRef; }
+            set { formSizeRef = value; }
         }
 
         /// <summary>
