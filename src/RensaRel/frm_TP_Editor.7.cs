@@ -373,38 +373,38 @@ namespace RensaRel
 
         public UInt16 ContType
         {
-            get { return rt; }
-            set { rt = value; }
+            get { return _contType; }
+            set { _contType = value; }
         }
 
         public string ContStart
         {
-            get { return ru; }
-            set { ru = value; }
+            get { return _contStart; }
+            set { _contStart = value; }
         }
 
         public string ContStop
         {
-            get { return rv; }
-            set { rv = value; }
+            get { return _contStop; }
+            set { _contStop = value; }
         }
 
         public UInt16 ContStep
         {
-            get { return rw; }
-            set { rw = value; }
+            get { return _contStep; }
+            set { _contStep = value; }
         }
 
         public string SymbolBase
         {
-            get { return rx; }
-            set { rx = value; }
+            get { return _symbolBase; }
+            set { _symbolBase = value; }
         }
 
         public string ValuesString
         {
-            get { return ry; }
-            set { ry = value; }
+            get { return _valuesString; }
+            set { _valuesString = value; }
         }
 
         // 에디터 데이터그리드뷰 반환

@@ -49,8 +49,8 @@ namespace RensaRel
         }
         public frm_Font.FontSetting LastUsedFontSetting
         {
-            get => rz;
-            set => rz = value;
+            get => _lastUsedFontSetting;
+            set => _lastUsedFontSetting = value;
         }
         public void Apply_PCFont_All(string fontName, ushort bold, ushort italic, ushort inverse)
         {

@@ -4,13 +4,13 @@ namespace RensaRel
 {
     partial class frm_TP_Editor
     {
-        private UInt16 rt;
-        private string ru;
-        private string rv;
-        private UInt16 rw;
-        private string rx;
-        private string ry;
-        private frm_Font.FontSetting rz;
+        private UInt16 _contType;
+        private string _contStart;
+        private string _contStop;
+        private UInt16 _contStep;
+        private string _symbolBase;
+        private string _valuesString;
+        private frm_Font.FontSetting _lastUsedFontSetting;
 
         #region Windows Form Designer generated code
 
