@@ -1,8 +1,0 @@
-using System.Windows.Forms;
-
-namespace RensaRel
-{
-    public partial class frm_TP_Editor : Form
-    {
-    }
-}
