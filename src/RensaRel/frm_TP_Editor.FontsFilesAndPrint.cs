@@ -642,7 +642,7 @@ namespace RensaRel
 
             try
             {
-                //step 1: find last usage row
+                // find last usage row
                 int lastUsedRow = 0; // index is 0 based
                 int totalRowCount = dataGridView1.AllowUserToAddRows 
                     ? dataGridView1.Rows.Count - 1 
@@ -654,7 +654,7 @@ namespace RensaRel
                         lastUsedRow = r + 1; // 這裡代表的是「實際資料列的數量」
                 }
 
-                //step 2: make enough rows
+                // make enough rows
                 // 需要的總行數 = 实际有效资料的最後一行 + 貼上的資料數 + 1
                 while (dataGridView1.Rows.Count < (lastUsedRow + tableData.Count + 1))
                 {
@@ -703,7 +703,7 @@ namespace RensaRel
                     templateRow.Cells[colName].Value = "";
                 }
 
-                //step3: update data of the written rows
+                // update data of the written rows
                 foreach (int rowIndex in rowsWithNewData)
                 {
                     for (int col = 0; col < 4; col++)
@@ -860,8 +860,6 @@ namespace RensaRel
         {
         }
 
-        #region hide Logo  temporary
-
         private void c_NoCutNoLine_CheckedChanged(object sender, EventArgs e)
         {
             // Changes made while the form is loading are not written back to the segment.
@@ -876,7 +874,6 @@ namespace RensaRel
 
             ETB.Data.dSeg[rowIndex].bNoCutNoLine = c_NoCutNoLine.Checked;
         }
-        #endregion
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -133,7 +133,7 @@ namespace RensaRel
             {
                 string columnName = cell.OwningColumn.Name;
 
-                // 要件に記載された対象列かどうかをチェック
+                // 対象列かどうかをチェック
                 if (fontSizeColumns.Contains(columnName)  || charSpaceColumns.Contains(columnName) || charWidthColumns.Contains(columnName) || frameTypeColumns.Contains(columnName) || charHVColumns.Contains(columnName) 
                     || segLengthColumns.Contains(columnName) || copiesColumns.Contains(columnName) || textColumns.Contains(columnName) || charLSColumns.Contains(columnName))
                 {
@@ -168,7 +168,7 @@ namespace RensaRel
 
             }
 
-            // 新規追加部分（リアルタイム更新）
+            // リアルタイム更新
             int selectedRowIndex = -1;
             if (dataGridView1.CurrentCell != null)
             {
@@ -296,7 +296,7 @@ namespace RensaRel
 
             I_select.Text = headerText;
 
-            AdjustTextboxes(); // 既存メソッド
+            AdjustTextboxes();
 
             // 列ごとの処理
             if (charSpaceColumns.Contains(selectedColumn))

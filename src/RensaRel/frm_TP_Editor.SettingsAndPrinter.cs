@@ -23,10 +23,6 @@ namespace RensaRel
 {
     public partial class frm_TP_Editor : Form
     {
-        // ****************************************************************************************************
-        // EditorTemplateBodyData 改善工作 START
-        // ****************************************************************************************************
-
         private void EnsureRowsForClipboardData(int requiredRowCount, int startRowIndex)
         {
             // The extra one leaves room for the trailing new row, so pasted data never lands on
@@ -160,7 +156,7 @@ namespace RensaRel
                 dataGridView1.CurrentCell = dataGridView1[lineTextColumnIndex, sequenceIndex];
                 dataGridView1.BeginEdit(true);
 
-                // 改善10：在INS Column插入之後，要將ListBox,NumericUpDown, SymbolGrid的內容按對應的Line Type切換
+                // 在INS Column插入之後，要將ListBox,NumericUpDown, SymbolGrid的內容按對應的Line Type切換
                 Display_SymbolBaseinfo(sequenceIndex);
 
             }
@@ -178,7 +174,7 @@ namespace RensaRel
 
             // This has to run after iCore changes because the printable height depends on the
             // core.
-            ETB.Set___iPXHeight();    //改善6: ETB.iPXHeight在TP.iAvailable發生變化時, 就要進行調整
+            ETB.Set___iPXHeight();    //ETB.iPXHeight在TP.iAvailable發生變化時, 就要進行調整
         }
         private void cb_Material_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -238,7 +234,7 @@ namespace RensaRel
             if (ETB.RowsAddedMode != RowsAddedMode.FileLoading)
             {
                 ETB.Data.iMaterial = (UInt16)cb_Material.SelectedIndex;
-                ETB.Set___iPXHeight();        //改善6: ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
+                ETB.Set___iPXHeight();        //ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
                 ETB.Set_ReCalc_Violation();
                 ETB.ReCalc_Violation_if_NONE();
             }
@@ -255,7 +251,7 @@ namespace RensaRel
             if (ETB.RowsAddedMode != RowsAddedMode.FileLoading)
             {
                 ETB.Data.iMTSize = (UInt16)cb_Size.SelectedIndex;
-                ETB.Set___iPXHeight();        //改善6: ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
+                ETB.Set___iPXHeight();        //ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
                 ETB.Set_ReCalc_Violation();
                 ETB.ReCalc_Violation_if_NONE();
             }

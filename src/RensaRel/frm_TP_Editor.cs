@@ -262,14 +262,12 @@ namespace RensaRel
         /// Keyed by string, so every distinct key gets its own stored measurement.
         /// </summary>
         Dictionary<string, int> _fontSizeCache = new Dictionary<string, int>(); // 緩存測量結果
-        #region frm_Font.cs
         private bool isApplyingFontStyle = false; // 防止字型更改時遞歸處理
 
         private Dictionary<int, string> insertedColNames = new Dictionary<int, string>();
 
         private bool isSuperscript = false;
         private bool isSubscript = false;
-        #endregion
 
         public BarcodeSetting PendingBarCodeSetting = null;
 
