@@ -611,9 +611,9 @@ namespace RensaRel
             }
             else
             {
-                // Defaults are empty start and stop, step 1 and type 2. In
-                // Display_SymbolBaseinfo's mapping, 2 is the decimal label.
-                frm = new frm_SeqNum(this, "", "", 1, 2);
+                // Defaults are empty start and stop, step 1 and type ContinuousMode.DEC, which
+                // Display_SymbolBaseinfo's mapping shows as the decimal label.
+                frm = new frm_SeqNum(this, "", "", 1, ContinuousMode.DEC);
             }
 
             frm.FormSize_ref = MdiParent;
@@ -690,10 +690,10 @@ namespace RensaRel
             // iContType -> label mapping
             var contTypeLabels = new Dictionary<int, string>
                         {
-                            { 1, Zenvorix_Language.sLang("r_Oct_display") },
-                            { 2, Zenvorix_Language.sLang("r_Dec_display") },
-                            { 3, Zenvorix_Language.sLang("r_Hex_display") },
-                            { 4, Zenvorix_Language.sLang("r_Letter_display") }
+                            { ContinuousMode.OCT, Zenvorix_Language.sLang("r_Oct_display") },
+                            { ContinuousMode.DEC, Zenvorix_Language.sLang("r_Dec_display") },
+                            { ContinuousMode.HEX, Zenvorix_Language.sLang("r_Hex_display") },
+                            { ContinuousMode.CHAR, Zenvorix_Language.sLang("r_Letter_display") }
                         };
 
             Data_Seg seg = ETB.Data.dSeg[rowIndex];

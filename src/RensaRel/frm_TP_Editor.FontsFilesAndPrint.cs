@@ -73,7 +73,7 @@ namespace RensaRel
                     seg.Line[0].iBold = bold;
                     seg.Line[0].iItalic = italic;
                 }
-                for (int j = 1; j < 6; j++)
+                for (int j = 1; j < Zenvorix_ETB.MAX_LINE; j++)
                 {
                     if (seg.Line[j] != null)
                     {
@@ -116,7 +116,7 @@ namespace RensaRel
             {
                 if (ETB.Data.dSeg[i] == null) 
                     continue;
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < Zenvorix_ETB.MAX_LINE; j++)
                 {
                     var line = ETB.Data.dSeg[i].Line[j];
                     if (line != null)

@@ -222,7 +222,7 @@ namespace RensaRel
                 newAttrib = newAttrib.Replace("N", "-");
 
                 // 重設 Continuous
-                ETB.Data.dSeg[rowIndex].iContType = 0;
+                ETB.Data.dSeg[rowIndex].iContType = ContinuousMode.NONE;
                 ETB.Data.dSeg[rowIndex].sContStart = "";
                 ETB.Data.dSeg[rowIndex].sContStop = "";
                 ETB.Data.dSeg[rowIndex].iContStep = 0;

@@ -612,7 +612,7 @@ namespace RensaRel
             {
                 // Once no 'N' is left, all numbering settings return to their defaults, with the
                 // step at 1, so a stale range is never applied to plain text.
-                ETB.Data.dSeg[rowIndex].iContType = 0;
+                ETB.Data.dSeg[rowIndex].iContType = ContinuousMode.NONE;
                 ETB.Data.dSeg[rowIndex].sContStart = "";
                 ETB.Data.dSeg[rowIndex].sContStop = "";
                 ETB.Data.dSeg[rowIndex].iContStep = 1;
