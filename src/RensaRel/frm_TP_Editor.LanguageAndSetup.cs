@@ -193,10 +193,10 @@ namespace RensaRel
             for (int i = 0; i < frm_Main.TP_Core.Length; i++)
                 cb_Core.Items.Add(frm_Main.TP_Core[i].sCoreName);
 
-            // The stored core preference is cast straight to an index; a value outside
+            // The stored core preference is used straight as an index; a value outside
             // 0..TP_Core.Length-1 throws, and the material list below depends on this selection
             // being valid.
-            cb_Core.SelectedIndex = (int)frm_Main.Preference.PF.iCore;
+            cb_Core.SelectedIndex = frm_Main.Preference.PF.iCore;
 
             // The material list is rebuilt for the selected core only; changing the core later
             // needs the same rebuild, since UpdateLanguage relabels by this core's material count.
@@ -235,13 +235,13 @@ namespace RensaRel
         {
             // Selections are applied after InitializeSetupControl has filled the items; each
             // stored preference must be a valid index for its box or the assignment throws.
-            cb_Material.SelectedIndex = (int)frm_Main.Preference.PF.iMaterial;
-            cb_Size.SelectedIndex = (int)frm_Main.Preference.PF.iMTSize;
+            cb_Material.SelectedIndex = frm_Main.Preference.PF.iMaterial;
+            cb_Size.SelectedIndex = frm_Main.Preference.PF.iMTSize;
 
-            cb_PRPriority.SelectedIndex = (int)frm_Main.Preference.PF.iDuplMethod;
-            cb_69Style.SelectedIndex = (int)frm_Main.Preference.PF.iCS69;
-            cb_IJStyle.SelectedIndex = (int)frm_Main.Preference.PF.iCSIJ;
-            cb_Align.SelectedIndex = (int)frm_Main.Preference.PF.iAlignAL;
+            cb_PRPriority.SelectedIndex = frm_Main.Preference.PF.iDuplMethod;
+            cb_69Style.SelectedIndex = frm_Main.Preference.PF.iCS69;
+            cb_IJStyle.SelectedIndex = frm_Main.Preference.PF.iCSIJ;
+            cb_Align.SelectedIndex = frm_Main.Preference.PF.iAlignAL;
         }
 
         /// <summary>

@@ -481,7 +481,7 @@ namespace RensaRel
 
                 // The last grid row is the new-row placeholder, so it is skipped. Continuation
                 // digits are recalculated before Update_Data.
-                if (e.RowIndex < dataGridView1.RowCount - 1 && ETB.Data.dSeg[e.RowIndex].iContType != (int)ContinuousMode.NONE)
+                if (e.RowIndex < dataGridView1.RowCount - 1 && ETB.Data.dSeg[e.RowIndex].iContType != ContinuousMode.NONE)
                     ETB.Calc_Cont_MUL_MAXDigit(e.RowIndex);
 
                 ETB.Update_Data(e.RowIndex, colName);
@@ -978,7 +978,7 @@ namespace RensaRel
                         {
                             // Plain characters are already drawn by the default painting; only the
                             // position advances.
-                            xPos += charSize.Width+0;
+                            xPos += charSize.Width;
                         }
 
                     }

@@ -851,7 +851,7 @@ namespace RensaRel
                     string selectedColumnName = dataGridView1.SelectedCells[0].OwningColumn.Name;
 
                     // バリデーション（ループ前に一度だけ）
-                    string errorMessage = ValidateCellValue(selectedColumnName, selectedValue.ToString());
+                    string errorMessage = ValidateCellValue(selectedColumnName, selectedValue);
                     // When validation fails, the batch flag and the layout suspension must both be
                     // undone here. Otherwise the grid would stay suspended after the method
                     // returns.
@@ -900,7 +900,7 @@ namespace RensaRel
                         string columnName = currentCell.OwningColumn.Name;
 
                         // バリデーション
-                        string errorMessage = ValidateCellValue(columnName, selectedValue.ToString());
+                        string errorMessage = ValidateCellValue(columnName, selectedValue);
                         if (errorMessage != null)
                         {
                             MessageBox.Show(errorMessage);

@@ -149,15 +149,14 @@ namespace RensaRel
                 dataGridView1.Rows.Insert(rowIndex, 1);
 
                 // 移動到新行並開始編輯
-                int sequenceIndex = rowIndex;
                 int lineTextColumnIndex = dataGridView1.Columns["col_Line1_Text"].Index;
                 // Setting CurrentCell before BeginEdit is what makes the edit open on the new
                 // row's line-1 text cell.
-                dataGridView1.CurrentCell = dataGridView1[lineTextColumnIndex, sequenceIndex];
+                dataGridView1.CurrentCell = dataGridView1[lineTextColumnIndex, rowIndex];
                 dataGridView1.BeginEdit(true);
 
                 // 在INS Column插入之後，要將ListBox,NumericUpDown, SymbolGrid的內容按對應的Line Type切換
-                Display_SymbolBaseinfo(sequenceIndex);
+                Display_SymbolBaseinfo(rowIndex);
 
             }
         }
@@ -805,7 +804,7 @@ namespace RensaRel
                     int startX = 80; // p_CutDepth_1 的起始位置
                     // The marker moves 8 pixels per depth step from x=80. For example, a value of
                     // 5 puts it at x=120.
-                    int offset = (int)(value * 8); // 每個值對應的間隔
+                    int offset = value * 8; // 每個值對應的間隔
 
                     // 更新 p_CutDepth_2 的位置
                     p_CutDepth_2.Location = new Point(startX + offset, p_CutDepth_2.Location.Y);
