@@ -593,17 +593,17 @@ namespace RensaRel
             }
 
             // 從起始欄位開始，收集所有可見欄位
-            var targetColIdxs = new List<DataGridViewColumn>();
+            var targetCols = new List<DataGridViewColumn>();
             for (int j = pasteStartCol; j < dataGridView1.Columns.Count; j++)
             {
                 var col = dataGridView1.Columns[j];
                 if (col.Visible)
                 {
-                    targetColIdxs.Add(col);
+                    targetCols.Add(col);
                 }
             }
             // Keeps the targets in ascending column index order, so fields map left to right.
-            targetColIdxs.Sort((x, y) => x.Index.CompareTo(y.Index));
+            targetCols.Sort((x, y) => x.Index.CompareTo(y.Index));
 
             // 貼上的範圍
             int selectedRows = maxRow - minRow + 1;
@@ -638,12 +638,12 @@ namespace RensaRel
                     var cells = line.Split('\t');
 
                     // 映射每個值到同一列的目標欄位
-                    int returnNumber = Math.Min(cells.Length, targetColIdxs.Count);
-                    for (int j = 0; j < returnNumber; j++)
+                    int fieldCount = Math.Min(cells.Length, targetCols.Count);
+                    for (int j = 0; j < fieldCount; j++)
                     {
 
                         var val = cells[j];
-                        var targetCol = targetColIdxs[j];
+                        var targetCol = targetCols[j];
                         int colIndex = targetCol.Index;
                         string colName = targetCol.Name;
                         try

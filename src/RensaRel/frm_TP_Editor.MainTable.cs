@@ -56,7 +56,7 @@ namespace RensaRel
                     int maxFontSize = 7;
                     if (dataGridView1.SelectedCells.Count > 1)
                     {
-                        bool allLatin = true;
+                        bool allPCFont = true;
                         foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
                         {
                             string col = cell.OwningColumn.Name;
@@ -78,14 +78,14 @@ namespace RensaRel
                                 }
                                 if (string.IsNullOrEmpty(fontName))
                                 {
-                                    allLatin = false;
+                                    allPCFont = false;
                                     break;
                                 }
                             }
                         }
-                        // If the selection holds no font-size cells at all, allLatin stays true
+                        // If the selection holds no font-size cells at all, allPCFont stays true
                         // and the cap is 9.
-                        maxFontSize = allLatin ? 9 : 7;
+                        maxFontSize = allPCFont ? 9 : 7;
                     }
                     else
                     {
@@ -359,8 +359,8 @@ namespace RensaRel
             }
 
             // 判斷是否為文字欄 Line1~Line4
-            var lineFontSizeCols = new HashSet<string> { "col_Line1_Text", "col_Line2_Text", "col_Line3_Text", "col_Line4_Text" };
-            if (lineFontSizeCols.Contains(colName))
+            var lineTextCols = new HashSet<string> { "col_Line1_Text", "col_Line2_Text", "col_Line3_Text", "col_Line4_Text" };
+            if (lineTextCols.Contains(colName))
             {
                 var colIndexMap = new Dictionary<string, int>
         {
