@@ -56,7 +56,7 @@ namespace RensaRel
                     int maxFontSize = 7;
                     if (dataGridView1.SelectedCells.Count > 1)
                     {
-                        bool allLatin = true;
+                        bool allPCFont = true;
                         foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
                         {
                             string col = cell.OwningColumn.Name;
@@ -78,14 +78,14 @@ namespace RensaRel
                                 }
                                 if (string.IsNullOrEmpty(fontName))
                                 {
-                                    allLatin = false;
+                                    allPCFont = false;
                                     break;
                                 }
                             }
                         }
-                        // If the selection holds no font-size cells at all, allLatin stays true
+                        // If the selection holds no font-size cells at all, allPCFont stays true
                         // and the cap is 9.
-                        maxFontSize = allLatin ? 9 : 7;
+                        maxFontSize = allPCFont ? 9 : 7;
                     }
                     else
                     {
@@ -359,8 +359,8 @@ namespace RensaRel
             }
 
             // 判斷是否為文字欄 Line1~Line4
-            var lineFontSizeCols = new HashSet<string> { "col_Line1_Text", "col_Line2_Text", "col_Line3_Text", "col_Line4_Text" };
-            if (lineFontSizeCols.Contains(colName))
+            var lineTextCols = new HashSet<string> { "col_Line1_Text", "col_Line2_Text", "col_Line3_Text", "col_Line4_Text" };
+            if (lineTextCols.Contains(colName))
             {
                 var colIndexMap = new Dictionary<string, int>
         {
@@ -481,7 +481,7 @@ namespace RensaRel
 
                 // The last grid row is the new-row placeholder, so it is skipped. Continuation
                 // digits are recalculated before Update_Data.
-                if (e.RowIndex < dataGridView1.RowCount - 1 && ETB.Data.dSeg[e.RowIndex].iContType != (int)ContinuousMode.NONE)
+                if (e.RowIndex < dataGridView1.RowCount - 1 && ETB.Data.dSeg[e.RowIndex].iContType != ContinuousMode.NONE)
                     ETB.Calc_Cont_MUL_MAXDigit(e.RowIndex);
 
                 ETB.Update_Data(e.RowIndex, colName);
@@ -612,7 +612,7 @@ namespace RensaRel
             {
                 // Once no 'N' is left, all numbering settings return to their defaults, with the
                 // step at 1, so a stale range is never applied to plain text.
-                ETB.Data.dSeg[rowIndex].iContType = 0;
+                ETB.Data.dSeg[rowIndex].iContType = ContinuousMode.NONE;
                 ETB.Data.dSeg[rowIndex].sContStart = "";
                 ETB.Data.dSeg[rowIndex].sContStop = "";
                 ETB.Data.dSeg[rowIndex].iContStep = 1;
@@ -978,7 +978,7 @@ namespace RensaRel
                         {
                             // Plain characters are already drawn by the default painting; only the
                             // position advances.
-                            xPos += charSize.Width+0;
+                            xPos += charSize.Width;
                         }
 
                     }

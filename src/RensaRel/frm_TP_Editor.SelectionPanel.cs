@@ -133,7 +133,7 @@ namespace RensaRel
             {
                 string columnName = cell.OwningColumn.Name;
 
-                // 要件に記載された対象列かどうかをチェック
+                // 対象列かどうかをチェック
                 if (fontSizeColumns.Contains(columnName)  || charSpaceColumns.Contains(columnName) || charWidthColumns.Contains(columnName) || frameTypeColumns.Contains(columnName) || charHVColumns.Contains(columnName) 
                     || segLengthColumns.Contains(columnName) || copiesColumns.Contains(columnName) || textColumns.Contains(columnName) || charLSColumns.Contains(columnName))
                 {
@@ -168,7 +168,7 @@ namespace RensaRel
 
             }
 
-            // 新規追加部分（リアルタイム更新）
+            // リアルタイム更新
             int selectedRowIndex = -1;
             if (dataGridView1.CurrentCell != null)
             {
@@ -296,7 +296,7 @@ namespace RensaRel
 
             I_select.Text = headerText;
 
-            AdjustTextboxes(); // 既存メソッド
+            AdjustTextboxes();
 
             // 列ごとの処理
             if (charSpaceColumns.Contains(selectedColumn))
@@ -851,7 +851,7 @@ namespace RensaRel
                     string selectedColumnName = dataGridView1.SelectedCells[0].OwningColumn.Name;
 
                     // バリデーション（ループ前に一度だけ）
-                    string errorMessage = ValidateCellValue(selectedColumnName, selectedValue.ToString());
+                    string errorMessage = ValidateCellValue(selectedColumnName, selectedValue);
                     // When validation fails, the batch flag and the layout suspension must both be
                     // undone here. Otherwise the grid would stay suspended after the method
                     // returns.
@@ -900,7 +900,7 @@ namespace RensaRel
                         string columnName = currentCell.OwningColumn.Name;
 
                         // バリデーション
-                        string errorMessage = ValidateCellValue(columnName, selectedValue.ToString());
+                        string errorMessage = ValidateCellValue(columnName, selectedValue);
                         if (errorMessage != null)
                         {
                             MessageBox.Show(errorMessage);

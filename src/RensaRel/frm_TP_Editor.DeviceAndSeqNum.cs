@@ -373,38 +373,38 @@ namespace RensaRel
 
         public UInt16 ContType
         {
-            get { return rt; }
-            set { rt = value; }
+            get { return _contType; }
+            set { _contType = value; }
         }
 
         public string ContStart
         {
-            get { return ru; }
-            set { ru = value; }
+            get { return _contStart; }
+            set { _contStart = value; }
         }
 
         public string ContStop
         {
-            get { return rv; }
-            set { rv = value; }
+            get { return _contStop; }
+            set { _contStop = value; }
         }
 
         public UInt16 ContStep
         {
-            get { return rw; }
-            set { rw = value; }
+            get { return _contStep; }
+            set { _contStep = value; }
         }
 
         public string SymbolBase
         {
-            get { return rx; }
-            set { rx = value; }
+            get { return _symbolBase; }
+            set { _symbolBase = value; }
         }
 
         public string ValuesString
         {
-            get { return ry; }
-            set { ry = value; }
+            get { return _valuesString; }
+            set { _valuesString = value; }
         }
 
         // 에디터 데이터그리드뷰 반환
@@ -611,9 +611,9 @@ namespace RensaRel
             }
             else
             {
-                // Defaults are empty start and stop, step 1 and type 2. In
-                // Display_SymbolBaseinfo's mapping, 2 is the decimal label.
-                frm = new frm_SeqNum(this, "", "", 1, 2);
+                // Defaults are empty start and stop, step 1 and type ContinuousMode.DEC, which
+                // Display_SymbolBaseinfo's mapping shows as the decimal label.
+                frm = new frm_SeqNum(this, "", "", 1, ContinuousMode.DEC);
             }
 
             frm.FormSize_ref = MdiParent;
@@ -690,10 +690,10 @@ namespace RensaRel
             // iContType -> label mapping
             var contTypeLabels = new Dictionary<int, string>
                         {
-                            { 1, Zenvorix_Language.sLang("r_Oct_display") },
-                            { 2, Zenvorix_Language.sLang("r_Dec_display") },
-                            { 3, Zenvorix_Language.sLang("r_Hex_display") },
-                            { 4, Zenvorix_Language.sLang("r_Letter_display") }
+                            { ContinuousMode.OCT, Zenvorix_Language.sLang("r_Oct_display") },
+                            { ContinuousMode.DEC, Zenvorix_Language.sLang("r_Dec_display") },
+                            { ContinuousMode.HEX, Zenvorix_Language.sLang("r_Hex_display") },
+                            { ContinuousMode.CHAR, Zenvorix_Language.sLang("r_Letter_display") }
                         };
 
             Data_Seg seg = ETB.Data.dSeg[rowIndex];

@@ -23,10 +23,6 @@ namespace RensaRel
 {
     public partial class frm_TP_Editor : Form
     {
-        // ****************************************************************************************************
-        // EditorTemplateBodyData 改善工作 START
-        // ****************************************************************************************************
-
         private void EnsureRowsForClipboardData(int requiredRowCount, int startRowIndex)
         {
             // The extra one leaves room for the trailing new row, so pasted data never lands on
@@ -153,15 +149,14 @@ namespace RensaRel
                 dataGridView1.Rows.Insert(rowIndex, 1);
 
                 // 移動到新行並開始編輯
-                int sequenceIndex = rowIndex;
                 int lineTextColumnIndex = dataGridView1.Columns["col_Line1_Text"].Index;
                 // Setting CurrentCell before BeginEdit is what makes the edit open on the new
                 // row's line-1 text cell.
-                dataGridView1.CurrentCell = dataGridView1[lineTextColumnIndex, sequenceIndex];
+                dataGridView1.CurrentCell = dataGridView1[lineTextColumnIndex, rowIndex];
                 dataGridView1.BeginEdit(true);
 
-                // 改善10：在INS Column插入之後，要將ListBox,NumericUpDown, SymbolGrid的內容按對應的Line Type切換
-                Display_SymbolBaseinfo(sequenceIndex);
+                // 在INS Column插入之後，要將ListBox,NumericUpDown, SymbolGrid的內容按對應的Line Type切換
+                Display_SymbolBaseinfo(rowIndex);
 
             }
         }
@@ -178,7 +173,7 @@ namespace RensaRel
 
             // This has to run after iCore changes because the printable height depends on the
             // core.
-            ETB.Set___iPXHeight();    //改善6: ETB.iPXHeight在TP.iAvailable發生變化時, 就要進行調整
+            ETB.Set___iPXHeight();    //ETB.iPXHeight在TP.iAvailable發生變化時, 就要進行調整
         }
         private void cb_Material_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -238,7 +233,7 @@ namespace RensaRel
             if (ETB.RowsAddedMode != RowsAddedMode.FileLoading)
             {
                 ETB.Data.iMaterial = (UInt16)cb_Material.SelectedIndex;
-                ETB.Set___iPXHeight();        //改善6: ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
+                ETB.Set___iPXHeight();        //ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
                 ETB.Set_ReCalc_Violation();
                 ETB.ReCalc_Violation_if_NONE();
             }
@@ -255,7 +250,7 @@ namespace RensaRel
             if (ETB.RowsAddedMode != RowsAddedMode.FileLoading)
             {
                 ETB.Data.iMTSize = (UInt16)cb_Size.SelectedIndex;
-                ETB.Set___iPXHeight();        //改善6: ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
+                ETB.Set___iPXHeight();        //ETB.iPXHeight在Material與Size發生變化時, 就要進行調整
                 ETB.Set_ReCalc_Violation();
                 ETB.ReCalc_Violation_if_NONE();
             }
@@ -809,7 +804,7 @@ namespace RensaRel
                     int startX = 80; // p_CutDepth_1 的起始位置
                     // The marker moves 8 pixels per depth step from x=80. For example, a value of
                     // 5 puts it at x=120.
-                    int offset = (int)(value * 8); // 每個值對應的間隔
+                    int offset = value * 8; // 每個值對應的間隔
 
                     // 更新 p_CutDepth_2 的位置
                     p_CutDepth_2.Location = new Point(startX + offset, p_CutDepth_2.Location.Y);
